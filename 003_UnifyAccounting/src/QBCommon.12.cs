@@ -1,0 +1,669 @@
+namespace UnifyAccounting
+{
+    using Interop.QBXMLRP2;
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.Linq;
+    using UnifyAccounting.Controller;
+    using UnifyDTO;
+    using UnifyDTO.Request;
+    using UnifyDTO.Response;
+    using UnifyUtility;
+    using UnifyUtility.Logging;
+
+    internal partial class QBCommon : IAccounting
+    {
+        /// <summary>
+        /// Resolves ListIDs for sales receipt lines that carry an item FullName but no ListID.
+        /// Names already resolved in listTemp are filled in directly. The rest go into one
+        /// ItemQuery by full name, and the ListIDs found are written back into listTemp, not into
+        /// the lines. Returns true when nothing needed querying or the query status was
+        /// non-negative; false on an exception, with msg set.
+        /// </summary>
+        private bool SearchItemForSalesRecipt(ref SalesReceiptAddRq salesRecepit, AccountingSoftwareDTO objAccountingSoftwareDTO, ItemPostSetting objSettingsInventory, Interop.QBFC16.IMsgSetRequest ListQuerySet, ref Dictionary<string, QBDItemResponse> listTemp, ref string msg, Interop.QBFC16.QBSessionManager qbSessionManager)
+        {
+            bool flag = false;
+            try
+            {
+                // The passed-in request set is cleared and then replaced by a fresh one, so only
+                // this method's own query is sent in this call.
+                ListQuerySet.ClearRequests();
+                ListQuerySet = GetLatestMessageSetRequestInterface(qbSessionManager, objAccountingSoftwareDTO.BaseVersion);
+                // roeContinue lets the session keep processing the other requests in the set after
+                // one of them fails.
+                ListQuerySet.Attributes.OnError = Interop.QBFC16.ENRqOnError.roeContinue;
+                Interop.QBFC16.IItemQuery query = null;
+                query = ListQuerySet.AppendItemQueryRq();
+                Interop.QBFC16.IResponse item = null;
+                bool flag2 = false;
+                for (int j = 0; j < salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd.Count; j++)
+                {
+                    // Only lines with a blank ListID and a non-blank FullName need a lookup. Lines
+                    // that already have a ListID, or have no name at all, are left untouched.
+                    if ((UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.ListID) == "") && !(UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName) == ""))
+                    {
+                        // A cached entry counts as resolved only when its ListID is non-blank.
+                        // Placeholders added by an earlier call still have a blank ListID, so
+                        // those names are queried again.
+                        if (listTemp.Keys.Contains(UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName)) && UtilityFunctions.ToStr(listTemp[UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName)].ListID) != "")
+                        {
+                            salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.ListID = UtilityFunctions.ToStr(listTemp[salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName].ListID);
+                        }
+                        else
+                        {
+                            // Each new name gets an empty placeholder, so later lines with the
+                            // same name are not added twice. flag2 records that at least one new
+                            // name was seen.
+                            if (!listTemp.Keys.Contains(UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName)))
+                            {
+                                listTemp.Add(UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName), new QBDItemResponse());
+                                flag2 = true;
+                            }
+                            // Each name is cut to 0x1f (31) characters before it is added to the
+                            // query. A longer name is therefore searched by its first 31
+                            // characters, and the FullName returned may not match the untruncated
+                            // listTemp key.
+                            query.ORListQuery.FullNameList.Add(Left(UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName), 0x1f));
+                        }
+                    }
+                }
+                // If every unresolved name was already a placeholder from an earlier call, no
+                // query is sent and the method returns true. Those lines keep their blank ListID.
+                if (!flag2)
+                {
+                    return true;
+                }
+                // Only the first response is read, because this set holds a single ItemQuery.
+                item = qbSessionManager.DoRequests(ListQuerySet).ResponseList.GetAt(0);
+                // A non-negative status counts as success. Positive codes are warnings, such as a
+                // query that matched nothing, and they still leave flag true.
+                if (item.StatusCode >= 0)
+                {
+                    flag = true;
+                    Interop.QBFC16.IORItemRetList detail = null;
+                    detail = (Interop.QBFC16.IORItemRetList)item.Detail;
+                    // Detail is null when no item matched, so every placeholder keeps its blank
+                    // ListID for the caller to create.
+                    if (detail != null)
+                    {
+                        int index = 0;
+                        for (index = 0; index <= detail.Count - 1; index++)
+                        {
+                            // Each item kind exposes its name through a different member. Most use
+                            // FullName, but sales tax items, sales tax groups and item groups use
+                            // Name. Returned names not present in listTemp are skipped.
+                            switch (detail.GetAt(index).ortype)
+                            {
+                                case Interop.QBFC16.ENORItemRet.orirItemServiceRet:
+                                    {
+                                        if (!listTemp.ContainsKey(detail.GetAt(index).ItemServiceRet.FullName.GetValue()))
+                                        {
+                                            continue;
+                                        }
+                                        listTemp[detail.GetAt(index).ItemServiceRet.FullName.GetValue()].ListID = detail.GetAt(index).ItemServiceRet.ListID.GetValue();
+                                        continue;
+                                    }
+                                case Interop.QBFC16.ENORItemRet.orirItemNonInventoryRet:
+                                    {
+                                        if (!listTemp.ContainsKey(detail.GetAt(index).ItemNonInventoryRet.FullName.GetValue()))
+                                        {
+                                            continue;
+                                        }
+                                        listTemp[detail.GetAt(index).ItemNonInventoryRet.FullName.GetValue()].ListID = detail.GetAt(index).ItemNonInventoryRet.ListID.GetValue();
+                                        continue;
+                                    }
+                                case Interop.QBFC16.ENORItemRet.orirItemOtherChargeRet:
+                                    {
+                                        if (!listTemp.ContainsKey(detail.GetAt(index).ItemOtherChargeRet.FullName.GetValue()))
+                                        {
+                                            continue;
+                                        }
+                                        listTemp[detail.GetAt(index).ItemOtherChargeRet.FullName.GetValue()].ListID = detail.GetAt(index).ItemOtherChargeRet.ListID.GetValue();
+                                        continue;
+                                    }
+                                case Interop.QBFC16.ENORItemRet.orirItemInventoryRet:
+                                    {
+                                        if (!listTemp.ContainsKey(detail.GetAt(index).ItemInventoryRet.FullName.GetValue()))
+                                        {
+                                            continue;
+                                        }
+                                        listTemp[detail.GetAt(index).ItemInventoryRet.FullName.GetValue()].ListID = detail.GetAt(index).ItemInventoryRet.ListID.GetValue();
+                                        continue;
+                                    }
+                                case Interop.QBFC16.ENORItemRet.orirItemInventoryAssemblyRet:
+                                    {
+                                        if (!listTemp.ContainsKey(detail.GetAt(index).ItemInventoryAssemblyRet.FullName.GetValue()))
+                                        {
+                                            continue;
+                                        }
+                                        listTemp[detail.GetAt(index).ItemInventoryAssemblyRet.FullName.GetValue()].ListID = detail.GetAt(index).ItemInventoryAssemblyRet.ListID.GetValue();
+                                        continue;
+                                    }
+                                case Interop.QBFC16.ENORItemRet.orirItemDiscountRet:
+                                    {
+                                        if (!listTemp.ContainsKey(detail.GetAt(index).ItemDiscountRet.FullName.GetValue()))
+                                        {
+                                            continue;
+                                        }
+                                        listTemp[detail.GetAt(index).ItemDiscountRet.FullName.GetValue()].ListID = detail.GetAt(index).ItemDiscountRet.ListID.GetValue();
+                                        continue;
+                                    }
+                                case Interop.QBFC16.ENORItemRet.orirItemSalesTaxRet:
+                                    {
+                                        if (!listTemp.ContainsKey(detail.GetAt(index).ItemSalesTaxRet.Name.GetValue()))
+                                        {
+                                            continue;
+                                        }
+                                        listTemp[detail.GetAt(index).ItemSalesTaxRet.Name.GetValue()].ListID = detail.GetAt(index).ItemSalesTaxRet.ListID.GetValue();
+                                        continue;
+                                    }
+                                case Interop.QBFC16.ENORItemRet.orirItemSalesTaxGroupRet:
+                                    {
+                                        if (!listTemp.ContainsKey(detail.GetAt(index).ItemSalesTaxGroupRet.Name.GetValue()))
+                                        {
+                                            continue;
+                                        }
+                                        listTemp[detail.GetAt(index).ItemSalesTaxGroupRet.Name.GetValue()].ListID = detail.GetAt(index).ItemSalesTaxGroupRet.ListID.GetValue();
+                                        continue;
+                                    }
+                                case Interop.QBFC16.ENORItemRet.orirItemGroupRet:
+                                    {
+                                        // Item groups break out of the switch instead of
+                                        // continuing, so they fall through to the ItemGroupRet
+                                        // handling after it. Every other handled kind continues
+                                        // before reaching that point.
+                                        break;
+                                    }
+
+                                default:
+                                    {
+                                        continue;
+                                    }
+                            }
+                            if (listTemp.ContainsKey(detail.GetAt(index).ItemGroupRet.Name.GetValue()))
+                            {
+                                listTemp[detail.GetAt(index).ItemGroupRet.Name.GetValue()].ListID = detail.GetAt(index).ItemGroupRet.ListID.GetValue();
+                            }
+                        }
+                    }
+                }
+                return flag;
+            }
+            catch (Exception exception)
+            {
+                if ((exception.InnerException != null) && (exception.InnerException.Message != null))
+                {
+                    this.connectionmsg = exception.InnerException.Message;
+                }
+                else
+                {
+                    this.connectionmsg = exception.Message;
+                }
+                m_Logger.Exception(exception, true);
+                msg = this.connectionmsg;
+                flag = false;
+            }
+            return flag;
+        }
+
+        /// <summary>
+        /// Creates the items still listed in ListItem, all in one request set. Each created ListID
+        /// is written onto the receipt line with that name, and inventory items then get their
+        /// stock set at the line's site. Returns true when the batch got a response list; per-item
+        /// failures are stored in ListItem and msg. Note that every ListItem entry whose name
+        /// matches a line is sent for creation, resolved or not.
+        /// </summary>
+        private bool CreateUnfoundItemSalesRecipt(ref SalesReceiptAddRq salesrecepit, Interop.QBFC16.IMsgSetRequest ListQuerySet, ItemPostSetting objSettingsItem, ref Dictionary<string, QBDItemResponse> ListItem, List<OrderInventoryItem> CreateItemList, ref string msg, string vendorname, Interop.QBFC16.QBSessionManager qbSessionManager)
+        {
+            bool flag = false;
+            Interop.QBFC16.IMsgSetResponse responses = null;
+            Interop.QBFC16.IResponse item = null;
+            QBDItemResponse response2 = null;
+            double quantity = 0.0;
+            try
+            {
+                // num3 is the zero-based position of each create request in the set. dictionary2
+                // maps that position back to the item name, because responses come back in the
+                // same order the requests were appended.
+                int num3 = -1;
+                Dictionary<int, string> dictionary = new Dictionary<int, string>();
+                Dictionary<int, string> dictionary2 = new Dictionary<int, string>();
+                if (CreateItemList == null)
+                {
+                    CreateItemList = new List<OrderInventoryItem>();
+                }
+                ListQuerySet.ClearRequests();
+                ListQuerySet = GetLatestMessageSetRequestInterface(qbSessionManager, UtilityFunctions.ToInt(CommonUtility.BaseVersion));
+                ListQuerySet.Attributes.OnError = Interop.QBFC16.ENRqOnError.roeContinue;
+                foreach (KeyValuePair<string, QBDItemResponse> pair in ListItem)
+                {
+                    SalesReceiptLineAdds adds = null;
+                    try
+                    {
+                        // First throws when no line matches the key. The catch skips that entry,
+                        // so names with no matching line get no create request and no index.
+                        adds = salesrecepit.SalesReceiptAdd.SalesReceiptLineAdd.First((SalesReceiptLineAdds dto) => ((dto.ItemRef != null) && (UtilityFunctions.ToStr(dto.ItemRef.FullName).Trim() == UtilityFunctions.ToStr(pair.Key))));
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
+                    if (adds != null)
+                    {
+                        string osSite = "";
+                        // The line's inventory site ListID, or an empty string when none is given,
+                        // is passed to the request builder.
+                        if ((adds.InventorySiteRef != null) && (UtilityFunctions.ToStr(adds.InventorySiteRef.ListID) != ""))
+                        {
+                            osSite = UtilityFunctions.ToStr(adds.InventorySiteRef.ListID);
+                        }
+                        num3++;
+                        dictionary2.Add(num3, adds.ItemRef.FullName);
+                        this.CreateItemrequestForMissingItem(objSettingsItem, CreateItemList, pair, ref ListQuerySet, UtilityFunctions.ToDouble(adds.Rate), UtilityFunctions.ToDouble(adds.Quantity), ref dictionary, num3, vendorname, osSite, qbSessionManager);
+                    }
+                }
+                responses = qbSessionManager.DoRequests(ListQuerySet);
+                if ((responses != null) && (responses.ResponseList != null))
+                {
+                    string itemName = "";
+                    flag = true;
+                    for (int i = 0; i < responses.ResponseList.Count; i++)
+                    {
+                        // This lookup assumes every response index has an entry in dictionary2.
+                        // That holds only if the request builder appends exactly one request per
+                        // call, in the same order.
+                        itemName = dictionary2[i];
+                        item = responses.ResponseList.GetAt(i);
+                        // Only status 0 counts as created here, unlike the query step above, which
+                        // also accepts positive warning codes.
+                        if (item.StatusCode == 0)
+                        {
+                            response2 = this.ParseMissingCreateItemResponse(ref dictionary, i, item, quantity);
+                            // This matches on the exact FullName, while the request was selected
+                            // with a trimmed comparison. A line whose name has surrounding spaces
+                            // would not be found here, and First would throw into the outer catch.
+                            SalesReceiptLineAdds adds2 = salesrecepit.SalesReceiptAdd.SalesReceiptLineAdd.First((SalesReceiptLineAdds dto) => (dto.ItemRef.FullName == itemName));
+                            adds2.ItemRef.ListID = response2.ListID;
+                            response2.Status = true;
+                            response2.ProfileID = objSettingsItem.ProfileID;
+                            // When the caller passed a matching OrderInventoryItem, its store key,
+                            // source name and profile replace the defaults from objSettingsItem.
+                            if (CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>().Count > 0)
+                            {
+                                response2.StoreItemPrimaryKey = CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].StoreItemPrimaryKey;
+                                response2.ItemNameComeFromUnify = CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].ItemNameComeFromUnify;
+                                response2.ProfileID = CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].ProfileID;
+                            }
+                            if (ListItem.ContainsKey(itemName))
+                            {
+                                ListItem[itemName] = response2;
+                            }
+                            if (msg.Length > 0)
+                            {
+                                msg = msg + "\r\n";
+                            }
+                            msg = msg + "New product " + response2.FullyQualifiedName + " (" + response2.ItemType + ") created in QuickBooks.";
+                            string osSite = "";
+                            try
+                            {
+                                // Stock is set only for items created as INVENTORY on a line that
+                                // names a site. The location is optional and is left empty when
+                                // absent. Any exception in this step is swallowed, so the item
+                                // still counts as created.
+                                if ((response2.ItemType.ToUpper() == "INVENTORY") && ((adds2.InventorySiteRef != null) && (UtilityFunctions.ToStr(adds2.InventorySiteRef.ListID) != "")))
+                                {
+                                    osSite = UtilityFunctions.ToStr(adds2.InventorySiteRef.ListID);
+                                    string isLocation = "";
+                                    if ((adds2.InventorySiteLocationRef != null) && (UtilityFunctions.ToStr(adds2.InventorySiteLocationRef.ListID) != ""))
+                                    {
+                                        isLocation = UtilityFunctions.ToStr(adds2.InventorySiteLocationRef.ListID);
+                                    }
+                                    ItemPostSetting settings = objSettingsItem;
+                                    // A matching OrderInventoryItem supplies both the quantity
+                                    // (StoreQuantity) and, when present, its own posting settings.
+                                    // Otherwise the line's own quantity is used with
+                                    // objSettingsItem.
+                                    if (CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>().Count > 0)
+                                    {
+                                        if (CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].CreateItemPreferredSetting != null)
+                                        {
+                                            settings = CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].CreateItemPreferredSetting;
+                                        }
+                                        this.UpdateQtyInInventorySite(settings, qbSessionManager, response2.ListID, osSite, UtilityFunctions.ToDouble(CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].StoreQuantity), isLocation, ref msg);
+                                    }
+                                    else
+                                    {
+                                        this.UpdateQtyInInventorySite(settings, qbSessionManager, response2.ListID, osSite, UtilityFunctions.ToDouble(adds2.Quantity), isLocation, ref msg);
+                                    }
+                                }
+                            }
+                            catch (Exception)
+                            {
+                            }
+                            response2 = null;
+                        }
+                        else
+                        {
+                            // A failed create is recorded with Status false and the status message
+                            // from the accounting package, and that message is also appended to
+                            // msg.
+                            response2 = new QBDItemResponse();
+                            response2.Status = false;
+                            response2.ProfileID = objSettingsItem.ProfileID;
+                            response2.Message = item.StatusMessage;
+                            if (ListItem.ContainsKey(itemName))
+                            {
+                                ListItem[itemName] = response2;
+                            }
+                            if (msg.Length > 0)
+                            {
+                                msg = msg + "\r\n";
+                            }
+                            msg = msg + item.StatusMessage;
+                            response2 = null;
+                        }
+                    }
+                }
+                else
+                {
+                    flag = false;
+                }
+            }
+            catch (Exception exception)
+            {
+                if ((exception.InnerException != null) && (exception.InnerException.Message != null))
+                {
+                    this.connectionmsg = exception.InnerException.Message;
+                }
+                else
+                {
+                    this.connectionmsg = exception.Message;
+                }
+                msg = this.connectionmsg;
+                m_Logger.Exception(exception, true);
+                flag = false;
+            }
+            return flag;
+        }
+
+        /// <summary>
+        /// Posts every bill in OrdersToPost. First it collects distinct vendor and AP account names
+        /// that have no ListID, looks each one up and creates any that are missing. Then it posts
+        /// each bill as raw qbXML through a separate request processor session. Result list: "0",
+        /// "Success", and one response per bill; or "1", "Error", and a connection message.
+        /// </summary>
+        public override ArrayList PostToQuickBooks_Bills(QBDPostRequest OrdersToPost, AccountingSoftwareDTO objAccountingSoftwareDTO)
+        {
+            List<QBDOrderTransactionResponse> list = null;
+            QBDOrderTransactionResponse item = null;
+            GenericXMLSerialization serialization = null;
+            ArrayList list2 = null;
+            Interop.QBFC16.QBSessionManager qbSessionManager = null;
+            bool isWeightAddition = false;
+            try
+            {
+                list2 = new ArrayList();
+                list = new List<QBDOrderTransactionResponse>();
+                serialization = new GenericXMLSerialization();
+                qbSessionManager = this.ConnectToQuickBooks(objAccountingSoftwareDTO);
+                if (qbSessionManager != null)
+                {
+                    ArrayList list3 = new ArrayList();
+                    ArrayList list4 = new ArrayList();
+                    ArrayList list5 = new ArrayList();
+                    ArrayList list6 = new ArrayList();
+                    foreach (OrderPostRequest request in OrdersToPost.TransactionToCreate)
+                    {
+                        BillAddRq qbXMLToPost = CommonUtility.convertJsonToObject<BillAddRq>(request.OrderPostDetail);
+                        // The XML result is discarded here. This call only runs the serializer
+                        // over the parsed bill.
+                        serialization.ConvertObjectToXML<BillAddRq>(qbXMLToPost);
+                        if ((qbXMLToPost != null) && (qbXMLToPost.BillAdd != null))
+                        {
+                            // list3 collects distinct vendor names and list4 distinct AP account
+                            // names. A name is added only when the reference has no ListID and a
+                            // non-blank FullName.
+                            if (((qbXMLToPost.BillAdd.VendorRef != null) && (UtilityFunctions.ToStr(qbXMLToPost.BillAdd.VendorRef.ListID) == "")) && ((UtilityFunctions.ToStr(qbXMLToPost.BillAdd.VendorRef.FullName) != "") && !list3.Contains(UtilityFunctions.ToStr(qbXMLToPost.BillAdd.VendorRef.FullName))))
+                            {
+                                list3.Add(UtilityFunctions.ToStr(qbXMLToPost.BillAdd.VendorRef.FullName));
+                            }
+                            if (((qbXMLToPost.BillAdd.APAccountRef != null) && (UtilityFunctions.ToStr(qbXMLToPost.BillAdd.APAccountRef.ListID) == "")) && ((UtilityFunctions.ToStr(qbXMLToPost.BillAdd.APAccountRef.FullName) != "") && !list4.Contains(UtilityFunctions.ToStr(qbXMLToPost.BillAdd.APAccountRef.FullName))))
+                            {
+                                list4.Add(UtilityFunctions.ToStr(qbXMLToPost.BillAdd.APAccountRef.FullName));
+                            }
+                        }
+                    }
+                    Interop.QBFC16.IMsgSetRequest requests = this.GetLatestMessageSetRequestInterface(qbSessionManager, objAccountingSoftwareDTO.BaseVersion);
+                    Interop.QBFC16.IMsgSetResponse response = null;
+                    Interop.QBFC16.IResponse item2 = null;
+                    // Accounts are resolved before vendors. Each name goes in its own request set,
+                    // so one failure does not affect the lookups for other names.
+                    if (list4.Count > 0)
+                    {
+                        for (int i = 0; i < list4.Count; i++)
+                        {
+                            bool flag2 = false;
+                            requests.ClearRequests();
+                            requests = this.GetLatestMessageSetRequestInterface(qbSessionManager, objAccountingSoftwareDTO.BaseVersion);
+                            requests.Attributes.OnError = Interop.QBFC16.ENRqOnError.roeContinue;
+                            Interop.QBFC16.IAccountQuery query = requests.AppendAccountQueryRq();
+                            // This filters accounts by name rather than by exact full name, so a
+                            // match on a different account with a similar name may also count as
+                            // found.
+                            query.ORAccountListQuery.AccountListFilter.ORNameFilter.NameFilter.Name.SetValue(UtilityFunctions.ToStr(list4[i]));
+                            response = qbSessionManager.DoRequests(requests);
+                            if ((response.ResponseList != null) && (response.ResponseList.Count > 0))
+                            {
+                                item2 = response.ResponseList.GetAt(0);
+                                // A name counts as existing only when the response has detail,
+                                // status 0, and response type 1082. Anything else, including a
+                                // query error, puts the name on the create list.
+                                if (((item2.Detail != null) && (item2.StatusCode == 0)) && ((int)item2.Type.GetValue() == 1082))
+                                {
+                                    flag2 = true;
+                                }
+                            }
+                            if (!flag2)
+                            {
+                                list6.Add(UtilityFunctions.ToStr(list4[i]));
+                            }
+                        }
+                        if (list6.Count > 0)
+                        {
+                            for (int j = 0; j < list6.Count; j++)
+                            {
+                                requests.ClearRequests();
+                                requests = this.GetLatestMessageSetRequestInterface(qbSessionManager, objAccountingSoftwareDTO.BaseVersion);
+                                requests.Attributes.OnError = Interop.QBFC16.ENRqOnError.roeContinue;
+                                Interop.QBFC16.IAccountAdd add = requests.AppendAccountAddRq();
+                                // Missing accounts are created with only a name and the type
+                                // OtherCurrentAsset. The add response is not checked, so a failed
+                                // create is only seen later when the bill post fails.
+                                add.AccountType.SetValue(Interop.QBFC16.ENAccountType.atOtherCurrentAsset);
+                                add.Name.SetValue(UtilityFunctions.ToStr(list6[j]));
+                                response = qbSessionManager.DoRequests(requests);
+                                if ((response.ResponseList != null) && (response.ResponseList.Count > 0))
+                                {
+                                    item2 = response.ResponseList.GetAt(0);
+                                }
+                            }
+                        }
+                    }
+                    if (list3.Count > 0)
+                    {
+                        for (int k = 0; k < list3.Count; k++)
+                        {
+                            bool flag3 = false;
+                            requests.ClearRequests();
+                            requests = this.GetLatestMessageSetRequestInterface(qbSessionManager, objAccountingSoftwareDTO.BaseVersion);
+                            requests.Attributes.OnError = Interop.QBFC16.ENRqOnError.roeContinue;
+                            Interop.QBFC16.IVendorQuery query2 = requests.AppendVendorQueryRq();
+                            // Vendors are looked up by exact full name.
+                            query2.ORVendorListQuery.FullNameList.Add(UtilityFunctions.ToStr(list3[k]));
+                            response = qbSessionManager.DoRequests(requests);
+                            if ((response.ResponseList != null) && (response.ResponseList.Count > 0))
+                            {
+                                item2 = response.ResponseList.GetAt(0);
+                                // A vendor counts as existing only when the response has detail,
+                                // status 0, and response type 1110.
+                                if (((item2.Detail != null) && (item2.StatusCode == 0)) && ((int)item2.Type.GetValue() == 1110))
+                                {
+                                    flag3 = true;
+                                }
+                            }
+                            if (!flag3)
+                            {
+                                list5.Add(UtilityFunctions.ToStr(list3[k]));
+                            }
+                        }
+                        if (list5.Count > 0)
+                        {
+                            for (int m = 0; m < list5.Count; m++)
+                            {
+                                requests.ClearRequests();
+                                requests = this.GetLatestMessageSetRequestInterface(qbSessionManager, objAccountingSoftwareDTO.BaseVersion);
+                                requests.Attributes.OnError = Interop.QBFC16.ENRqOnError.roeContinue;
+                                Interop.QBFC16.IVendorAdd add2 = requests.AppendVendorAddRq();
+                                // Missing vendors are created with only a name. As with accounts,
+                                // the result is not checked.
+                                add2.Name.SetValue(UtilityFunctions.ToStr(list5[m]));
+                                response = qbSessionManager.DoRequests(requests);
+                                if ((response.ResponseList != null) && (response.ResponseList.Count > 0))
+                                {
+                                    item2 = response.ResponseList.GetAt(0);
+                                }
+                            }
+                        }
+                    }
+                    foreach (OrderPostRequest request2 in OrdersToPost.TransactionToCreate)
+                    {
+                        try
+                        {
+                            // Bills go through a RequestProcessor2 session that is separate from
+                            // the QBFC session manager. It is opened once, on the first bill, and
+                            // reused for the rest.
+                            if (this.rp == null)
+                            {
+                                this.rp = new RequestProcessor2();
+                                this.rp.OpenConnection2(app_ID, app_ID, (QBXMLRPConnectionType) Enum.Parse(typeof(QBXMLRPConnectionType), objAccountingSoftwareDTO.ENConnectionType.ToString()));
+                                try
+                                {
+                                    this.ticket = this.rp.BeginSession(objAccountingSoftwareDTO.CompanyFileName, (QBFileMode) Enum.Parse(typeof(QBFileMode), objAccountingSoftwareDTO.CompanyFileMode.ToString()));
+                                }
+                                catch (Exception exception2)
+                                {
+                                    // This matches the exact exception text for a file already
+                                    // open in another mode. In that case the session is retried
+                                    // once in the opposite mode. Any other BeginSession error is
+                                    // swallowed, so the posts that follow run with whatever ticket
+                                    // is already stored.
+                                    if (exception2.Message == "The QuickBooks company data file is currently open in a mode other than the one specified by your application.")
+                                    {
+                                        try
+                                        {
+                                            if (objAccountingSoftwareDTO.CompanyFileMode == ENQBCompanyAccessMode.OpenSingleUser)
+                                            {
+                                                this.ticket = this.rp.BeginSession(objAccountingSoftwareDTO.CompanyFileName, QBFileMode.qbFileOpenMultiUser);
+                                            }
+                                            else
+                                            {
+                                                this.ticket = this.rp.BeginSession(objAccountingSoftwareDTO.CompanyFileName, QBFileMode.qbFileOpenSingleUser);
+                                            }
+                                        }
+                                        catch (Exception exception3)
+                                        {
+                                            m_Logger.Exception(exception3, true);
+                                            throw exception3;
+                                        }
+                                    }
+                                }
+                            }
+                            // The JSON is parsed twice: once to build the XML to post, and once to
+                            // pass the bill's DueDate into response parsing.
+                            string strPostXML = serialization.ConvertObjectToXML<BillAddRq>(CommonUtility.convertJsonToObject<BillAddRq>(request2.OrderPostDetail));
+                            BillAddRq request3 = CommonUtility.convertJsonToObject<BillAddRq>(request2.OrderPostDetail);
+                            string xMLResponse = this.PostDataToQuickBooks(objAccountingSoftwareDTO, strPostXML, this.ticket, out isWeightAddition);
+                            list.Add(this.WalkBillAddRs(xMLResponse, request2.OrderID, OrdersToPost.ExpenseAndFeesSettings, request2, qbSessionManager, isWeightAddition, request3.BillAdd?.DueDate));
+                            list[list.Count - 1].IsPostedByAutomation = OrdersToPost.IsPostedByAutomation;
+                        }
+                        catch (Exception exception4)
+                        {
+                            item = new QBDOrderTransactionResponse();
+                            item.OrderID = request2.OrderID;
+                            item.ConsolidateType = request2.ConsolidateType;
+                            if ((exception4.InnerException != null) && (exception4.InnerException.Message != null))
+                            {
+                                item.QBDTransactionMessage = string.Format(this.strErrorMessage, "Creating", "Bill") + exception4.InnerException.Message;
+                            }
+                            else
+                            {
+                                item.QBDTransactionMessage = string.Format(this.strErrorMessage, "Creating", "Bill") + exception4.Message;
+                            }
+                            list.Add(item);
+                            list[list.Count - 1].IsPostedByAutomation = OrdersToPost.IsPostedByAutomation;
+                        }
+                    }
+                    list2.Add("0");
+                    list2.Add("Success");
+                    list2.Add(list);
+                }
+                else
+                {
+                    list2.Add("1");
+                    list2.Add("Error");
+                    // A pending connection message takes priority over the generic connect error,
+                    // and it is cleared after use so a later call does not report it again.
+                    if (this.connectionmsg != "")
+                    {
+                        list2.Add(this.connectionmsg);
+                        this.connectionmsg = "";
+                    }
+                    else
+                    {
+                        list2.Add(this.strErrorConnecttoQB);
+                    }
+                }
+            }
+            catch (Exception exception5)
+            {
+                list2.Add("1");
+                list2.Add("Error");
+                if (this.connectionmsg != "")
+                {
+                    list2.Add(this.connectionmsg);
+                    this.connectionmsg = "";
+                }
+                else
+                {
+                    list2.Add(this.strErrorConnecttoQB);
+                }
+                m_Logger.Exception(exception5, true);
+            }
+            finally
+            {
+                // Both sessions are closed whether or not posting succeeded. Errors from closing
+                // the request processor are ignored so that cleanup finishes.
+                this.DisconnectFromQuickBooks(qbSessionManager);
+                if (this.rp != null)
+                {
+                    try
+                    {
+                        this.rp.EndSession(this.ticket);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    try
+                    {
+                        this.rp.CloseConnection();
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
+            return list2;
+        }
+    }
+}

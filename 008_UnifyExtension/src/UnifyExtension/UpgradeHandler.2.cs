@@ -1,0 +1,4 @@
+namespace UnifyExtension
+{
+    public delegate void DeleagteHandleGetRequest();
+}
