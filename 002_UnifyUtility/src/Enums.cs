@@ -13,6 +13,11 @@ namespace UnifyUtility
             /// </summary>
             DownloadCustomer = 0,
             SearchCustomer = 1,
+            Comman = 2,
+            Amazon = 3,
+            BillingAndShipping = 4,
+            All = 5,
+            UnifySolution = 6,
         }
 
         /// <summary>
@@ -145,7 +150,11 @@ namespace UnifyUtility
             /// <summary>
             /// Define Custom Store And Payment Processor Configured
             /// </summary>
-            CustomStoreAndPaymentProcessorConfigured = 9
+            CustomStoreAndPaymentProcessorConfigured = 9,
+            Failed = 10,
+            Failure = 11,
+            QB_SUCCESS = 12,
+            QB_ERROR = 13
         }
 
         /// <summary>
@@ -197,6 +206,11 @@ namespace UnifyUtility
             /// Define SAGE
             /// </summary>
             SAGE = 11,
+            QUICKBOOKS2007 = 12,
+            USA = QuickBooksStandard,
+            Canada = QuickBooksCanada_2008_2009,
+            UnitedKingdom = QuickBooksUK,
+            Australia = QuickBooksAustralia,
         };
 
         /// <summary>

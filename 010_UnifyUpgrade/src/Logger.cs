@@ -2,7 +2,6 @@ using System;
 using UnifyUtility;
 using UnifyUtility.Logging;
 using System.IO;
-using UnifyUtility.FileSystem;
 
 namespace UnifyUpgrade
 {

@@ -37,7 +37,7 @@ namespace UnifyUtility.Logging
         /// <summary>
         /// The flag decides whether inner exceptions are logged too.
         /// </summary>
-        void Exception(Exception ex, bool includeInnerExceptions);
+        void Exception(Exception ex, bool includeInnerExceptions = true);
         void Exception(string failedTask, Exception ex, bool includeInnerExceptions);
 
         /// <summary>

@@ -355,7 +355,7 @@ namespace UnifyUtility.Logging
       Log(LogKind.Fatal, ex2, call.ToString().Trim());
     }
 
-    public void Exception(Exception ex, bool includeInnerExceptions)
+    public void Exception(Exception ex, bool includeInnerExceptions = true)
     {
       Exception(String.Empty, ex, includeInnerExceptions);
     }

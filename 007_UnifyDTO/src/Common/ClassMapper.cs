@@ -83,41 +83,6 @@ namespace UnifyDTO.Common
         public string ExternalGUID { get; set; }
     }
 
-    /// <summary>
-    /// The leading underscores are kept in the property names, so serializers that use them as
-    /// member names write them out unchanged.
-    /// </summary>
-    public class CreditTxnID
-    {
-        public CreditTxnID()
-        {
-            _useMacro = "";
-            __text = "";
-        }
-
-        public string _useMacro { get; set; }
-        public string __text { get; set; }
-    }
-
-    public class SetCredit
-    {
-        /// <summary>
-        /// CreditTxnID is created here, so a new SetCredit never holds a null credit reference.
-        /// </summary>
-        public SetCredit()
-        {
-            AppliedAmount = "";
-            Override = "";
-            CreditTxnID = new CreditTxnID();
-        }
-
-        public CreditTxnID CreditTxnID { get; set; }
-
-        public string AppliedAmount { get; set; }
-
-        public string Override { get; set; }
-    }
-
     public class LinkToTxn
     {
         public LinkToTxn()

@@ -1,42 +1,6 @@
 namespace UnifyDTO.Request
 {
     /// <summary>
-    /// Identifiers returned for recovering after a failed or interrupted request. All are optional
-    /// strings and null when absent.
-    /// </summary>
-    [System.Xml.Serialization.XmlRoot(ElementName = "ErrorRecovery")]
-    public class ErrorRecovery
-    {
-
-        /// <summary>
-        /// List-object identifier, if the recovery refers to a list entity.
-        /// </summary>
-        [System.Xml.Serialization.XmlElement(ElementName = "ListID")]
-        public string ListID { get; set; }
-
-        [System.Xml.Serialization.XmlElement(ElementName = "OwnerID")]
-        public string OwnerID { get; set; }
-
-        /// <summary>
-        /// Transaction identifier, if the recovery refers to a transaction.
-        /// </summary>
-        [System.Xml.Serialization.XmlElement(ElementName = "TxnID")]
-        public string TxnID { get; set; }
-
-        [System.Xml.Serialization.XmlElement(ElementName = "TxnNumber")]
-        public string TxnNumber { get; set; }
-
-        /// <summary>
-        /// Edit sequence, needed together with TxnID for any later modify of the same object.
-        /// </summary>
-        [System.Xml.Serialization.XmlElement(ElementName = "EditSequence")]
-        public string EditSequence { get; set; }
-
-        [System.Xml.Serialization.XmlElement(ElementName = "ExternalGUID")]
-        public string ExternalGUID { get; set; }
-    }
-
-    /// <summary>
     /// Reply to one purchase-order add. The status is carried in XML attributes, not child
     /// elements. PurchaseOrderRet is null when no order came back, so check the status before using
     /// it.
@@ -57,7 +21,7 @@ namespace UnifyDTO.Request
         /// Present only when the reply includes recovery data; otherwise null.
         /// </summary>
         [System.Xml.Serialization.XmlElement(ElementName = "ErrorRecovery")]
-        public ErrorRecovery ErrorRecovery { get; set; }
+        public UnifyDTO.Common.ErrorRecovery ErrorRecovery { get; set; }
 
 
         /// <summary>

@@ -121,7 +121,7 @@ namespace UnifyDTO.Request
     public class ReceivePaymentAddRs
     {
         public ReceivePaymentRet ReceivePaymentRet { get; set; }
-        public ErrorRecovery ErrorRecovery { get; set; }
+        public UnifyDTO.Common.ErrorRecovery ErrorRecovery { get; set; }
         public string StatusCode { get; set; }
         public string StatusSeverity { get; set; }
         public string StatusMessage { get; set; }

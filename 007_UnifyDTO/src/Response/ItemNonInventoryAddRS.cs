@@ -28,7 +28,7 @@ namespace UnifyDTO.Response
             ExternalGUID = "";
 
             // TimeCreated and TimeModified are not set and stay DateTime.MinValue.
-            DataExtRet = new DataExtRet();
+            DataExtRet = new UnifyDTO.Request.DataExtRet();
             ClassRef = new ObjectRef();
             ParentRef = new ObjectRef();
             UnitOfMeasureSetRef = new ObjectRef();
@@ -143,7 +143,7 @@ namespace UnifyDTO.Response
         /// Gets or sets the data ext ret.
         /// </summary>
         /// <value>The data ext ret.</value>
-        public DataExtRet DataExtRet { get; set; }
+        public UnifyDTO.Request.DataExtRet DataExtRet { get; set; }
     }
 
     /// <summary>
