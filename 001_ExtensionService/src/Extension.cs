@@ -16,12 +16,12 @@ namespace ExtensionService
         /// <summary>
         /// Posts a data set to the service.
         /// </summary>
-        UnifyResponse PostQBDataToExtension(string postData, bool Shoubcompress);
+        UnifyResponse PostQBDataToExtension(string postData, bool Shoubcompress = false);
 
         /// <summary>
         /// Posts a transaction data set to the service.
         /// </summary>
-        UnifyResponse PostTrasactionToExtension(string postData, bool Shoubcompress);
+        UnifyResponse PostTrasactionToExtension(string postData, bool Shoubcompress = false);
 
         /// <summary>
         /// Fetches the pending requests for the client and returns them as JSON.

@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
-namespace Unify.Tests
+namespace UnifyTests
 {
     /// <summary>
     /// Runs one of the program's executables under Mono, with its own temp folder.

@@ -6,7 +6,7 @@ using System.Threading;
 using UnifyUtility.Logging;
 using Xunit;
 
-namespace Unify.Tests
+namespace UnifyTests
 {
     public class LoggingTests
     {

@@ -4,7 +4,7 @@ using System.IO;
 using System.Threading;
 using Xunit;
 
-namespace Unify.Tests
+namespace UnifyTests
 {
     public class PatchProgramTests
     {
