@@ -2,17 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using UnifyUtility.Common;
 using UnifyDTO.Request;
 using UnifyDTO.Response;
-using UnifyUtility.QuickBook;
 using UnifyUtility.Logging;
 using Interop.QBFC16;
-using ACCOUNTINGDAL;
 using UnifyDTO;
 using UnifyDTO.Common;
 using UnifyUtility;
-using UnifyDTO.ExternalDTO.Common;
 
 namespace UnifyAccounting
 {

@@ -5,7 +5,6 @@ using UnifyUtility;
 using UnifyDTO;
 using UnifyUtility.Logging;
 using UnifyDTO.Request;
-using UnifyDTO.Enum;
 using Interop.QBFC16;
 namespace UnifyAccounting
 {

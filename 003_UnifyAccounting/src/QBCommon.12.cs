@@ -5,7 +5,6 @@ namespace UnifyAccounting
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
-    using UnifyAccounting.Controller;
     using UnifyDTO;
     using UnifyDTO.Request;
     using UnifyDTO.Response;
@@ -562,7 +561,7 @@ namespace UnifyAccounting
                                     {
                                         try
                                         {
-                                            if (objAccountingSoftwareDTO.CompanyFileMode == ENQBCompanyAccessMode.OpenSingleUser)
+                                            if (objAccountingSoftwareDTO.CompanyFileMode == (int)QBFileMode.qbFileOpenSingleUser)
                                             {
                                                 this.ticket = this.rp.BeginSession(objAccountingSoftwareDTO.CompanyFileName, QBFileMode.qbFileOpenMultiUser);
                                             }

@@ -7,9 +7,8 @@ using System.Xml;
 using UnifyDTO;
 using UnifyDTO.Request;
 using UnifyDTO.Response;
-using UnifyDTO.Types;
 using UnifyUtility;
-using UnifyUtility.Enums;
+using static UnifyUtility.Enums;
 using UnifyUtility.Logging;
 
 namespace UnifyAccounting

@@ -6,7 +6,7 @@ using UnifyDTO;
 using UnifyDTO.Request;
 using UnifyDTO.Response;
 using UnifyUtility;
-using UnifyUtility.Enums;
+using static UnifyUtility.Enums;
 
 namespace UnifyAccounting
 {
@@ -54,7 +54,7 @@ namespace UnifyAccounting
                             SyncItemResponce.Editsequence = lstSyncItems[i].Editsequence;
                             SyncItemResponce.Status = EnumStatus.Failure.ToString();
                             SyncItemResponce.SyncError = "Required field Listid not found to sync item";
-                            SyncItemResponce.SyncType = (int)EnumItemSyncType.Quantity;
+                            SyncItemResponce.SyncType = (int)InventorySyncType.Quantity;
                             lstSyncResponse.Add(SyncItemResponce);
                             SyncItemResponce = null;
                         }
@@ -123,7 +123,7 @@ namespace UnifyAccounting
                                 SyncItemResponce.Quantity = lstSyncItems[i].QBQtyOnHand;
                                 SyncItemResponce.InventorySiteID = lstSyncItems[i].InventorySiteID;
                             }
-                            SyncItemResponce.SyncType = (int)EnumItemSyncType.Quantity;
+                            SyncItemResponce.SyncType = (int)InventorySyncType.Quantity;
                             lstSyncResponse.Add(SyncItemResponce);
                             SyncItemResponce = null;
                             // The message set is cleared after each item so the next item's
@@ -302,15 +302,15 @@ namespace UnifyAccounting
                 // exception occurs.
                 switch (request.ItemSyncType)
                 {
-                    case ((int)EnumItemSyncType.Price):
+                    case ((int)InventorySyncType.Price):
                         strReturn = SynchItemPrice(objAccountingSoftwareDTO, request, qbSessionManager);
                         break;
-                    case ((int)EnumItemSyncType.Quantity):
+                    case ((int)InventorySyncType.Quantity):
                         strReturn = SynchItemQuantity(objAccountingSoftwareDTO, request, qbSessionManager);
                         break;
                     // The quantity sync runs only after a successful price sync. Its results are
                     // merged into the price responses, matched by StoreItemPrimaryKey.
-                    case ((int)EnumItemSyncType.Price_AND_Quantity):
+                    case ((int)InventorySyncType.Both):
                         strReturn = SynchItemPrice(objAccountingSoftwareDTO, request, qbSessionManager);
                         if (strReturn.Count > 0 && UtilityFunctions.ToStr(strReturn[0]) == "0")
                         {
@@ -334,7 +334,7 @@ namespace UnifyAccounting
                                         }
                                         else
                                         {
-                                            lstResponse[0].SyncType = (int)EnumItemSyncType.Price_AND_Quantity;
+                                            lstResponse[0].SyncType = (int)InventorySyncType.Both;
                                         }
                                         // Quantity, site details and site ID always come from the
                                         // quantity result, whether or not the price step failed

@@ -11,9 +11,7 @@ using Interop.QBFC16;
 using System.Security.Cryptography;
 using UnifyUtility;
 using UnifyUtility.Logging;
-using UnifyUtility.Caching;
 
-using UnifyDL;
 using UnifyDTO;
 using UnifyDTO.Request;
 using UnifyDTO.Response;
@@ -253,7 +251,7 @@ namespace UnifyAccounting
                                                                 // configured mode with single-user. If the retry
                                                                 // also fails, the exception is rethrown, and the
                                                                 // catch below turns it into this order's result.
-                                                                if (objAccountingSoftwareDTO.CompanyFileMode == ENQBCompanyFileOpenMode.qbFileOpenSingleUser)
+                                                                if (objAccountingSoftwareDTO.CompanyFileMode == (int)QBFileMode.qbFileOpenSingleUser)
                                                                 {
                                                                     ticket = rp.BeginSession(objAccountingSoftwareDTO.CompanyFileName, (QBFileMode)Enum.Parse(typeof(QBFileMode), "1"));
                                                                 }
@@ -373,7 +371,7 @@ namespace UnifyAccounting
                                                 {
                                                     try
                                                     {
-                                                        if (objAccountingSoftwareDTO.CompanyFileMode == ENQBCompanyFileOpenMode.qbFileOpenSingleUser)
+                                                        if (objAccountingSoftwareDTO.CompanyFileMode == (int)QBFileMode.qbFileOpenSingleUser)
                                                         {
                                                             ticket = rp.BeginSession(objAccountingSoftwareDTO.CompanyFileName, (QBFileMode)Enum.Parse(typeof(QBFileMode), "1"));
                                                         }

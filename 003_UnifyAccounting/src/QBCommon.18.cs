@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Interop.QBFC16;
 using System.Xml;
-using UnifyUtility.CCLogger;
 using UnifyDTO;
 using UnifyUtility.Logging;
-using UnifyUtility.Configuration;
 
 namespace UnifyAccounting
 {

@@ -161,7 +161,7 @@ namespace UnifyAccounting
                 }
                 // A match writes the found ListID back to the order and caches the full response
                 // under the name.
-                if (objResponseStatusDTO.StatusCode == (int)ResonseStatusEnum.SUCCESS)
+                if (objResponseStatusDTO.StatusCode == (int)Enums.StatusCode.Success)
                 {
                     result = true;
                     QBDCustomerResponse qBDCustomerResponse = (QBDCustomerResponse)objResponseStatusDTO.Data;
@@ -177,7 +177,7 @@ namespace UnifyAccounting
                         objResponseStatusDTO = UpdateCustomerAddress(qbSessionManager, ListQuerySet, objSettingsCustomer, salesOrder.SalesOrderAdd.BillAddress, salesOrder.SalesOrderAdd.ShipAddress, objCustomer, qBDCustomerResponse, myMsgSetResponse, myResponse);
                         // Both outcomes pass the update's message on, and a failed address update
                         // does not change result.
-                        if (objResponseStatusDTO.StatusCode == (int)ResonseStatusEnum.SUCCESS)
+                        if (objResponseStatusDTO.StatusCode == (int)Enums.StatusCode.Success)
                         {
                             msg = objResponseStatusDTO.Message;
                         }

@@ -240,12 +240,13 @@ namespace UnifyAccounting
                 for (int i = 0; i < ListItem.Count; i++)
                 {
                     UnifyDTO.Request.SalesOrderLineAdds objToUpdate = null;
+                    string itemKey = ListItem.ElementAt(i).Key;
                     try
                     {
                         // First throws when no order line carries this name, and the catch skips
                         // that entry. The line name is trimmed before the compare, but the
                         // dictionary key is not.
-                        objToUpdate = salesOrder.SalesOrderAdd.SalesOrderLineAdd.First(dto => dto.ItemRef != null && UnifyDTO.UtilityFunctions.ToStr(dto.ItemRef.FullName).Trim() == UnifyDTO.UtilityFunctions.ToStr(ListItem.ElementAt(i).Key));
+                        objToUpdate = salesOrder.SalesOrderAdd.SalesOrderLineAdd.First(dto => dto.ItemRef != null && UnifyDTO.UtilityFunctions.ToStr(dto.ItemRef.FullName).Trim() == UnifyDTO.UtilityFunctions.ToStr(itemKey));
                     }
                     catch (Exception)
                     {

@@ -8,11 +8,9 @@ namespace UnifyAccounting
     using UnifyDTO.Request;
     using Interop.QBFC16;
     using UnifyUtility;
-    using UnifyUtility.Constants;
     using UnifyUtility.Logging;
     using System.Data;
     using UnifyDTO.Common;
-    using Message = UnifyDTO.Common.Message;
 
     internal partial class QBCommon : IAccounting
     {

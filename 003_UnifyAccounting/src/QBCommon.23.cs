@@ -10,7 +10,6 @@ using UnifyUtility.Logging;
 using UnifyUtility;
 using Interop.QBFC16;
 using Interop.QBXMLRP2;
-using UnifyDTO.Enums;
 
 namespace UnifyAccounting
 {

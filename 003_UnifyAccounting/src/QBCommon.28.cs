@@ -8,7 +8,6 @@ namespace UnifyAccounting
 {
     partial class QBCommon : IAccounting
     {
-        private string groupadjustmentitemname;
 
         /// <summary>
         /// Appends one item-add request to ListQuerySet for the item named obj.Key and records its

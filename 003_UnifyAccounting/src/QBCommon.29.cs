@@ -8,7 +8,6 @@ using System.Linq;
 using Interop.QBFC16;
 using UnifyDTO;
 using UnifyUtility;
-using UnifyUtility.DatabaseUtilities;
 using UnifyDTO.Request;
 using UnifyDTO.Response;
 
@@ -43,7 +42,7 @@ namespace UnifyAccounting
                 objArrarayList = new ArrayList();
                 // The session is always closed in the finally block, including when this method
                 // throws.
-                QBsessionManager = QBCommon.ConnectToQuickBooks(objAccountingSoftwareDTO);
+                QBsessionManager = this.ConnectToQuickBooks(objAccountingSoftwareDTO);
 
                 if (QBsessionManager != null)
                 {
@@ -51,7 +50,7 @@ namespace UnifyAccounting
                     objStoreItemPrimaryKey = new List<string>();
 
                     IMsgSetRequest requestMessageSet = null;
-                    requestMessageSet = QBCommon.GetLatestMessageSetRequestInterface(QBsessionManager, objAccountingSoftwareDTO.BaseVersion);
+                    requestMessageSet = this.GetLatestMessageSetRequestInterface(QBsessionManager, objAccountingSoftwareDTO.BaseVersion);
                     // With roeContinue a failed add does not stop the later requests in the batch.
                     // Every queued request gets its own response, so responses can be matched back
                     // to requests by position.
@@ -380,7 +379,7 @@ namespace UnifyAccounting
                                             // Status code 0 means the add succeeded. Any other
                                             // code is reported as a failed item carrying the
                                             // ledger's status message.
-                                            if(UtilityFunctions.ToInteger(itemResponse.StatusCode) == 0)
+                                            if(UtilityFunctions.ToInt(itemResponse.StatusCode) == 0)
                                             {
                                                 double Temporary = 0;
                                                 // Temporary is always passed as 0. The parser uses
@@ -429,11 +428,11 @@ namespace UnifyAccounting
                                                         // matching the quantity rules used at creation.
                                                         if(itemPostRequest.ItemInventory.Where(dto => dto.ItemFullName == temp[0].ItemFullName).ToList().Count > 0)
                                                         {
-                                                            QBCommon.UpdateQtyInInventorySite(Tracking, QBsessionManager, lstQBDOrderTransactionResponse[lstQBDOrderTransactionResponse.Count - 1].ListID, InventorySiteId, UtilityFunctions.ToDouble(itemPostRequest.ItemInventory.Where(dto => dto.ItemFullName == temp[0].ItemFullName).ToList()[0].StoreQuantity), BinLocation, ref Message);
+                                                            this.UpdateQtyInInventorySite(Tracking, QBsessionManager, lstQBDOrderTransactionResponse[lstQBDOrderTransactionResponse.Count - 1].ListID, InventorySiteId, UtilityFunctions.ToDouble(itemPostRequest.ItemInventory.Where(dto => dto.ItemFullName == temp[0].ItemFullName).ToList()[0].StoreQuantity), BinLocation, ref Message);
                                                         }
                                                         else
                                                         {
-                                                            QBCommon.UpdateQtyInInventorySite(Tracking, QBsessionManager, lstQBDOrderTransactionResponse[lstQBDOrderTransactionResponse.Count - 1].ListID, InventorySiteId, UtilityFunctions.ToDouble(temp[0].Quantity), BinLocation, ref Message);
+                                                            this.UpdateQtyInInventorySite(Tracking, QBsessionManager, lstQBDOrderTransactionResponse[lstQBDOrderTransactionResponse.Count - 1].ListID, InventorySiteId, UtilityFunctions.ToDouble(temp[0].Quantity), BinLocation, ref Message);
                                                         }
                                                         // UpdateQtyInInventorySite may change Message
                                                         // through ref, and the changed text is stored on the
@@ -539,7 +538,7 @@ namespace UnifyAccounting
             {
                 if(QBsessionManager != null)
                 {
-                    QBCommon.DisconnectFromQuickBooks(QBsessionManager);
+                    this.DisconnectFromQuickBooks(QBsessionManager);
                 }
             }
             return objArrarayList;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnifyDTO.Request;
 using UnifyDTO.Response;
-using UnifyDTO.DataModel;
 using UnifyDTO;
 using Interop.QBFC16;
 namespace UnifyAccounting

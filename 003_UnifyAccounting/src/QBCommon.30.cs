@@ -4,8 +4,6 @@ using System.Linq;
 using UnifyDTO;
 using UnifyDTO.Response;
 using DT = UnifyDTO;
-using SDT = UnifyDTO.Response.SDT;
-using UnifyDTO.Request.SDT;
 using UnifyDTO.Request;
 
 using UnifyUtility.Logging;

@@ -7,7 +7,6 @@ using System.Linq;
 using UnifyDTO;
 using UnifyDTO.Request;
 using UnifyUtility;
-using UnifyUtility.Filedata.Common;
 using UnifyUtility.Logging;
 
 namespace UnifyAccounting

@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Linq;
-using UnifyDTO.QBPOSResponse;
 using UnifyUtility.Logging;
 using UnifyUtility;
-using UnifyDTO.QBDResponse;
 using Interop.QBFC16;
 
 using UnifyDTO;

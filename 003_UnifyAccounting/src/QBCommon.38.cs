@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnifyAccounting.Interop.QBXMLRP2;
+using Interop.QBXMLRP2;
 using UnifyDTO;
 using UnifyDTO.Response;
 using UnifyUtility.Logging;
 
 using System.Xml.Serialization;
-using UnifyAccounting.Interop.QBFC16;
+using Interop.QBFC16;
 using UnifyDTO.Request;
 
 #pragma warning disable 219

@@ -4,13 +4,11 @@ using System.Linq;
 using System.Data;
 using Interop.QBFC16;
 using UnifyDTO;
-using UnifyDTO.Collections;
 using UnifyDTO.Response;
 using UnifyDTO.Request;
 using UnifyUtility.Logging;
 using UnifyUtility;
 using System.Data.SqlClient;
-using UnifyUtility.Xml;
 
 namespace UnifyAccounting
 {

@@ -247,7 +247,7 @@ namespace UnifyAccounting
                             accountAddRq.AccountType.SetValue(accountType.Value);
                         } else
                         {
-                            objResponseStatus.StatusCode = (int)ReturnStatusCode.Failed;
+                            objResponseStatus.StatusCode = (int)UnifyUtility.Enums.StatusCode.Failure;
                             objResponseStatus.Message = "Currently we are not supporting this Account type creation in UDE.";
                             objResponseStatus.Data = objResponse;
                             return objResponseStatus;
@@ -266,13 +266,13 @@ namespace UnifyAccounting
                             if (response.StatusCode == 0 && response.Detail != null)
                             {
                                 Interop.QBFC16.IAccountRet account = (Interop.QBFC16.IAccountRet)response.Detail;
-                                objResponseStatus.StatusCode = (int)ReturnStatusCode.Success;
+                                objResponseStatus.StatusCode = (int)UnifyUtility.Enums.StatusCode.Success;
                                 objResponseStatus.Message = response.StatusMessage;
                                 objResponseStatus.Data = ParseQBDAccountResponse(account);
                             }
                             else
                             {
-                                objResponseStatus.StatusCode = Convert.ToInt32(ReturnStatusCode.Failed);
+                                objResponseStatus.StatusCode = Convert.ToInt32(UnifyUtility.Enums.StatusCode.Failure);
                                 objResponseStatus.Message = response.StatusMessage;
                                 objResponseStatus.Data = objResponse;
                             }
@@ -294,7 +294,7 @@ namespace UnifyAccounting
                     sbResponseMessage.Append(strErrorConnecttoQB);
                     sbResponseMessage.Append(ex.Message);
                 }
-                objResponseStatus.StatusCode = Convert.ToInt32(ReturnStatusCode.Failed);
+                objResponseStatus.StatusCode = Convert.ToInt32(UnifyUtility.Enums.StatusCode.Failure);
                 objResponseStatus.Message = sbResponseMessage.ToString();
                 objResponseStatus.Data = objResponse;
             }
@@ -412,7 +412,7 @@ namespace UnifyAccounting
                                         // FoundNotMatching rather than Failed.
                                         if (objAccountAddRq.AccountType.ToUpper() == account.AccountType.GetAsString().ToUpper())
                                         {
-                                            objResponseStatus.StatusCode = (int)ReturnStatusCode.Success;
+                                            objResponseStatus.StatusCode = (int)UnifyUtility.Enums.StatusCode.Success;
                                             objResponseStatus.Message = "Success";
                                         }
                                         else
@@ -421,7 +421,7 @@ namespace UnifyAccounting
                                             // description, currency and type can go into the
                                             // mismatch message.
                                             objResponse = (QBDOtherDataResponse)objResponseStatus.Data;
-                                            objResponseStatus.StatusCode = (int)ReturnStatusCode.FoundNotMatching;
+                                            objResponseStatus.StatusCode = (int)UnifyUtility.Enums.StatusCode.DetailMismatch;
                                             objResponseStatus.Message = $"{objResponse.Description} already exists in accounting with {objResponse.CurrencyType} Currency and {objResponse.Param} type.";
                                         }
                                     }
@@ -429,7 +429,7 @@ namespace UnifyAccounting
                             }
                             else
                             {
-                                objResponseStatus.StatusCode = Convert.ToInt32(ReturnStatusCode.Failed);
+                                objResponseStatus.StatusCode = Convert.ToInt32(UnifyUtility.Enums.StatusCode.Failure);
                                 objResponseStatus.Message = response.StatusMessage;
                                 objResponseStatus.Data = objResponse;
                             }
@@ -449,7 +449,7 @@ namespace UnifyAccounting
                     sbResponseMessage.Append(strErrorConnecttoQB);
                     sbResponseMessage.Append(ex.Message);
                 }
-                objResponseStatus.StatusCode = Convert.ToInt32(ReturnStatusCode.Failed);
+                objResponseStatus.StatusCode = Convert.ToInt32(UnifyUtility.Enums.StatusCode.Failure);
                 objResponseStatus.Message = sbResponseMessage.ToString();
                 objResponseStatus.Data = objResponse;
             }
@@ -485,7 +485,7 @@ namespace UnifyAccounting
                             // FoundNotMatching is not Failed, so an existing account whose type
                             // differs is still added to the returned list next to the ones that
                             // were created or found.
-                            if (objCreateAccountRsp.StatusCode != (int)ReturnStatusCode.Failed)
+                            if (objCreateAccountRsp.StatusCode != (int)UnifyUtility.Enums.StatusCode.Failure)
                             {
                                 lstAccount.Add((UnifyDTO.Response.QBDOtherDataResponse)objCreateAccountRsp.Data);
                             }
@@ -498,14 +498,14 @@ namespace UnifyAccounting
                     // Success is reported even when some or all accounts failed; those failures
                     // only reach the log. If the session, request or account list is missing,
                     // StatusCode and Data stay at their defaults.
-                    objResponseStatus.StatusCode = (int)ReturnStatusCode.Success;
+                    objResponseStatus.StatusCode = (int)UnifyUtility.Enums.StatusCode.Success;
                     objResponseStatus.Message = "Success";
                     objResponseStatus.Data = lstAccount;
                 }
             }
             catch (Exception)
             {
-                objResponseStatus.StatusCode = (int)ReturnStatusCode.Failed;
+                objResponseStatus.StatusCode = (int)UnifyUtility.Enums.StatusCode.Failure;
                 if (connectionmsg != "")
                 {
                     objResponseStatus.Message = "Error :" + connectionmsg;
@@ -573,7 +573,7 @@ namespace UnifyAccounting
                             UnifyDTO.Common.ResponseStatusDTO objStatusTransactionDTO = ValidateJournalRequest(objJournalEntryAdd, sessionManager, objAccountingSoftwareDTO, objOrder);
 
                             //Process for Creating journal if valid
-                            if (objStatusTransactionDTO != null && objStatusTransactionDTO.StatusCode == (int)ReturnStatusCode.Success)
+                            if (objStatusTransactionDTO != null && objStatusTransactionDTO.StatusCode == (int)UnifyUtility.Enums.StatusCode.Success)
                             {
                                 sbResponseMessage.Append(objStatusTransactionDTO.Message);
 
@@ -596,9 +596,9 @@ namespace UnifyAccounting
                                     {
                                         response = responseMsgSet.ResponseList.GetAt(0);
                                         // The status code is compared with
-                                        // ReturnStatusCode.Success, so this works only while that
+                                        // UnifyUtility.Enums.StatusCode.Success, so this works only while that
                                         // member equals QuickBooks' success code of zero.
-                                        if (response.Detail != null && response.StatusCode == (int)ReturnStatusCode.Success)
+                                        if (response.Detail != null && response.StatusCode == (int)UnifyUtility.Enums.StatusCode.Success)
                                         {
                                             Interop.QBFC16.IJournalEntryRet journalEntryRet = (Interop.QBFC16.IJournalEntryRet)response.Detail;
 
@@ -644,13 +644,13 @@ namespace UnifyAccounting
                 // Overall success means only that the batch ran through; each journal's own
                 // IsSynced and message give its result. With no session or no journals, Data stays
                 // null.
-                objResponseStatus.StatusCode = (int)ReturnStatusCode.Success;
+                objResponseStatus.StatusCode = (int)UnifyUtility.Enums.StatusCode.Success;
                 objResponseStatus.Message = "Request SuccessFully Completed.";
                 objResponseStatus.Data = lstOrders;
             }
             catch (Exception)
             {
-                objResponseStatus.StatusCode = (int)ReturnStatusCode.Failed;
+                objResponseStatus.StatusCode = (int)UnifyUtility.Enums.StatusCode.Failure;
                 if (connectionmsg != "")
                 {
                     objResponseStatus.Message = "Error :" + connectionmsg;
@@ -836,7 +836,7 @@ namespace UnifyAccounting
                         if (responseMsgSet.ResponseList != null && responseMsgSet.ResponseList.Count > 0)
                         {
                             response = responseMsgSet.ResponseList.GetAt(0);
-                            if (response.StatusCode == (int)ReturnStatusCode.Success && response.Detail != null)
+                            if (response.StatusCode == (int)UnifyUtility.Enums.StatusCode.Success && response.Detail != null)
                             {
                                 Interop.QBFC16.ICustomerRetList CustomerRetList = (Interop.QBFC16.ICustomerRetList)response.Detail;
                                 // When no customer matches, the status stays at its default and
@@ -844,14 +844,14 @@ namespace UnifyAccounting
                                 if (CustomerRetList != null && CustomerRetList.Count > 0)
                                 {
                                     Interop.QBFC16.ICustomerRet objCustomer = CustomerRetList.GetAt(0);
-                                    objResponseStatus.StatusCode = (int)ReturnStatusCode.Success;
+                                    objResponseStatus.StatusCode = (int)UnifyUtility.Enums.StatusCode.Success;
                                     objResponseStatus.Message = $"Cusomter {FullName} found in QuickBooks";
                                     objResponseStatus.Data = ParseQBDCustomer(objCustomer);
                                 }
                             }
                             else
                             {
-                                objResponseStatus.StatusCode = (int)ReturnStatusCode.Failed;
+                                objResponseStatus.StatusCode = (int)UnifyUtility.Enums.StatusCode.Failure;
                                 objResponseStatus.Message = response.StatusMessage;
                             }
                         }
@@ -860,7 +860,7 @@ namespace UnifyAccounting
             }
             catch (Exception ex)
             {
-                objResponseStatus.StatusCode = (int)ReturnStatusCode.Failed;
+                objResponseStatus.StatusCode = (int)UnifyUtility.Enums.StatusCode.Failure;
                 objResponseStatus.Message = ex.Message;
             }
             return objResponseStatus;

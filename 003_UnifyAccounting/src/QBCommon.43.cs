@@ -9,13 +9,10 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Xml.Serialization;
 using Interop.QBFC16;
-using UnifyDTO.AccountingSoftware;
 using UnifyDTO.Common;
 using UnifyDTO.Request;
 using UnifyDTO.Response;
-using UnifyUtility.Enums;
-using UnifyUtility.IO;
-using DataAccess;
+using static UnifyUtility.Enums;
 using UnifyDTO;
 using UnifyUtility;
 #endregion

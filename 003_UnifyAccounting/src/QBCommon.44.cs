@@ -335,19 +335,19 @@ namespace UnifyAccounting
                     // errors are raised.
                     if (ex.Message.ToUpper().Contains("A MODAL DIALOG BOX"))
                     {
-                        connectionmsg = Enums.ShowMsgComeFromUDE.A_MODAL_DIALOG_BOX.ToString();
+                        connectionmsg = Enums.ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR_MODAL_BOX.ToString();
                         sessionManager.CloseConnection();
                         sessionManager = null;
                     }
                     else if (ex.Message.ToUpper().Contains("THIS APPLICATION IS NOT ALLOWED TO LOG INTO THIS QUICKBOOKS COMPANY DATA FILE AUTOMATICALLY"))
                     {
-                        connectionmsg = Enums.ShowMsgComeFromUDE.APP_IS_NOT_ALLOWD.ToString();
+                        connectionmsg = Enums.ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR_DUE_PERMISSION_FOR_AUTOLOGIN.ToString();
                         sessionManager.CloseConnection();
                         sessionManager = null;
                     }
                     else if (ex.Message.ToUpper().Contains("COULD NOT START QUICKBOOKS") || ex.Message.ToUpper().Contains("QBSDKLOG.TXT") || ex.Message.ToUpper().Contains("THE RPC SERVER IS UNAVAILABLE"))
                     {
-                        connectionmsg = Enums.ShowMsgComeFromUDE.QB_NOT_RUNNING.ToString();
+                        connectionmsg = Enums.ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR.ToString();
                         sessionManager.CloseConnection();
                         sessionManager = null;
                     }

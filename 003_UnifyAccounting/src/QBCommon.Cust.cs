@@ -4,7 +4,6 @@ using System.Linq;
 using UnifyUtility;
 using UnifyDTO;
 using UnifyUtility.Logging;
-using UnifyAccounting.Helpers;
 using UnifyDTO.Request;
 using UnifyDTO.Response;
 using Interop.QBFC16;

@@ -6,10 +6,8 @@ using System.Data;
 using UnifyDTO;
 using UnifyDTO.Common;
 using UnifyDTO.Request;
-using UnifyUtility.Common;
 using UnifyUtility.Logging;
-using UnifyDTO.UserPrivilege;
-using UnifyUtility.Enums;
+using static UnifyUtility.Enums;
 
 namespace UnifyAccounting
 {
@@ -390,19 +388,19 @@ namespace UnifyAccounting
                 // Changes to the SDK wording would send them to the generic branch.
                 if (ex.Message.ToUpper().Contains("A MODAL DIALOG BOX"))
                 {
-                    connectionmsg = ShowMsgComeFromUDE.QBClose.ToString();
+                    connectionmsg = ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR_MODAL_BOX.ToString();
                     arrEcheck.Add(false);
                     arrEcheck.Add("Connection to QuickBooks failed! Please try again. Possible Reason:" + connectionmsg.ToString());
                 }
                 else if (ex.Message.ToUpper().Contains("THIS APPLICATION IS NOT ALLOWED TO LOG INTO THIS QUICKBOOKS COMPANY DATA FILE AUTOMATICALLY"))
                 {
-                    connectionmsg = ShowMsgComeFromUDE.QBUsernameChange.ToString();
+                    connectionmsg = ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR_DUE_PERMISSION_FOR_AUTOLOGIN.ToString();
                     arrEcheck.Add(false);
                     arrEcheck.Add("Connection to QuickBooks failed! Please try again. Possible Reason:" + connectionmsg.ToString());
                 }
                 else if (ex.Message.ToUpper().Contains("COULD NOT START QUICKBOOKS") || ex.Message.ToUpper().Contains("QBSDKLOG.TXT") || ex.Message.ToUpper().Contains("THE RPC SERVER IS UNAVAILABLE"))
                 {
-                    connectionmsg = ShowMsgComeFromUDE.QBOpen.ToString();
+                    connectionmsg = ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR.ToString();
                     arrEcheck.Add(false);
                     arrEcheck.Add("Connection to QuickBooks failed! Please try again. Possible Reason:" + connectionmsg.ToString());
                 }
@@ -523,19 +521,19 @@ namespace UnifyAccounting
                 else if (ex.Message.ToUpper().Contains("A MODAL DIALOG BOX"))
                 {
                     // These known failures close the connection without calling EndSession.
-                    connectionmsg = ShowMsgComeFromUDE.QBClose.ToString();
+                    connectionmsg = ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR_MODAL_BOX.ToString();
                     sessionManager.CloseConnection();
                     sessionManager = null;
                 }
                 else if (ex.Message.ToUpper().Contains("THIS APPLICATION IS NOT ALLOWED TO LOG INTO THIS QUICKBOOKS COMPANY DATA FILE AUTOMATICALLY"))
                 {
-                    connectionmsg = ShowMsgComeFromUDE.QBUsernameChange.ToString();
+                    connectionmsg = ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR_DUE_PERMISSION_FOR_AUTOLOGIN.ToString();
                     sessionManager.CloseConnection();
                     sessionManager = null;
                 }
                 else if (ex.Message.ToUpper().Contains("COULD NOT START QUICKBOOKS") || ex.Message.ToUpper().Contains("QBSDKLOG.TXT") || ex.Message.ToUpper().Contains("THE RPC SERVER IS UNAVAILABLE"))
                 {
-                    connectionmsg = ShowMsgComeFromUDE.QBOpen.ToString();
+                    connectionmsg = ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR.ToString();
                     sessionManager.CloseConnection();
                     sessionManager = null;
                 }

@@ -11,7 +11,7 @@ using QBPOSFC3Lib;
 using Interop.QBPOSXMLRPLIB;
 using Interop.QBXMLRP2;
 using UnifyUtility;
-using UnifyUtility.Enums;
+using static UnifyUtility.Enums;
 using UnifyDTO;
 using UnifyDTO.Request;
 using UnifyDTO.Response;
@@ -86,7 +86,7 @@ namespace UnifyAccounting
             ArrayList lstToReturn = new ArrayList();
             // This instance is replaced by the one ConnectToQuickBooks returns, so the object
             // created here is only a placeholder for the finally block.
-            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = (QBPOSFC3Lib.QBPOSSessionManager)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("14BEF626-20DB-49E6-BCF1-2175639EF1F2")));
+            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = new QBPOSFC3Lib.QBPOSSessionManager();
 
             try
             {
@@ -127,7 +127,7 @@ namespace UnifyAccounting
             {
                 // The COM session manager is created once and reused across calls.
                 if (sessionManager == null)
-                    sessionManager = (QBPOSFC3Lib.QBPOSSessionManager)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("14BEF626-20DB-49E6-BCF1-2175639EF1F2")));
+                    sessionManager = new QBPOSFC3Lib.QBPOSSessionManager();
                 sessionManager.OpenConnection(appID, applicationName);
                 // Session string format: "Computer Name=SRV;Company Data=Shop;Version=11".
                 // ServerName and CompanyFileName must be non-null, or Trim throws before any
@@ -301,7 +301,7 @@ namespace UnifyAccounting
                 
             try
             {
-                rp = (Interop.QBPOSXMLRPLIB.RequestProcessor)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("1007BD12-7593-460D-87F5-D8408D8EF91E")));
+                rp = new Interop.QBPOSXMLRPLIB.RequestProcessor();
                 // The second argument is a different application name from the one the QBFC
                 // session uses.
                 rp.OpenConnection(appID, "Unify_Enterprise");
@@ -533,7 +533,7 @@ namespace UnifyAccounting
         {
             // This placeholder is overwritten by ConnectToQuickBooks. It exists so the finally
             // block always has an object to disconnect.
-            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = (QBPOSFC3Lib.QBPOSSessionManager)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("14BEF626-20DB-49E6-BCF1-2175639EF1F2")));
+            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = new QBPOSFC3Lib.QBPOSSessionManager();
 
             List<QBDCustomerResponse> lstQBCustomerDTO = new List<QBDCustomerResponse>();
             ArrayList OutputResult = new ArrayList();
@@ -1228,7 +1228,7 @@ namespace UnifyAccounting
             long int_actual_count = 0;
             long int_total_count = 0;
 
-            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = (QBPOSFC3Lib.QBPOSSessionManager)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("14BEF626-20DB-49E6-BCF1-2175639EF1F2")));
+            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = new QBPOSFC3Lib.QBPOSSessionManager();
             try
             {
                 SessionManagerMain = ConnectToQuickBooks(objAccountingSoftwareDTO, appID);
@@ -1766,7 +1766,7 @@ namespace UnifyAccounting
         {
             List<QBDOtherDataResponse> OutputResult = new List<QBDOtherDataResponse>();
             QBDOtherDataResponse objSalesTransactionResponse = new QBDOtherDataResponse();
-            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = (QBPOSFC3Lib.QBPOSSessionManager)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("14BEF626-20DB-49E6-BCF1-2175639EF1F2")));
+            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = new QBPOSFC3Lib.QBPOSSessionManager();
             ArrayList lstResult = null;
             try
             {
@@ -2444,7 +2444,7 @@ namespace UnifyAccounting
                                                 // DTO enum names.
                                                 if (rp2 == null)
                                                 {
-                                                    rp2 = (Interop.QBXMLRP2.RequestProcessor2)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("45F5708E-3B43-4FA8-BE7E-A5F1849214CB")));
+                                                    rp2 = new Interop.QBXMLRP2.RequestProcessor2();
                                                     rp2.OpenConnection2(app_ID, app_ID, (QBXMLRPConnectionType)Enum.Parse(typeof(QBXMLRPConnectionType), objAccountingSoftwareDTO.ENConnectionType.ToString()));
                                                     ticket = rp2.BeginSession(objAccountingSoftwareDTO.CompanyFileName, (QBFileMode)Enum.Parse(typeof(QBFileMode), objAccountingSoftwareDTO.CompanyFileMode.ToString()));
                                                 }
@@ -2488,7 +2488,7 @@ namespace UnifyAccounting
                                     {
                                         if (rp2 == null)
                                         {
-                                            rp2 = (Interop.QBXMLRP2.RequestProcessor2)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("45F5708E-3B43-4FA8-BE7E-A5F1849214CB")));
+                                            rp2 = new Interop.QBXMLRP2.RequestProcessor2();
                                             rp2.OpenConnection2(app_ID, app_ID, (QBXMLRPConnectionType)Enum.Parse(typeof(QBXMLRPConnectionType), objAccountingSoftwareDTO.ENConnectionType.ToString()));
                                             ticket = rp2.BeginSession(objAccountingSoftwareDTO.CompanyFileName, (QBFileMode)Enum.Parse(typeof(QBFileMode), objAccountingSoftwareDTO.CompanyFileMode.ToString()));
                                         }
@@ -2972,7 +2972,7 @@ namespace UnifyAccounting
 
                     ItemInventoryMod.ListID.SetValue(request.ItemToSync[i].ListID);
 
-                    if (request.ItemSyncType == (int)EnumSyncItemType.Price || request.ItemSyncType == (int)EnumSyncItemType.PriceAndQty)
+                    if (request.ItemSyncType == (int)InventorySyncType.Price || request.ItemSyncType == (int)InventorySyncType.Both)
                     {
                         // An unknown price level name writes Price1.
                         switch (request.ItemToSync[i].PriceLevel)
@@ -2998,7 +2998,7 @@ namespace UnifyAccounting
                         }
                     }
 
-                    if (request.ItemSyncType == (int)EnumSyncItemType.Quantity || request.ItemSyncType == (int)EnumSyncItemType.PriceAndQty)
+                    if (request.ItemSyncType == (int)InventorySyncType.Quantity || request.ItemSyncType == (int)InventorySyncType.Both)
                     {
                         // Non-inventory and service items never get a stock change. ItemType must
                         // be non-null, or ToUpper throws.

@@ -6,7 +6,6 @@ using System.Data;
 using UnifyDTO;
 using UnifyDAO;
 using UnifyAccounting;
-using UnifyUtility.Enums;
 using UnifyUtility;
 using UnifyUtility.Logging;
 using ExtensionService;
@@ -3276,26 +3275,26 @@ namespace UnifyController
             // case the service is asked to show it.
             if (arr != null && arr.Count > 2)
             {
-                if (UtilityFunctions.ToStr(arr[2]) == Enums.ShowMsgComeFromUDE.DeleteTransactionFromUI.ToString())
+                if (UtilityFunctions.ToStr(arr[2]) == Enums.ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR_MODAL_BOX.ToString())
                 {
                     CommonUtility.Ballonmsg = MSG_QUICKBOOKS_CONNECTION_ERROR_MODAL_BOX;
-                    AskUnifyToShowMessageForQucikBooksConnectionFailed(Enums.ShowMsgComeFromUDE.DeleteTransactionFromUI.ToString(), ExtensionID);
+                    AskUnifyToShowMessageForQucikBooksConnectionFailed(Enums.ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR_MODAL_BOX.ToString(), ExtensionID);
                     deleShowBallonIcon(null);
                     return;
                 }
             }
             if (arr != null && arr.Count > 2)
             {
-                if (UtilityFunctions.ToStr(arr[2]) == Enums.ShowMsgComeFromUDE.DeleteThisTransactionQBOpenMessage.ToString())
+                if (UtilityFunctions.ToStr(arr[2]) == Enums.ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR_DUE_PERMISSION_FOR_AUTOLOGIN.ToString())
                 {
                     CommonUtility.Ballonmsg = MSG_QUICKBOOKS_CONNECTION_ERROR_DUE_PERMISSION_FOR_AUTOLOGIN;
-                    AskUnifyToShowMessageForQucikBooksConnectionFailed(Enums.ShowMsgComeFromUDE.DeleteThisTransactionQBOpenMessage.ToString(), ExtensionID);
+                    AskUnifyToShowMessageForQucikBooksConnectionFailed(Enums.ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR_DUE_PERMISSION_FOR_AUTOLOGIN.ToString(), ExtensionID);
                     deleShowBallonIcon(null);
                     return;
                 }
             }
             CommonUtility.Ballonmsg = string.Format(strErrortoPost, msgarg1, msgarg2) + msgarg3;
-            AskUnifyToShowMessageForQucikBooksConnectionFailed(Enums.ShowMsgComeFromUDE.Others.ToString(), ExtensionID);
+            AskUnifyToShowMessageForQucikBooksConnectionFailed(Enums.ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR.ToString(), ExtensionID);
             deleShowBallonIcon(null);
         }
 
@@ -3404,15 +3403,15 @@ namespace UnifyController
                 // Unrecognised messages are passed through unchanged.
                 if (objMsgdtoTmp != null && !objMsgdtoTmp.Status && !String.IsNullOrEmpty(objMsgdtoTmp.Message))
                 {
-                    if (objMsgdtoTmp.Message.Contains(Enums.ShowMsgComeFromUDE.DeleteTransactionFromUI.ToString()))
+                    if (objMsgdtoTmp.Message.Contains(Enums.ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR_MODAL_BOX.ToString()))
                     {
                         objMsgdtoTmp.Message = MSG_QUICKBOOKS_CONNECTION_ERROR_MODAL_BOX;
                     }
-                    else if (objMsgdtoTmp.Message.Contains(Enums.ShowMsgComeFromUDE.DeleteThisTransactionQBOpenMessage.ToString()))
+                    else if (objMsgdtoTmp.Message.Contains(Enums.ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR_DUE_PERMISSION_FOR_AUTOLOGIN.ToString()))
                     {
                         objMsgdtoTmp.Message = MSG_QUICKBOOKS_CONNECTION_ERROR_DUE_PERMISSION_FOR_AUTOLOGIN;
                     }
-                    else if (objMsgdtoTmp.Message.Contains(Enums.ShowMsgComeFromUDE.Others.ToString()))
+                    else if (objMsgdtoTmp.Message.Contains(Enums.ShowMsgComeFromUDE.QUICKBOOKS_CONNECTION_ERROR.ToString()))
                     {
                         objMsgdtoTmp.Message = MSG_QUICKBOOKS_CONNECTION_ERROR;
                     }

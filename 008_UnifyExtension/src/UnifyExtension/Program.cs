@@ -1,0 +1,54 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using UnifyUtility;
+using UnifyUtility.Logging;
+
+namespace UnifyExtension
+{
+    static class Program
+    {
+        public const string SettingsFileName = "apiconfig.xml";
+
+        [STAThread]
+        static void Main()
+        {
+            string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            XElement settings = LoadSettings(Path.Combine(baseDirectory, SettingsFileName));
+            Directory.CreateDirectory(Path.Combine(baseDirectory, "DB"));
+            Directory.CreateDirectory(Path.Combine(baseDirectory, "ErrorLog"));
+            LogFile logFile = new LogFile(Path.Combine(baseDirectory, "ErrorLog", "UnifyExtension.log"));
+            LogManager.GetLogger().AddListener(logFile);
+            LogManager.GetLogger().AddListener(new RollbarLogListener((string)settings.Element("RollbarToken") ?? ""));
+            try
+            {
+                Application.EnableVisualStyles();
+                Application.Run(new MainForm());
+            }
+            finally
+            {
+                ApplicationEnvironment.ReleaseWorkflowSemaphore();
+                logFile.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Reads the settings file, one element a setting, into the CommonUtility field of the same
+        /// name; elements that name no field are left to their readers.
+        /// </summary>
+        public static XElement LoadSettings(string path)
+        {
+            XElement settings = XDocument.Load(path).Root;
+            foreach (XElement setting in settings.Elements())
+            {
+                FieldInfo field = typeof(CommonUtility).GetField(setting.Name.LocalName, BindingFlags.Public | BindingFlags.Static);
+                if (field != null && !field.IsLiteral)
+                    field.SetValue(null, Convert.ChangeType(setting.Value.Trim(), field.FieldType, CultureInfo.InvariantCulture));
+            }
+            return settings;
+        }
+    }
+}
