@@ -22,17 +22,17 @@ namespace UnifyExtension
 
         private readonly ExtensionController m_Controller = new ExtensionController();
         private readonly System.Timers.Timer m_PollTimer = new System.Timers.Timer(PollInterval) { AutoReset = false };
-        private readonly TextBox m_UserName = new TextBox { Left = 110, Top = 15, Width = 200 };
-        private readonly TextBox m_Password = new TextBox { Left = 110, Top = 45, Width = 200, UseSystemPasswordChar = true };
-        private readonly Button m_SignIn = new Button { Text = "Sign in", Left = 110, Top = 80, Width = 95 };
-        private readonly Button m_TestQuickBooks = new Button { Text = "Test QuickBooks", Left = 215, Top = 80, Width = 95 };
-        private readonly Label m_Message = new Label { Left = 15, Top = 115, Width = 300, Height = 60 };
+        private readonly TextBox m_UserName = new TextBox { Left = 110, Top = 15, Width = 250 };
+        private readonly TextBox m_Password = new TextBox { Left = 110, Top = 45, Width = 250, UseSystemPasswordChar = true };
+        private readonly Button m_SignIn = new Button { Text = "Sign in", Left = 110, Top = 80, Width = 120 };
+        private readonly Button m_TestQuickBooks = new Button { Text = "Test QuickBooks", Left = 240, Top = 80, Width = 120 };
+        private readonly Label m_Message = new Label { Left = 15, Top = 115, Width = 350, Height = 60 };
         private volatile bool m_Polling;
 
         public MainForm()
         {
             Text = "Unify Extension";
-            ClientSize = new Size(330, 185);
+            ClientSize = new Size(380, 185);
             Controls.Add(new Label { Text = "User name", Left = 15, Top = 18, Width = 90 });
             Controls.Add(new Label { Text = "Password", Left = 15, Top = 48, Width = 90 });
             Controls.AddRange(new Control[] { m_UserName, m_Password, m_SignIn, m_TestQuickBooks, m_Message });

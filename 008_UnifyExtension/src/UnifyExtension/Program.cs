@@ -9,7 +9,7 @@ using UnifyUtility.Logging;
 
 namespace UnifyExtension
 {
-    static class Program
+    public static class Program
     {
         public const string SettingsFileName = "apiconfig.xml";
 
@@ -17,9 +17,7 @@ namespace UnifyExtension
         static void Main()
         {
             string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            XElement settings = LoadSettings(Path.Combine(baseDirectory, SettingsFileName));
-            Directory.CreateDirectory(Path.Combine(baseDirectory, "DB"));
-            Directory.CreateDirectory(Path.Combine(baseDirectory, "ErrorLog"));
+            XElement settings = Prepare(baseDirectory);
             LogFile logFile = new LogFile(Path.Combine(baseDirectory, "ErrorLog", "UnifyExtension.log"));
             LogManager.GetLogger().AddListener(logFile);
             LogManager.GetLogger().AddListener(new RollbarLogListener((string)settings.Element("RollbarToken") ?? ""));
@@ -37,11 +35,14 @@ namespace UnifyExtension
 
         /// <summary>
         /// Reads the settings file, one element a setting, into the CommonUtility field of the same
-        /// name; elements that name no field are left to their readers.
+        /// name (elements that name no field are left to their readers), and makes the folders the
+        /// program writes to.
         /// </summary>
-        public static XElement LoadSettings(string path)
+        public static XElement Prepare(string baseDirectory)
         {
-            XElement settings = XDocument.Load(path).Root;
+            Directory.CreateDirectory(Path.Combine(baseDirectory, "DB"));
+            Directory.CreateDirectory(Path.Combine(baseDirectory, "ErrorLog"));
+            XElement settings = XDocument.Load(Path.Combine(baseDirectory, SettingsFileName)).Root;
             foreach (XElement setting in settings.Elements())
             {
                 FieldInfo field = typeof(CommonUtility).GetField(setting.Name.LocalName, BindingFlags.Public | BindingFlags.Static);
