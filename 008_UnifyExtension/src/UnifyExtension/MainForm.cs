@@ -47,6 +47,7 @@ namespace UnifyExtension
 
             m_Controller.deleShowBallonIcon = sender => OnBalloon(CommonUtility.Ballonmsg);
             m_PollTimer.Elapsed += (s, e) => Poll();
+            Load += (s, e) => { if (!string.IsNullOrEmpty(CommonUtility.ClientID)) StartPolling(); };
             FormClosed += (s, e) => { m_Polling = false; m_PollTimer.Dispose(); TrayIcon.Dispose(); };
         }
 
@@ -58,11 +59,17 @@ namespace UnifyExtension
             ShowMessage(result);
             if (result != null && result.Status)
             {
-                m_Polling = true;
-                m_PollTimer.Interval = 1;
-                m_PollTimer.Start();
+                Program.SaveClientID(AppDomain.CurrentDomain.BaseDirectory);
+                StartPolling();
             }
             return result;
+        }
+
+        private void StartPolling()
+        {
+            m_Polling = true;
+            m_PollTimer.Interval = 1;
+            m_PollTimer.Start();
         }
 
         /// <summary>

@@ -42,6 +42,7 @@ namespace UnifyExtension
         {
             Directory.CreateDirectory(Path.Combine(baseDirectory, "DB"));
             Directory.CreateDirectory(Path.Combine(baseDirectory, "ErrorLog"));
+            CommonUtility.Appversion = typeof(Program).Assembly.GetName().Version.ToString();
             XElement settings = XDocument.Load(Path.Combine(baseDirectory, SettingsFileName)).Root;
             foreach (XElement setting in settings.Elements())
             {
@@ -50,6 +51,17 @@ namespace UnifyExtension
                     field.SetValue(null, Convert.ChangeType(setting.Value.Trim(), field.FieldType, CultureInfo.InvariantCulture));
             }
             return settings;
+        }
+
+        /// <summary>
+        /// Keeps the client id the service gave at sign-in, so that the next start polls at once.
+        /// </summary>
+        public static void SaveClientID(string baseDirectory)
+        {
+            string path = Path.Combine(baseDirectory, SettingsFileName);
+            XDocument document = XDocument.Load(path);
+            document.Root.SetElementValue("ClientID", CommonUtility.ClientID);
+            document.Save(path);
         }
     }
 }
