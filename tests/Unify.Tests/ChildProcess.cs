@@ -18,6 +18,12 @@ namespace UnifyTests
             return path;
         }
 
+        /// <summary>
+        /// Started processes stay referenced, so their output pipes stay open for the programs
+        /// they start in turn.
+        /// </summary>
+        private static readonly System.Collections.Generic.List<Process> s_Started = new System.Collections.Generic.List<Process>();
+
         public static Process Start(string exe, string arguments, string tempFolder)
         {
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(BinFolder, exe) + "\" " + arguments)
@@ -33,6 +39,7 @@ namespace UnifyTests
             process.ErrorDataReceived += (s, e) => { };
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
+            s_Started.Add(process);
             return process;
         }
 

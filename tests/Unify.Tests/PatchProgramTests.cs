@@ -30,11 +30,9 @@ namespace UnifyTests
             File.WriteAllText(Path.Combine(temp, "Ralnoza_Auto_Update.tmp"), "UDE_AutoUpdate_UnifyExtensionKilled");
             try
             {
-                using (var upgrade = ChildProcess.Start("UnifyUpgrade.exe", "\"\\\"" + install + "\\\"\" demo demo@example.com id1", temp))
-                {
-                    Assert.True(upgrade.WaitForExit(60000), "UnifyUpgrade did not end");
-                    Assert.Equal(0, upgrade.ExitCode);
-                }
+                var upgrade = ChildProcess.Start("UnifyUpgrade.exe", "\"\\\"" + install + "\\\"\" demo demo@example.com id1", temp);
+                Assert.True(upgrade.WaitForExit(60000), "UnifyUpgrade did not end");
+                Assert.Equal(0, upgrade.ExitCode);
                 Assert.Equal("new", File.ReadAllText(Path.Combine(install, "UnifyDTO.dll")));
                 Assert.Equal("new image", File.ReadAllText(Path.Combine(install, "Images", "logo.txt")));
                 Assert.Equal("user settings", File.ReadAllText(Path.Combine(install, "apiconfig.xml")));
@@ -64,13 +62,11 @@ namespace UnifyTests
             string started = Path.Combine(temp, "started.txt");
             ChildProcess.WriteScript(Path.Combine(install, "UnifyExtension.exe"), "echo started >> \"" + started + "\"");
 
-            using (var copier = ChildProcess.Start("UnifyFileCopier.exe", "\"\\\"" + install + "\\\"\" a.dll", temp))
-            {
-                // Under Mono the started program is named "mono", so the copier's check by process
-                // name never finds it and it ends on a message box: the test stops it there.
-                for (int i = 0; i < 100 && !File.Exists(started); i++) Thread.Sleep(100);
-                if (!copier.HasExited) copier.Kill();
-            }
+            var copier = ChildProcess.Start("UnifyFileCopier.exe", "\"\\\"" + install + "\\\"\" a.dll", temp);
+            // Under Mono the started program is named "mono", so the copier's check by process
+            // name never finds it and it ends on a message box: the test stops it there.
+            for (int i = 0; i < 100 && !File.Exists(started); i++) Thread.Sleep(100);
+            if (!copier.HasExited) copier.Kill();
             Assert.True(File.Exists(started), "UnifyExtension.exe was not started");
             Assert.Equal("new a", File.ReadAllText(Path.Combine(install, "a.dll")));
             Assert.Equal("old b", File.ReadAllText(Path.Combine(install, "b.dll")));

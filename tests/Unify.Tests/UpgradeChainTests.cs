@@ -41,10 +41,8 @@ namespace UnifyTests
                 string log = Path.Combine(install, "ErrorLog", "UnifyExtension.log");
                 try
                 {
-                    using (var program = ChildProcess.Start(Path.Combine(install, "UnifyExtension.exe"), "", temp))
-                    {
-                        Assert.True(program.WaitForExit(60000), "the program did not end for the upgrade");
-                    }
+                    var program = ChildProcess.Start(Path.Combine(install, "UnifyExtension.exe"), "", temp);
+                    Assert.True(program.WaitForExit(60000), "the program did not end for the upgrade");
                     for (int i = 0; i < 600 && !(File.Exists(log) && Regex.Matches(File.ReadAllText(log), "Balloon: Start getting Request").Count >= 2); i++) Thread.Sleep(100);
 
                     Assert.Equal("9.9", File.ReadAllText(Path.Combine(install, "patch-note.txt")));
