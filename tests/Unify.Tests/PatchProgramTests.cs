@@ -27,7 +27,7 @@ namespace UnifyTests
             File.WriteAllText(locked, "old locked");
             Process.Start("chattr", "+i \"" + locked + "\"").WaitForExit();
             // The main program's word that it has ended, which the upgrade waits for.
-            File.WriteAllText(Path.Combine(temp, "Ralnoza_Auto_Update.tmp"), "UDE_AutoUpdate_UnifyExtensionKilled");
+            File.WriteAllText(Path.Combine(temp, Path.GetFileName(UnifyAutoUpdateLib.AutoUpdater.TempMainnotificationMessagePath.Replace("\\", "/"))), "UDE_AutoUpdate_UnifyExtensionKilled");
             try
             {
                 var upgrade = ChildProcess.Start("UnifyUpgrade.exe", "\"\\\"" + install + "\\\"\" demo demo@example.com id1", temp);

@@ -14,7 +14,7 @@ namespace UnifyTests
     {
         private readonly Process m_Process;
 
-        public QueueServer()
+        public QueueServer(params string[] settings)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -24,7 +24,7 @@ namespace UnifyTests
             string sample = Path.Combine(ChildProcess.BinFolder, "..", "stubs", "QueueService");
             File.Copy(Path.Combine(sample, "data", "users.json"), Path.Combine(DataFolder, "users.json"));
             m_Process = ChildProcess.Start(Path.Combine("QueueService", "QueueService.exe"),
-                "\"" + Path.Combine(sample, "QueueService.settings") + "\" Port=" + Port + " DataFolder=\"" + DataFolder + "\" RetrySeconds=0", DataFolder);
+                "\"" + Path.Combine(sample, "QueueService.settings") + "\" Port=" + Port + " DataFolder=\"" + DataFolder + "\" RetrySeconds=0 " + string.Join(" ", settings), DataFolder);
             for (int i = 0; i < 100; i++)
             {
                 try { using (new TcpClient("127.0.0.1", Port)) return; }

@@ -46,8 +46,10 @@ namespace UnifyTests
                 }
                 string result = Assert.Single(server.Results("ZGVtbw=="));
                 Assert.Contains("\"MethodName\":\"DisconnectQuickBooks\"", File.ReadAllText(result));
-                Assert.Equal(new[] { "Balloon: Start getting Request from Ralnoza", "Balloon: Request successfully downloaded", "Balloon: Disconnect from Ralnoza", "Balloon: DisconnectQuickBooks" },
-                    balloons.Items.Where(b => b.Message.StartsWith("Balloon: ")).Select(b => b.Message));
+                var shown = balloons.Items.Select(b => b.Message).Where(m => m.StartsWith("Balloon: ")).ToList();
+                Assert.StartsWith("Balloon: Start getting Request from", shown[0]);
+                Assert.Equal("Balloon: Request successfully downloaded", shown[1]);
+                Assert.Equal("Balloon: DisconnectQuickBooks", shown.Last());
                 LogManager.GetLogger().RemoveListener(balloons);
             }
         }

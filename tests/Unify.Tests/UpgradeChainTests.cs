@@ -54,6 +54,7 @@ namespace UnifyTests
                 finally
                 {
                     Process.Start("pkill", "-f \"" + temp + "\"").WaitForExit();
+                    Directory.Delete(temp, true);
                 }
             }
         }

@@ -29,6 +29,7 @@ namespace QueueService
         static string dataFolder;
         static int jobsPerPoll = 10;
         static int retrySeconds = 60;
+        static string disconnectedMessage;
 
         /// <summary>
         /// Job file -> when it was last handed out. A job stays queued until its result arrives,
@@ -60,7 +61,8 @@ namespace QueueService
             dataFolder = Path.Combine(baseFolder, Setting(settings, "DataFolder", "data"));
             jobsPerPoll = int.Parse(Setting(settings, "JobsPerPoll", "10"));
             retrySeconds = int.Parse(Setting(settings, "RetrySeconds", "60"));
-            foreach (string sub in new[] { "jobs", "results", "done", "files" })
+            disconnectedMessage = Setting(settings, "DisconnectedMessage", "User is disconnected from QuickBooks.");
+            foreach (string sub in new[] { "jobs", "results", "done", "files", "disconnected" })
             {
                 Directory.CreateDirectory(Path.Combine(dataFolder, sub));
             }
@@ -183,6 +185,7 @@ namespace QueueService
                 res.ClientID = user.ClientID;
                 res.ClientSecret = user.ClientSecret;
                 res.ResponseMessage = "Signed in successfully.";
+                File.Delete(Path.Combine(dataFolder, "disconnected", SafeName(user.ClientID)));
                 note = "signed in " + user.UserName;
             }
             return res;
@@ -304,6 +307,10 @@ namespace QueueService
             {
                 res.Message = "The body is not a readable ExtensionResponse.";
             }
+            else if (File.Exists(Path.Combine(dataFolder, "disconnected", SafeName(clientID))))
+            {
+                res.Message = disconnectedMessage;
+            }
             else
             {
                 try
@@ -332,6 +339,12 @@ namespace QueueService
             res.Status = true;
             res.Message = "Result stored.";
             note = "stored " + name;
+            // The client has disconnected from QuickBooks: its later results are refused until it
+            // signs in again.
+            if (result.MethodName == "DisconnectQuickBooks")
+            {
+                File.WriteAllText(Path.Combine(dataFolder, "disconnected", SafeName(clientID)), result.RequestID ?? "");
+            }
 
             // The job is done when its own result arrives: same RequestID and MethodName (a
             // transaction also posts the customers and items it created under its RequestID).
