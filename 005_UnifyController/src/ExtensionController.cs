@@ -2305,11 +2305,7 @@ namespace UnifyController
                                         }
                                         else
                                         {
-                                            // On failure, lstResponse is passed in as whatever an
-                                            // earlier case left there, not the account result, so
-                                            // the message chosen by setmsgfoUnify may not reflect
-                                            // this failure.
-                                            setmsgfoUnify(lstResponse, "Posting", "Account", "", ExtensionID);
+                                            setmsgfoUnify(new ArrayList { Acctresponsestatus?.StatusCode, "", Acctresponsestatus?.Message }, "Posting", "Account", "", ExtensionID);
                                             return null;
                                         }
 
@@ -2336,7 +2332,7 @@ namespace UnifyController
                                         }
                                         else
                                         {
-                                            setmsgfoUnify(lstResponse, "Posting", "Journal Transaction", "", ExtensionID);
+                                            setmsgfoUnify(new ArrayList { Journalresponsestatus?.StatusCode, "", Journalresponsestatus?.Message }, "Posting", "Journal Transaction", "", ExtensionID);
                                             return null;
                                         }
                                         break;
