@@ -50,11 +50,11 @@ namespace UnifyTests
                     Assert.True(File.Exists(Path.Combine(temp, "UnifyExtension-Backup", "UnifyExtension.exe")), "no backup of the install folder");
                     Assert.True(Regex.Matches(File.ReadAllText(log), "Balloon: Start getting Request").Count >= 2, "the program was not started again");
                     Assert.Contains("Balloon: UpgradeRequest", File.ReadAllText(log));
+                    Directory.Delete(temp, true);
                 }
                 finally
                 {
                     Process.Start("pkill", "-f \"" + temp + "\"").WaitForExit();
-                    Directory.Delete(temp, true);
                 }
             }
         }
