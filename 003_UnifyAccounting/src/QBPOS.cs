@@ -505,9 +505,8 @@ namespace UnifyAccounting
         {
             try
             {
-                // The ticket starts as "" rather than null, so EndSession is attempted even when
-                // no session has begun.
-                if (ticket != null)
+                // Only an open XML processor session is ended.
+                if (rp != null && ticket != null)
                 {
                     rp.EndSession(ticket);
                 }
@@ -2225,6 +2224,7 @@ namespace UnifyAccounting
 
                     createdCustomer.ProfileID = objCustomerSettings.ProfileID;
 
+                    invoice.SalesReceiptAdd.CustomerListID = createdCustomer.ListID;
                     createdCustomerDictionary.Add(createdCustomer.ListID, createdCustomer);
                     createdCustomer = null;
                 }
@@ -2269,8 +2269,8 @@ namespace UnifyAccounting
                 string versiontag = "<?xml version=\"1.0\" encoding=\"utf-8\"?><?qbxml version=\"12.0\"?>";
                 postdata = versiontag + "<QBXML><QBXMLMsgsRq onError=\"stopOnError\">" + xdoc.ToString() + "</QBXMLMsgsRq></QBXML>";
                 WriteToFile("Request :" + postdata);
-                // This sends through rp, the POS XML processor field, using the ticket passed in.
-                strOutPut = rp.ProcessRequest(p_ticket, postdata);
+                // This sends through rp2, the QBXMLRP2 session the ticket passed in belongs to.
+                strOutPut = rp2.ProcessRequest(p_ticket, postdata);
                 WriteToFile("Response :" + strOutPut);
             }
             catch (System.Exception ex)
@@ -2311,8 +2311,9 @@ namespace UnifyAccounting
             {
                 OutputResult = new ArrayList();
                 IMsgSetRequest ListQuerySet = null;
-                // The message set version is chosen by the file suffix before the session is
-                // opened. It therefore uses whatever sessionManager already holds.
+                // The connection opens with an empty app ID. This replaces the shared
+                // sessionManager used by every helper below.
+                sessionManager = ConnectToQuickBooks(objAccountingSoftwareDTO, "");
                 if (objAccountingSoftwareDTO.CompanyFileName.Substring(objAccountingSoftwareDTO.CompanyFileName.Length-1, 1) == ("4") | objAccountingSoftwareDTO.CompanyFileName.Substring(objAccountingSoftwareDTO.CompanyFileName.Length-1, 1) == ("5"))
                     ListQuerySet = sessionManager.CreateMsgSetRequest(1, 1); // version 9    
                 else
@@ -2324,9 +2325,6 @@ namespace UnifyAccounting
                 listItemAdditionalTemp = new Dictionary<String, QBDItemResponse>();
                 createdItemDictionary = new Dictionary<String, QBDItemResponse>();
                 allTransactions = new List<QBDOrderTransactionResponse>();
-                // The connection opens with an empty app ID. This replaces the shared
-                // sessionManager used by every helper below.
-                sessionManager = ConnectToQuickBooks(objAccountingSoftwareDTO, "");
                 foreach (OrderPostRequest item in OrdersToPost.TransactionToCreate)
                 {
                     objSettingsInventory = OrdersToPost.ItemSetting;
@@ -2350,16 +2348,18 @@ namespace UnifyAccounting
                         }
                         if ((dictionaryCustomer != null && dictionaryCustomer.Count > 0) || invoice.SalesReceiptAdd.CustomerListID != "") //if Order is for existing customer or customer is created in same
                         {
-                            // The created-customer dictionary is indexed by the order's
-                            // CustomerListID, which must match the key CreateCustomer used.
-                            if (dictionaryCustomer != null && dictionaryCustomer[invoice.SalesReceiptAdd.CustomerListID].ListID == "")
+                            // CreateCustomer gives the one customer it tried to create; an empty
+                            // ListID means it was not created.
+                            if (dictionaryCustomer != null && dictionaryCustomer.Values.First().ListID == "")
                             {
                                 singleTransactionResponse = new QBDOrderTransactionResponse();
                                 singleTransactionResponse.OrderID = item.OrderID;
-                                singleTransactionResponse.QBDTransactionMessage = String.Format(strErrorMessage, "Creating", "customer") + dictionaryCustomer[invoice.SalesReceiptAdd.CustomerListID].Message;
+                                singleTransactionResponse.QBDTransactionMessage = String.Format(strErrorMessage, "Creating", "customer") + dictionaryCustomer.Values.First().Message;
                                 allTransactions.Add(singleTransactionResponse);
                                 continue;
                             }
+                            if (dictionaryCustomer != null)
+                                createdCustomerDictionary[invoice.SalesReceiptAdd.CustomerListID] = dictionaryCustomer.Values.First();
 
                             bool isMulitpleItemFound = false;
 
@@ -2382,12 +2382,10 @@ namespace UnifyAccounting
 
                                 for (int lstReceipt = 0; lstReceipt < invoice.SalesReceiptAdd.SalesReceiptItemAdd.Count; lstReceipt++)
                                 {
-                                    // The dictionary is recreated on every line, so only the last
-                                    // line's unresolved Desc1 survives to the creation step.
-                                    createdItemDictionary = new Dictionary<String, QBDItemResponse>();
-                                    if (UtilityFunctions.ToStr(listItemAdditionalTemp[UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt])].ListID) != "")
+                                    string key = ItemKey(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt], objSettingsInventory);
+                                    if (UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].ListID) == "" && UtilityFunctions.ToStr(listItemAdditionalTemp[key].ListID) != "")
                                     {
-                                        invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].ListID = UtilityFunctions.ToStr(listItemAdditionalTemp[UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].ListID)].ListID);
+                                        invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].ListID = UtilityFunctions.ToStr(listItemAdditionalTemp[key].ListID);
 
                                         createdItemDictionary.Remove(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].Desc1);
                                     }
@@ -2395,8 +2393,8 @@ namespace UnifyAccounting
                                     if (invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].ListID == "")
                                     {
                                         // Lines still without a ListID are queued for creation,
-                                        // keyed by Desc1. A repeated Desc1 would throw on Add.
-                                        createdItemDictionary.Add(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].Desc1, new QBDItemResponse());
+                                        // keyed by their lookup value.
+                                        createdItemDictionary[key] = new QBDItemResponse();
                                     }
                                 }
 
@@ -2424,9 +2422,9 @@ namespace UnifyAccounting
                                                 // later orders in this batch find them without a new
                                                 // lookup.
                                                 listItemAdditionalTemp[obj.Key] = obj.Value;
-                                                // Every line with this Desc1 could match, but only
-                                                // the first one receives the new ListID.
-                                                invoice.SalesReceiptAdd.SalesReceiptItemAdd.First(dto => dto.Desc1 == obj.Key).ListID = obj.Value.ListID;
+                                                // Every line with this lookup value receives the
+                                                // new ListID.
+                                                invoice.SalesReceiptAdd.SalesReceiptItemAdd.Where(dto => ItemKey(dto, objSettingsInventory) == obj.Key).ToList().ForEach(dto => dto.ListID = obj.Value.ListID);
                                             }
                                         }
 
@@ -2569,9 +2567,25 @@ namespace UnifyAccounting
         #region Search & Create Items in Quickbooks
 
         /// <summary>
+        /// The value a receipt line's item is looked up and created by: ALU, UPC, otherwise Desc1.
+        /// </summary>
+        private string ItemKey(SalesReceiptItemAdd line, ItemPostSetting objSettingsInventory)
+        {
+            switch (objSettingsInventory.ItemCriteria)
+            {
+                case "ALU":
+                    return UtilityFunctions.ToStr(line.ALU);
+                case "UPC":
+                    return UtilityFunctions.ToStr(line.UPC);
+                default:
+                    return UtilityFunctions.ToStr(line.Desc1);
+            }
+        }
+
+        /// <summary>
         /// Looks up the ListID of every receipt line without one, using the configured criterion
         /// (ALU, UPC, otherwise Desc1). Returns true when at least one response has a non-negative
-        /// status. Results land in listTemp[key].ListID.
+        /// status, or nothing is looked up. Results land in listTemp[key].ListID.
         /// </summary>
         private bool SearchItemForSalesRecipt(ref SalesReceiptPOSAddRq invoice, AccountingSoftwareDTO objAccountingSoftwareDTO, ItemPostSetting objSettingsInventory, IMsgSetRequest ListQuerySet, ref Dictionary<String, QBDItemResponse> listTemp, ref bool isMulitpleItemFound)
         {
@@ -2592,23 +2606,21 @@ namespace UnifyAccounting
                 {
                     if (UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].ListID) != "")
                         continue;
-                    IItemInventoryQuery ItemInventoryQuery = ListQuerySet.AppendItemInventoryQueryRq();
 
                     switch (objSettingsInventory.ItemCriteria)
                     {
                         case "ALU":
                             // A key already in listTemp was looked up for an earlier line or
-                            // order, so no query is repeated. The query appended above stays in
-                            // the set without a filter.
+                            // order, so no query is repeated.
                             if (listTemp.Keys.Contains(UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].ALU)))
                                 continue;
-                            ItemInventoryQuery.ORALUFilters.ALUFilter.ALU.SetValue(UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].ALU));
+                            ListQuerySet.AppendItemInventoryQueryRq().ORALUFilters.ALUFilter.ALU.SetValue(UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].ALU));
                             listTemp.Add(UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].ALU), new QBDItemResponse());
                             break;
                         case "UPC":
                             if (listTemp.Keys.Contains(UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].UPC)))
                                 continue;
-                            ItemInventoryQuery.ORALUFilters.ALUFilter.ALU.SetValue(UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].UPC));
+                            ListQuerySet.AppendItemInventoryQueryRq().ORALUFilters.ALUFilter.ALU.SetValue(UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].UPC));
                             listTemp.Add(UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].UPC), new QBDItemResponse());
                             break;
                         default:
@@ -2616,13 +2628,15 @@ namespace UnifyAccounting
                                 continue;
                             // All three criteria filter on the ALU field. The UPC or Desc1 value
                             // is placed there.
-                            ItemInventoryQuery.ORALUFilters.ALUFilter.ALU.SetValue(UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].Desc1));
+                            ListQuerySet.AppendItemInventoryQueryRq().ORALUFilters.ALUFilter.ALU.SetValue(UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].Desc1));
                             listTemp.Add(UtilityFunctions.ToStr(invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].Desc1), new QBDItemResponse());
                             break;
                     }
                 }
 
                 responseSet = sessionManager.DoRequests(ListQuerySet);
+                // With every line's ListID known there is nothing to look up.
+                IsSearch = responseSet.ResponseList.Count == 0;
                 ArrayList lstFound = new ArrayList();
                 for (int i = 0; i < responseSet.ResponseList.Count; i++)
                 {
@@ -2632,9 +2646,10 @@ namespace UnifyAccounting
                     if (response.StatusCode >= 0)
                     {
                         IsSearch = true;
-                        IItemInventoryRet objitem = (IItemInventoryRet)response.Detail;
-                        if (objitem != null)
+                        IItemInventoryRetList objitems = (IItemInventoryRetList)response.Detail;
+                        for (int j = 0; objitems != null && j < objitems.Count; j++)
                         {
+                            IItemInventoryRet objitem = objitems.GetAt(j);
                             switch (objSettingsInventory.ItemCriteria)
                             {
                                 case "ALU":
@@ -2689,8 +2704,8 @@ namespace UnifyAccounting
         }
 
         /// <summary>
-        /// Appends one ItemInventoryAdd for every receipt line, then reads back the first
-        /// ListItem.Count responses. A status-0 response builds an item DTO, otherwise a failure
+        /// Appends one ItemInventoryAdd for each item in ListItem, then reads back one response
+        /// per item into ListItem. A status-0 response builds an item DTO, otherwise a failure
         /// DTO. Returns true when a response set comes back.
         /// </summary>
         private bool CreateUnfoundItemSalesRecipt(ref SalesReceiptPOSAddRq Invoice, IMsgSetRequest ListQuerySet, ItemPostSetting objSettingsItem, ref Dictionary<String, QBDItemResponse> ListItem, List<OrderInventoryItem> CreateItemList)
@@ -2706,9 +2721,15 @@ namespace UnifyAccounting
                     // The lookup requests left in the set are cleared so only the add requests are
                     // sent.
                     ListQuerySet.ClearRequests();
+                    List<string> keys = new List<string>();
 
                     for (int lstReceipt = 0; lstReceipt < Invoice.SalesReceiptAdd.SalesReceiptItemAdd.Count; lstReceipt++)
                     {
+                        // One add per item to create, from the first line that names it.
+                        string key = ItemKey(Invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt], objSettingsItem);
+                        if (!ListItem.ContainsKey(key) || keys.Contains(key))
+                            continue;
+                        keys.Add(key);
                         IItemInventoryAdd ItemInventoryAdd2 = ListQuerySet.AppendItemInventoryAddRq();
                         string ALU = UtilityFunctions.ToStr(Invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].ALU);
                         string UPC = UtilityFunctions.ToStr(Invoice.SalesReceiptAdd.SalesReceiptItemAdd[lstReceipt].UPC);
@@ -2784,8 +2805,6 @@ namespace UnifyAccounting
                         {
                             response = responseSet.ResponseList.GetAt(i);
                             IItemInventoryRet objitem = (IItemInventoryRet)response.Detail;
-                            // The objDTO built here is not written back into ListItem, so the
-                            // caller's entries keep their prior values.
                             if (response.StatusCode == 0)
                             {
                                 objItemDTO = new QBDItemResponse();
@@ -2820,6 +2839,7 @@ namespace UnifyAccounting
                                 objItemDTO.Message = UtilityFunctions.ToStr(response.StatusMessage);
                                 objItemDTO.ProfileID = UtilityFunctions.ToInt(objSettingsItem.ProfileID);
                             }
+                            ListItem[keys[i]] = objItemDTO;
                         }
                     }
                     else
@@ -3186,8 +3206,8 @@ namespace UnifyAccounting
                     }
                     else
                     {
-                        // A failed modify is also marked QB_SUCCESS, and no message is attached.
-                        objSyncItemDTO.Status = EnumStatus.QB_SUCCESS.ToString();
+                        objSyncItemDTO.Status = EnumStatus.QB_ERROR.ToString();
+                        objSyncItemDTO.SyncError = response.StatusMessage;
                     }
 
                     lstSyncItemResponse.Add(objSyncItemDTO);

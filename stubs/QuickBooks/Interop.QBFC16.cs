@@ -1914,23 +1914,4 @@ namespace Interop.QBFC16
         int Count { get; }
         IVendorRet GetAt(int index);
     }
-
-    // A plain class with a public ctor (the real one is a COM coclass). Nothing can reach QuickBooks here, so opening
-    // fails with a COMException, as the real SDK does when QuickBooks can't be started; ending or closing what was
-    // never opened does nothing.
-    public class QBSessionManager
-    {
-        private const string NotAvailable = "Could not start QuickBooks: the QuickBooks SDK is not installed on this machine.";
-
-        public void BeginSession(string qbFile, ENOpenMode openMode) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public void CloseConnection() { }
-        public IMsgSetRequest CreateMsgSetRequest(string Country, short qbXMLMajorVersion, short qbXMLMinorVersion) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public IMsgSetResponse DoRequests(IMsgSetRequest request) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public void EndSession() { }
-        public void OpenConnection(string AppID, string AppName) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public void OpenConnection2(string AppID, string AppName, ENConnectionType connType) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public IAuthPreferences QBAuthPreferences { get { throw new System.Runtime.InteropServices.COMException(NotAvailable); } }  // interface name IAuthPreferences assumed; only PutAuthFlags(0) is called
-        public object QBXMLVersionsForSession { get { throw new System.Runtime.InteropServices.COMException(NotAvailable); } }  // VARIANT (string[] at runtime); only stored in an unused local
-    }
-
 }

@@ -1,18 +1,38 @@
 // Stand-in for the Interop.QBPOSXMLRPLIB COM interop assembly (QuickBooks POS qbposXML request processor), which can't
 // be had here. Written from the project's own call sites in 003_UnifyAccounting/src/QBPOS.cs: called members only.
+using System.Collections.Generic;
+using QBPOSFC3Lib;
+
 namespace Interop.QBPOSXMLRPLIB
 {
-    // A plain class with a public ctor (the real one is a COM coclass). Nothing can reach QuickBooks POS here, so opening
-    // fails with a COMException, as the real SDK does when QuickBooks POS can't be started; ending or closing what was
-    // never opened does nothing.
+    // A plain class with a public ctor (the real one is a COM coclass). A session opens the POS store the session string
+    // names; each request document is answered from it (QBPOSStore.cs). Ending or closing what was never opened does
+    // nothing.
     public class RequestProcessor
     {
-        private const string NotAvailable = "Could not start QuickBooks POS: the QuickBooks POS SDK is not installed on this machine.";
+        private readonly Dictionary<string, string> m_Sessions = new Dictionary<string, string>();  // ticket → store file
 
-        public void OpenConnection(string appID, string appName) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public string BeginSession(string connectionString) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public string ProcessRequest(string ticket, string inputRequest) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public void EndSession(string ticket) { }
+        public void OpenConnection(string appID, string appName) { }
+
+        public string BeginSession(string connectionString)
+        {
+            string ticket = System.Guid.NewGuid().ToString("B");
+            m_Sessions[ticket] = QBPOSStore.Open(connectionString);
+            return ticket;
+        }
+
+        public string ProcessRequest(string ticket, string inputRequest)
+        {
+            string store;
+            m_Sessions.TryGetValue(ticket ?? "", out store);
+            return QBPOSStore.Process(store, inputRequest);
+        }
+
+        public void EndSession(string ticket)
+        {
+            m_Sessions.Remove(ticket ?? "");
+        }
+
         public void CloseConnection() { }
     }
 }

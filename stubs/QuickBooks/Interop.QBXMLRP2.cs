@@ -20,19 +20,4 @@ namespace Interop.QBXMLRP2
         localQBDLaunchUI = 3,
         remoteQBOE = 4,
     }
-
-    // A plain class with a public ctor (the real one is a COM coclass). Nothing can reach QuickBooks here, so opening
-    // fails with a COMException, as the real SDK does when QuickBooks can't be started; ending or closing what was
-    // never opened does nothing.
-    public class RequestProcessor2
-    {
-        private const string NotAvailable = "Could not start QuickBooks: the QuickBooks SDK is not installed on this machine.";
-
-        public string BeginSession(string qbFileName, QBFileMode reqFileMode) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public void CloseConnection() { }
-        public void EndSession(string ticket) { }
-        public void OpenConnection2(string appID, string appName, QBXMLRPConnectionType connPref) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public string ProcessRequest(string ticket, string inputRequest) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-    }
-
 }

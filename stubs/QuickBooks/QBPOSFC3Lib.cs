@@ -3,19 +3,36 @@
 // 003_UnifyAccounting/src/QBPOSFC3Lib/*.cs, whose interfaces (IMsgSetRequest, IResponse, IQB…Type, …) are not declared again.
 namespace QBPOSFC3Lib
 {
-    // A plain class with a public ctor (the real one is a COM coclass). Nothing can reach QuickBooks POS here, so opening
-    // fails with a COMException, as the real SDK does when QuickBooks POS can't be started; ending or closing what was
-    // never opened does nothing.
+    // A plain class with a public ctor (the real one is a COM coclass). A session opens the POS store the session string
+    // names (QBPOSStore.cs); a request set is built and read through QBPOSMsgSet.cs. Ending or closing what was never
+    // opened does nothing.
     public class QBPOSSessionManager
     {
-        private const string NotAvailable = "Could not start QuickBooks POS: the QuickBooks POS SDK is not installed on this machine.";
+        private string m_Store;  // the store file of the open session
 
-        public void OpenConnection(string AppID, string AppName) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public void BeginSession(string connectionString) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public void EndSession() { }
+        public void OpenConnection(string AppID, string AppName) { }
+
+        public void BeginSession(string connectionString)
+        {
+            m_Store = QBPOSStore.Open(connectionString);
+        }
+
+        public void EndSession()
+        {
+            m_Store = null;
+        }
+
         public void CloseConnection() { }
-        public IMsgSetRequest CreateMsgSetRequest(short qbposXMLMajorVersion, short qbposXMLMinorVersion) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
-        public IMsgSetResponse DoRequests(IMsgSetRequest request) { throw new System.Runtime.InteropServices.COMException(NotAvailable); }
+
+        public IMsgSetRequest CreateMsgSetRequest(short qbposXMLMajorVersion, short qbposXMLMinorVersion)
+        {
+            return QBPOSMsgSet.NewRequest(qbposXMLMajorVersion, qbposXMLMinorVersion);
+        }
+
+        public IMsgSetResponse DoRequests(IMsgSetRequest request)
+        {
+            return QBPOSMsgSet.Read(QBPOSStore.Process(m_Store, QBPOSMsgSet.Render(request)));
+        }
     }
 
     public enum ENRqOnError
@@ -37,6 +54,7 @@ namespace QBPOSFC3Lib
         itAssembly,
         itNonInventory,
         itService,
+        itSpecialOrder,  // a type the store holds that the item download drops
     }
 
     // no member of IQBBase or IBasicPropertyType is called
