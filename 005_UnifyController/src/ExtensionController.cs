@@ -1269,7 +1269,7 @@ namespace UnifyController
                     string strPostMessageFor = "";
                     // During auto-update, this tries to open a named semaphore. If the name
                     // already exists, another workflow holds it, so this pull is skipped with only
-                    // a message.
+                    // a message; otherwise the semaphore just made is released again.
                     if (AutoUpdater.IsAutoUpdating)
                     {
                         bool createdNew = false;
@@ -1280,6 +1280,7 @@ namespace UnifyController
                             LogManager.GetLogger().Info(objmsg.Message);
                             return objmsg;
                         }
+                        ApplicationEnvironment.ReleaseWorkflowSemaphore();
                     }
 
                     if (objExtension == null)
@@ -3416,6 +3417,8 @@ namespace UnifyController
             catch (Exception ex)
             {
                 LogManager.GetLogger().Exception(ex);
+                objMsgdtoTmp.Status = false;
+                objMsgdtoTmp.Message = ex.Message;
             }
             return objMsgdtoTmp;
         }

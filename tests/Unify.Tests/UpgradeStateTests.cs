@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using UnifyAutoUpdateLib;
 using UnifyController;
 using UnifyDAO;
 using UnifyUtility;
@@ -43,6 +44,29 @@ namespace UnifyTests
                 controller.GetReqest("ZGVtbw==", 1);
                 Assert.Null(store.getPendingRequest("Upgrade"));
                 Assert.Contains(server.Results("ZGVtbw=="), f => f.Contains("_UpgradeRequest_") && File.ReadAllText(f).Contains("\"ResponseMessage\":\"Success\""));
+            }
+        }
+
+        [Fact]
+        public void PullsGoOnAfterAnUpgradeThatDidNotEndTheProgram()
+        {
+            using (var server = new QueueServer())
+            {
+                CommonUtility.URL = server.Url;
+                CommonUtility.ClientID = "ZGVtbw==";
+                var balloons = new List<string>();
+                var controller = new ExtensionController { deleShowBallonIcon = s => balloons.Add(CommonUtility.Ballonmsg) };
+                AutoUpdater.IsAutoUpdating = true;
+                try
+                {
+                    controller.GetReqest("ZGVtbw==", 1);
+                    controller.GetReqest("ZGVtbw==", 1);
+                }
+                finally
+                {
+                    AutoUpdater.IsAutoUpdating = false;
+                }
+                Assert.Equal(2, balloons.Count(b => b == "Request successfully downloaded"));
             }
         }
     }

@@ -77,7 +77,7 @@ namespace UnifyExtension
         /// </summary>
         public MessageDTO Poll()
         {
-            if (!m_Polling || AutoUpdater.IsAutoUpdating) return null;
+            if (!m_Polling) return null;
             MessageDTO result = null;
             try
             {
