@@ -477,9 +477,9 @@ namespace UnifyAccounting
                                 requests.Attributes.OnError = Interop.QBFC16.ENRqOnError.roeContinue;
                                 Interop.QBFC16.IAccountAdd add = requests.AppendAccountAddRq();
                                 // Missing accounts are created with only a name and the type
-                                // OtherCurrentAsset. The add response is not checked, so a failed
+                                // AccountsPayable. The add response is not checked, so a failed
                                 // create is only seen later when the bill post fails.
-                                add.AccountType.SetValue(Interop.QBFC16.ENAccountType.atOtherCurrentAsset);
+                                add.AccountType.SetValue(Interop.QBFC16.ENAccountType.atAccountsPayable);
                                 add.Name.SetValue(UtilityFunctions.ToStr(list6[j]));
                                 response = qbSessionManager.DoRequests(requests);
                                 if ((response.ResponseList != null) && (response.ResponseList.Count > 0))

@@ -117,9 +117,9 @@ namespace UnifyAccounting
                                 requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                                 IAccountAdd accountRef = requestMsgSet.AppendAccountAddRq();
-                                // Every missing account is created as Other Current Asset,
+                                // Every missing account is created as Accounts Receivable,
                                 // whatever its name suggests.
-                                accountRef.AccountType.SetValue(ENAccountType.atOtherCurrentAsset);
+                                accountRef.AccountType.SetValue(ENAccountType.atAccountsReceivable);
                                 accountRef.Name.SetValue(UnifyDTO.UtilityFunctions.ToStr(arNotFoundCheckBankAccounts[i]));
 
                                 responseMsgSet = qbSessionManager.DoRequests(requestMsgSet);

@@ -490,7 +490,7 @@ namespace UnifyAccounting
                                                 }
                                                 else
                                                 {
-                                                    orderTransactionResponse.QBDTransactionMessage += (". Error while creating check response. Error:" + response1.StatusMessage);
+                                                    orderTransactionResponse.QBDTransactionMessage += (". Error while creating payment response. Error:" + response1.StatusMessage);
                                                 }
                                             }
                                             // Requests are cleared after each send so the set

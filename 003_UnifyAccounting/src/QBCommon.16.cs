@@ -325,10 +325,10 @@ namespace UnifyAccounting
                                     lstResponse = itemsSynch.Where(dto => dto.StoreItemPrimaryKey == respo.StoreItemPrimaryKey).ToList();
                                     if (lstResponse != null && lstResponse.Count > 0)
                                     {
-                                        // A price response marked as failed keeps its failure
-                                        // status and gets the quantity error appended. Otherwise
+                                        // A failed quantity sync leaves the price response's
+                                        // type at Price and appends the quantity error. Otherwise
                                         // the response type becomes Price_AND_Quantity.
-                                        if (lstResponse[0].Status == EnumStatus.Failure.ToString())
+                                        if (respo.Status == EnumStatus.Failure.ToString())
                                         {
                                             lstResponse[0].SyncError = "Price Synch Successfully but error while sync Quantity." + respo.SyncError;
                                         }
@@ -572,10 +572,10 @@ namespace UnifyAccounting
                 else
                 {
                     // When no session can be opened, no transaction is processed and only the
-                    // error triple is returned.
+                    // error triple, with the connection's reason, is returned.
                     strReturn.Add("1");
                     strReturn.Add("Error");
-                    strReturn.Add(strErrorConnecttoQB);
+                    strReturn.Add(connectionmsg != "" ? connectionmsg : strErrorConnecttoQB);
                 }
             }
             catch (Exception ex)

@@ -268,11 +268,10 @@ namespace UnifyAccounting
                                                     }
                                                 }
 
-                                                // The XML for posting is serialized by parsing
-                                                // OrderPostDetail again. The purchaseorder object
-                                                // changed in the steps above is not the one
-                                                // serialized here.
-                                                string strOrdepPostDetail = objGenericXMLSerialization.ConvertObjectToXML<PurchaseOrderAddRq>(CommonUtility.convertJsonToObject<PurchaseOrderAddRq>(order.OrderPostDetail));
+                                                // The XML for posting is serialized from the
+                                                // purchaseorder object, with the ListIDs of the
+                                                // items and vendor found or created above.
+                                                string strOrdepPostDetail = objGenericXMLSerialization.ConvertObjectToXML<PurchaseOrderAddRq>(purchaseorder);
                                                 // The post goes through the request processor and
                                                 // ticket, not through qbSessionManager.
                                                 // isPostSuccessfulInQuickBooks is reset by every
@@ -392,7 +391,7 @@ namespace UnifyAccounting
                                             }
                                         }
 
-                                        string strOrdepPostDetail = objGenericXMLSerialization.ConvertObjectToXML<PurchaseOrderAddRq>(CommonUtility.convertJsonToObject<PurchaseOrderAddRq>(order.OrderPostDetail));
+                                        string strOrdepPostDetail = objGenericXMLSerialization.ConvertObjectToXML<PurchaseOrderAddRq>(purchaseorder);
 
                                         string responseXml = PostDataToQuickBooks(objAccountingSoftwareDTO, strOrdepPostDetail, ticket, out isPostSuccessfulInQuickBooks);
 

@@ -2635,7 +2635,7 @@ namespace UnifyAccounting
                 }
 
                 responseSet = sessionManager.DoRequests(ListQuerySet);
-                // With every line's ListID known there is nothing to look up.
+                // With every line's item known or looked up before, nothing is sent.
                 IsSearch = responseSet.ResponseList.Count == 0;
                 ArrayList lstFound = new ArrayList();
                 for (int i = 0; i < responseSet.ResponseList.Count; i++)

@@ -1523,24 +1523,24 @@ namespace UnifyController
                                     // For Consolidation of item 
                                     case "CreateInvoice_Consolidate":
                                         strPostMessageFor = "Creating invoice";
-                                        if (!prepareandpostconsolidationrequestInvoice(bsresponse, lstResponse, objAccpuntingController, Lstresponse, objmsg, ExtensionID, listTemp, DictlistItem))
+                                        if (!prepareandpostconsolidationrequestInvoice(bsresponse, lstResponse, objAccpuntingController, Lstresponse, ref objmsg, ExtensionID, listTemp, DictlistItem))
                                             return null;
                                         break;
 
                                     case "CreateSalesReceipt_Consolidate":
                                         strPostMessageFor = "Creating Sales Receipt";
-                                        if (!prepareandpostconsolidationrequestSalesReceipt(bsresponse, lstResponse, objAccpuntingController, Lstresponse, objmsg, ExtensionID, listTemp, DictlistItem))
+                                        if (!prepareandpostconsolidationrequestSalesReceipt(bsresponse, lstResponse, objAccpuntingController, Lstresponse, ref objmsg, ExtensionID, listTemp, DictlistItem))
                                             return null; break;
 
                                     case "CreateSalesOrder_Consolidate":
                                         strPostMessageFor = "Creating Sales Order";
-                                        if (!prepareandpostconsolidationrequestSalesOrder(bsresponse, lstResponse, objAccpuntingController, Lstresponse, objmsg, ExtensionID, listTemp, DictlistItem))
+                                        if (!prepareandpostconsolidationrequestSalesOrder(bsresponse, lstResponse, objAccpuntingController, Lstresponse, ref objmsg, ExtensionID, listTemp, DictlistItem))
                                             return null;
                                         break;
 
                                     case "CreateCreditMemo_Consolidate":
                                         strPostMessageFor = "Creating CreditMemo";
-                                        if (!prepareandpostconsolidationrequestCreditmemo(bsresponse, lstResponse, objAccpuntingController, Lstresponse, objmsg, ExtensionID, listTemp, DictlistItem))
+                                        if (!prepareandpostconsolidationrequestCreditmemo(bsresponse, lstResponse, objAccpuntingController, Lstresponse, ref objmsg, ExtensionID, listTemp, DictlistItem))
                                             return null;
                                         break;
                                     case "CreateBill":
@@ -2510,7 +2510,7 @@ namespace UnifyController
         /// <param name="listTemp"></param>
         /// <param name="DictlistItem"></param>
         /// <returns></returns>
-        private bool CreateConslidateInvoice(string request, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, MessageDTO objmsg, int ExtensionID, ExtensionResponse bsresponse, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
+        private bool CreateConslidateInvoice(string request, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, ref MessageDTO objmsg, int ExtensionID, ExtensionResponse bsresponse, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
         {
             bool flag = true;
 
@@ -2522,9 +2522,8 @@ namespace UnifyController
                 CommonUtility.Ballonmsg = string.Format(strError, "Invoice", "QuickBooks");
                 deleShowBallonIcon(null);
 
-                // The ArrayList and list parameters are reassigned locally. The caller's variables
-                // are not updated, so results only reach the service through the uploads made
-                // here.
+                // The ArrayList and list parameters are reassigned locally and the caller's variables
+                // are not updated; only objmsg, passed by ref, goes back to the caller.
                 lstResponse = objAccpuntingController.PostToQuickBooks_Inovice(objPostReqest);
 
                 if (lstResponse.Count > 0)
@@ -2609,7 +2608,7 @@ namespace UnifyController
         /// <param name="listTemp"></param>
         /// <param name="DictlistItem"></param>
         /// <returns></returns>
-        private bool CreateConslidateSalesReceipt(string request, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, MessageDTO objmsg, int ExtensionID, ExtensionResponse bsresponse, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
+        private bool CreateConslidateSalesReceipt(string request, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, ref MessageDTO objmsg, int ExtensionID, ExtensionResponse bsresponse, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
         {
             bool flag = true;
             try
@@ -2700,7 +2699,7 @@ namespace UnifyController
         /// <param name="listTemp"></param>
         /// <param name="DictlistItem"></param>
         /// <returns></returns>
-        private bool CreateConslidateSalesOrder(string request, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, MessageDTO objmsg, int ExtensionID, ExtensionResponse bsresponse, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
+        private bool CreateConslidateSalesOrder(string request, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, ref MessageDTO objmsg, int ExtensionID, ExtensionResponse bsresponse, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
         {
             bool flag = true;
             try
@@ -2795,7 +2794,7 @@ namespace UnifyController
         /// <param name="listTemp"></param>
         /// <param name="DictlistItem"></param>
         /// <returns></returns>
-        private bool CreateConslidateCreditMemo(string request, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, MessageDTO objmsg, int ExtensionID, ExtensionResponse bsresponse, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
+        private bool CreateConslidateCreditMemo(string request, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, ref MessageDTO objmsg, int ExtensionID, ExtensionResponse bsresponse, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
         {
             bool flag = true;
             try
@@ -2882,7 +2881,7 @@ namespace UnifyController
         /// <param name="listTemp"></param>
         /// <param name="DictlistItem"></param>
         /// <returns></returns>
-        private bool prepareandpostconsolidationrequestInvoice(ExtensionResponse bsresponse, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, MessageDTO objmsg, int ExtensionID, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
+        private bool prepareandpostconsolidationrequestInvoice(ExtensionResponse bsresponse, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, ref MessageDTO objmsg, int ExtensionID, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
         {
             string strBatchIDs = "";
             bool IsFetchMore = true;
@@ -2899,7 +2898,7 @@ namespace UnifyController
             // lines, so it is posted straight away without fetching child batches.
             if (objFirstInvoice.InvoiceAdd.InvoiceLineAdd.Count + objFirstInvoice.InvoiceAdd.InvoiceLineGroupAdd.Count == bsresponse.TotalItemCount)
             {
-                flag = CreateConslidateInvoice(bsresponse.RequestData, lstResponse, objAccpuntingController, lstresponse, objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
+                flag = CreateConslidateInvoice(bsresponse.RequestData, lstResponse, objAccpuntingController, lstresponse, ref objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
             }
             else
             {
@@ -2946,6 +2945,7 @@ namespace UnifyController
                                 UnifyDTO.Request.InvoiceAddRq objChildInvoice = CommonUtility.convertJsonToObject<UnifyDTO.Request.InvoiceAddRq>(objChildPostRequest.TransactionToCreate[0].OrderPostDetail);
                                 objMergedInvoice.InvoiceAdd.InvoiceLineAdd.AddRange(objChildInvoice.InvoiceAdd.InvoiceLineAdd);
                                 objMergedInvoice.InvoiceAdd.InvoiceLineGroupAdd.AddRange(objChildInvoice.InvoiceAdd.InvoiceLineGroupAdd);
+                                objFirstInvoice = objMergedInvoice;
                                 objMergedPostRequest.TransactionToCreate[0].OrderPostDetail = CommonUtility.covertObjectToJson(objMergedInvoice);
                                 strMergedRequest = CommonUtility.covertObjectToJson(objMergedPostRequest);
                                 strBatchIDs = strBatchIDs + objChild.RequestBatchID.ToString() + ",";
@@ -2955,7 +2955,7 @@ namespace UnifyController
                                 // next fetch.
                                 if (objMergedInvoice.InvoiceAdd.InvoiceLineAdd.Count + objMergedInvoice.InvoiceAdd.InvoiceLineGroupAdd.Count == bsresponse.TotalItemCount)
                                 {
-                                    flag = CreateConslidateInvoice(strMergedRequest, lstResponse, objAccpuntingController, lstresponse, objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
+                                    flag = CreateConslidateInvoice(strMergedRequest, lstResponse, objAccpuntingController, lstresponse, ref objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
                                     IsFetchMore = false;
                                     break;
                                 }
@@ -2979,7 +2979,7 @@ namespace UnifyController
         /// <param name="listTemp"></param>
         /// <param name="DictlistItem"></param>
         /// <returns></returns>
-        private bool prepareandpostconsolidationrequestSalesReceipt(ExtensionResponse bsresponse, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, MessageDTO objmsg, int ExtensionID, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
+        private bool prepareandpostconsolidationrequestSalesReceipt(ExtensionResponse bsresponse, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, ref MessageDTO objmsg, int ExtensionID, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
         {
             string strBatchIDs = "";
             bool IsFetchMore = true;
@@ -2996,7 +2996,7 @@ namespace UnifyController
                 UnifyDTO.Request.SalesReceiptAddRq objFirstReceipt = CommonUtility.convertJsonToObject<UnifyDTO.Request.SalesReceiptAddRq>(CommonUtility.convertJsonToObject<UnifyDTO.Request.QBDPostRequest>(bsresponse.RequestData).TransactionToCreate[0].OrderPostDetail);
                 if (objFirstReceipt.SalesReceiptAdd.SalesReceiptLineAdd.Count + objFirstReceipt.SalesReceiptAdd.SalesReceiptLineGroupAdd.Count == bsresponse.TotalItemCount)
                 {
-                    flag = CreateConslidateSalesReceipt(bsresponse.RequestData, lstResponse, objAccpuntingController, lstresponse, objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
+                    flag = CreateConslidateSalesReceipt(bsresponse.RequestData, lstResponse, objAccpuntingController, lstresponse, ref objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
                 }
                 else
                 {
@@ -3034,13 +3034,14 @@ namespace UnifyController
                                     UnifyDTO.Request.SalesReceiptAddRq objChildReceipt = CommonUtility.convertJsonToObject<UnifyDTO.Request.SalesReceiptAddRq>(objChildPostRequest.TransactionToCreate[0].OrderPostDetail);
                                     objMergedReceipt.SalesReceiptAdd.SalesReceiptLineAdd.AddRange(objChildReceipt.SalesReceiptAdd.SalesReceiptLineAdd);
                                     objMergedReceipt.SalesReceiptAdd.SalesReceiptLineGroupAdd.AddRange(objChildReceipt.SalesReceiptAdd.SalesReceiptLineGroupAdd);
+                                    objFirstReceipt = objMergedReceipt;
                                     objMergedPostRequest.TransactionToCreate[0].OrderPostDetail = CommonUtility.covertObjectToJson(objMergedReceipt);
                                     strMergedRequest = CommonUtility.covertObjectToJson(objMergedPostRequest);
                                     strBatchIDs = strBatchIDs + objChild.RequestBatchID.ToString() + ",";
 
                                     if (objMergedReceipt.SalesReceiptAdd.SalesReceiptLineAdd.Count + objMergedReceipt.SalesReceiptAdd.SalesReceiptLineGroupAdd.Count == bsresponse.TotalItemCount)
                                     {
-                                        flag = CreateConslidateSalesReceipt(strMergedRequest, lstResponse, objAccpuntingController, lstresponse, objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
+                                        flag = CreateConslidateSalesReceipt(strMergedRequest, lstResponse, objAccpuntingController, lstresponse, ref objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
                                         IsFetchMore = false;
                                         break;
                                     }
@@ -3078,7 +3079,7 @@ namespace UnifyController
         /// <param name="listTemp"></param>
         /// <param name="DictlistItem"></param>
         /// <returns></returns>
-        private bool prepareandpostconsolidationrequestSalesOrder(ExtensionResponse bsresponse, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, MessageDTO objmsg, int ExtensionID, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
+        private bool prepareandpostconsolidationrequestSalesOrder(ExtensionResponse bsresponse, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, ref MessageDTO objmsg, int ExtensionID, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
         {
             string strBatchIDs = "";
             bool IsFetchMore = true;
@@ -3092,7 +3093,7 @@ namespace UnifyController
             UnifyDTO.Request.SalesOrderAddRq objFirstOrder = CommonUtility.convertJsonToObject<UnifyDTO.Request.SalesOrderAddRq>(CommonUtility.convertJsonToObject<UnifyDTO.Request.QBDPostRequest>(bsresponse.RequestData).TransactionToCreate[0].OrderPostDetail);
             if (objFirstOrder.SalesOrderAdd.SalesOrderLineAdd.Count + objFirstOrder.SalesOrderAdd.SalesOrderLineGroupAdd.Count == bsresponse.TotalItemCount)
             {
-                flag = CreateConslidateSalesOrder(bsresponse.RequestData, lstResponse, objAccpuntingController, lstresponse, objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
+                flag = CreateConslidateSalesOrder(bsresponse.RequestData, lstResponse, objAccpuntingController, lstresponse, ref objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
             }
             else
             {
@@ -3129,13 +3130,14 @@ namespace UnifyController
                                 UnifyDTO.Request.SalesOrderAddRq objChildOrder = CommonUtility.convertJsonToObject<UnifyDTO.Request.SalesOrderAddRq>(objChildPostRequest.TransactionToCreate[0].OrderPostDetail);
                                 objMergedOrder.SalesOrderAdd.SalesOrderLineAdd.AddRange(objChildOrder.SalesOrderAdd.SalesOrderLineAdd);
                                 objMergedOrder.SalesOrderAdd.SalesOrderLineGroupAdd.AddRange(objChildOrder.SalesOrderAdd.SalesOrderLineGroupAdd);
+                                objFirstOrder = objMergedOrder;
                                 objMergedPostRequest.TransactionToCreate[0].OrderPostDetail = CommonUtility.covertObjectToJson(objMergedOrder);
                                 strMergedRequest = CommonUtility.covertObjectToJson(objMergedPostRequest);
                                 strBatchIDs = strBatchIDs + objChild.RequestBatchID.ToString() + ",";
 
                                 if (objMergedOrder.SalesOrderAdd.SalesOrderLineAdd.Count + objMergedOrder.SalesOrderAdd.SalesOrderLineGroupAdd.Count == bsresponse.TotalItemCount)
                                 {
-                                    flag = CreateConslidateSalesOrder(strMergedRequest, lstResponse, objAccpuntingController, lstresponse, objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
+                                    flag = CreateConslidateSalesOrder(strMergedRequest, lstResponse, objAccpuntingController, lstresponse, ref objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
                                     IsFetchMore = false;
                                     break;
                                 }
@@ -3159,7 +3161,7 @@ namespace UnifyController
         /// <param name="listTemp"></param>
         /// <param name="DictlistItem"></param>
         /// <returns></returns>
-        private bool prepareandpostconsolidationrequestCreditmemo(ExtensionResponse bsresponse, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, MessageDTO objmsg, int ExtensionID, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
+        private bool prepareandpostconsolidationrequestCreditmemo(ExtensionResponse bsresponse, ArrayList lstResponse, AccountingController objAccpuntingController, List<UnifyDTO.Response.QBDOrderTransactionResponse> lstresponse, ref MessageDTO objmsg, int ExtensionID, Dictionary<string, UnifyDTO.Response.QBDCustomerResponse> listTemp, Dictionary<string, UnifyDTO.Response.QBDItemResponse> DictlistItem)
         {
             string strBatchIDs = "";
             bool IsFetchMore = true;
@@ -3174,7 +3176,7 @@ namespace UnifyController
             UnifyDTO.Request.CreditMemoAddRq objFirstCreditMemo = CommonUtility.convertJsonToObject<UnifyDTO.Request.CreditMemoAddRq>(CommonUtility.convertJsonToObject<UnifyDTO.Request.QBDPostRequest>(bsresponse.RequestData).TransactionToCreate[0].OrderPostDetail);
             if (objFirstCreditMemo.CreditMemoAdd.CreditMemoLineAdd.Count + objFirstCreditMemo.CreditMemoAdd.CreditMemoLineGroupAdd.Count == bsresponse.TotalItemCount)
             {
-                flag = CreateConslidateCreditMemo(bsresponse.RequestData, lstResponse, objAccpuntingController, lstresponse, objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
+                flag = CreateConslidateCreditMemo(bsresponse.RequestData, lstResponse, objAccpuntingController, lstresponse, ref objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
             }
             else
             {
@@ -3212,13 +3214,14 @@ namespace UnifyController
                                 UnifyDTO.Request.CreditMemoAddRq objChildCreditMemo = CommonUtility.convertJsonToObject<UnifyDTO.Request.CreditMemoAddRq>(objChildPostRequest.TransactionToCreate[0].OrderPostDetail);
                                 objMergedCreditMemo.CreditMemoAdd.CreditMemoLineAdd.AddRange(objChildCreditMemo.CreditMemoAdd.CreditMemoLineAdd);
                                 objMergedCreditMemo.CreditMemoAdd.CreditMemoLineGroupAdd.AddRange(objChildCreditMemo.CreditMemoAdd.CreditMemoLineGroupAdd);
+                                objFirstCreditMemo = objMergedCreditMemo;
                                 objMergedPostRequest.TransactionToCreate[0].OrderPostDetail = CommonUtility.covertObjectToJson(objMergedCreditMemo);
                                 strMergedRequest = CommonUtility.covertObjectToJson(objMergedPostRequest);
                                 strBatchIDs = strBatchIDs + objChild.RequestBatchID.ToString() + ",";
 
                                 if (objMergedCreditMemo.CreditMemoAdd.CreditMemoLineAdd.Count + objMergedCreditMemo.CreditMemoAdd.CreditMemoLineGroupAdd.Count == bsresponse.TotalItemCount)
                                 {
-                                    flag = CreateConslidateCreditMemo(strMergedRequest, lstResponse, objAccpuntingController, lstresponse, objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
+                                    flag = CreateConslidateCreditMemo(strMergedRequest, lstResponse, objAccpuntingController, lstresponse, ref objmsg, ExtensionID, bsresponse, listTemp, DictlistItem);
                                     IsFetchMore = false;
                                     break;
                                 }

@@ -18,6 +18,13 @@ namespace Interop.QBFC16
     internal static class QBCompanyFile
     {
         internal const string ModeText = "The QuickBooks company data file is currently open in a mode other than the one specified by your application.";
+        // Why QuickBooks refuses every session, by the company file's refuse attribute: the text and HRESULT it gives.
+        private static readonly Dictionary<string, KeyValuePair<string, uint>> Refusals = new Dictionary<string, KeyValuePair<string, uint>>
+        {
+            { "modalDialog", new KeyValuePair<string, uint>("A modal dialog box is showing in the QuickBooks user interface. Your application cannot access QuickBooks until the user dismisses the dialog box.", 0x80040414) },
+            { "noAutoLogin", new KeyValuePair<string, uint>("This application is not allowed to log into this QuickBooks company data file automatically. The QuickBooks administrator can grant permission for an automatic login through the Integrated Application preferences.", 0x8004041D) },
+            { "notRunning", new KeyValuePair<string, uint>("Could not start QuickBooks.", 0x80040408) },
+        };
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         private static readonly object Sync = new object();
         private static readonly Dictionary<string, List<XElement>> Iterators = new Dictionary<string, List<XElement>>();
@@ -43,7 +50,8 @@ namespace Interop.QBFC16
 
         /// <summary>
         /// The full path of the company file a session opens; a relative name is taken from the program's folder. The
-        /// file's openMode attribute (0 single-user, 1 multi-user) is the mode QuickBooks itself has it open in.
+        /// file's openMode attribute (0 single-user, 1 multi-user) is the mode QuickBooks itself has it open in; its
+        /// refuse attribute (modalDialog, noAutoLogin, notRunning) a state in which QuickBooks opens no session.
         /// </summary>
         internal static string Open(string file, int mode)
         {
@@ -52,7 +60,13 @@ namespace Interop.QBFC16
             {
                 throw new COMException("Could not open the specified QuickBooks company data file.", unchecked((int)0x80040403));
             }
-            string open = (string)XDocument.Load(path).Root.Attribute("openMode");
+            XElement root = XDocument.Load(path).Root;
+            KeyValuePair<string, uint> refusal;
+            if (Refusals.TryGetValue((string)root.Attribute("refuse") ?? "", out refusal))
+            {
+                throw new COMException(refusal.Key, unchecked((int)refusal.Value));
+            }
+            string open = (string)root.Attribute("openMode");
             if (open != null && mode != 2 && open != mode.ToString(Inv))
             {
                 throw new COMException(ModeText, unchecked((int)0x80040410));
@@ -118,6 +132,15 @@ namespace Interop.QBFC16
                 else if (x.EndsWith("Add"))
                 {
                     rs.Add(Add(co, rq.Element(x) ?? new XElement(x), x.Substring(0, x.Length - 3)));
+                    // An inventory adjustment changes the stock of each item it names by its QuantityDifference.
+                    foreach (XElement line in x == "InventoryAdjustmentAdd" ? rs.Descendants("InventoryAdjustmentLineRet") : Enumerable.Empty<XElement>())
+                    {
+                        XElement item = Record(co, line.Element("ItemRef")), difference = line.Descendants("QuantityDifference").FirstOrDefault();
+                        if (item != null && item.Name.LocalName.StartsWith("ItemInventory") && difference != null)
+                        {
+                            item.SetElementValue("QuantityOnHand", ((double?)item.Element("QuantityOnHand") ?? 0) + Number(difference));
+                        }
+                    }
                 }
                 else if (x.EndsWith("Mod"))
                 {
@@ -273,6 +296,12 @@ namespace Interop.QBFC16
                 }
             }
             var fields = add.Elements().Select(e => Convert(co, e, kind)).ToList();
+            // A transaction's APAccountRef must be an Accounts Payable account, its ARAccountRef an Accounts Receivable one.
+            XElement ledger = fields.FirstOrDefault(f => f.Name == "APAccountRef" || f.Name == "ARAccountRef");
+            if (ledger != null && (string)Record(co, ledger).Element("AccountType") != (ledger.Name == "APAccountRef" ? "AccountsPayable" : "AccountsReceivable"))
+            {
+                throw new Fault(3140, "There is an invalid reference to QuickBooks Account \"" + (string)ledger.Element("FullName") + "\" in the " + kind + ".  QuickBooks error message: The account type is not valid for this transaction.");
+            }
             var ret = new XElement(kind + "Ret", new XElement(name != null ? "ListID" : "TxnID", NewID(co)), new XElement("TimeCreated", now), new XElement("TimeModified", now), new XElement("EditSequence", Next(co)));
             if (name != null)
             {
@@ -294,6 +323,12 @@ namespace Interop.QBFC16
                 {
                     ret.Add(f);
                 }
+            }
+            // An invoice or credit memo sent without an ARAccountRef goes to the company's Accounts Receivable account.
+            XElement receivable = Records(co, "Account").FirstOrDefault(a => (string)a.Element("AccountType") == "AccountsReceivable");
+            if ((kind == "Invoice" || kind == "CreditMemo") && ret.Element("ARAccountRef") == null && receivable != null)
+            {
+                ret.Add(new XElement("ARAccountRef", new XElement("ListID", receivable.Element("ListID").Value), new XElement("FullName", FullName(receivable))));
             }
             if (name == null)
             {

@@ -179,8 +179,16 @@ namespace QBPOSFC3Lib
             rs.Add(found.Take(max));
             if (iterator != null)
             {
-                Iterators[id] = found.Skip(max).ToList();
-                rs.SetAttributeValue("iteratorRemainingCount", Iterators[id].Count);
+                var rest = found.Skip(max).ToList();
+                if (rest.Count > 0)
+                {
+                    Iterators[id] = rest;
+                }
+                else
+                {
+                    Iterators.Remove(id);
+                }
+                rs.SetAttributeValue("iteratorRemainingCount", rest.Count);
                 rs.SetAttributeValue("iteratorID", id);
             }
             if (!rs.HasElements)

@@ -22,7 +22,7 @@ namespace UnifyTests
             probe.Stop();
             DataFolder = ChildProcess.NewFolder("queue");
             string sample = Path.Combine(ChildProcess.BinFolder, "..", "stubs", "QueueService");
-            File.Copy(Path.Combine(sample, "data", "users.json"), Path.Combine(DataFolder, "users.json"));
+            File.WriteAllBytes(Path.Combine(DataFolder, "users.json"), File.ReadAllBytes(Path.Combine(sample, "data", "users.json")));
             m_Process = ChildProcess.Start(Path.Combine("QueueService", "QueueService.exe"),
                 "\"" + Path.Combine(sample, "QueueService.settings") + "\" Port=" + Port + " DataFolder=\"" + DataFolder + "\" RetrySeconds=0 " + string.Join(" ", settings), DataFolder);
             for (int i = 0; i < 100; i++)
