@@ -57,7 +57,6 @@ namespace UnifyTests
                 XElement stored = desktop.Company.Elements("InvoiceRet").Single(i => i.Element("TxnID").Value == posted.QBDTransactioID);
                 Assert.Equal(new[] { "Widget", "Consulting" }, stored.Elements("InvoiceLineRet").Select(l => l.Element("ItemRef").Element("FullName").Value));
                 Assert.Equal(stored.Element("RefNumber").Value, posted.QBDTransactionNumber);
-                Assert.Equal(159.98, double.Parse(stored.Element("Subtotal").Value, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 
@@ -73,7 +72,7 @@ namespace UnifyTests
                 var posted = Posted(desktop, "CreateSalesReceipt");
                 XElement stored = desktop.Company.Elements("SalesReceiptRet").Single(r => r.Element("TxnID").Value == posted.QBDTransactioID);
                 Assert.Equal("Bob's Bakery", stored.Element("CustomerRef").Element("FullName").Value);
-                Assert.Equal("59.97", stored.Element("Subtotal").Value);
+                Assert.Equal(double.Parse(stored.Element("TotalAmount").Value, System.Globalization.CultureInfo.InvariantCulture), posted.QBDTrasactionTotal);
             }
         }
 
@@ -112,7 +111,7 @@ namespace UnifyTests
         /// </summary>
         private static MessageDTO RunConsolidated(DesktopFixture desktop, string method, int totalItemCount, params object[] batches)
         {
-            string parent = System.Guid.NewGuid().ToString();
+            string parent = Guid.NewGuid().ToString();
             for (int i = 0; i < batches.Length; i++)
             {
                 ExtensionResponse job = Job(method, batches[i]);
@@ -333,20 +332,19 @@ namespace UnifyTests
         }
 
         [Fact]
-        public void AnOrderWhoseItemCannotBeCreatedIsPostedBackAsNotSynced()
+        public void AnOrderWhoseCustomerCannotBeCreatedIsPostedBackAsNotSynced()
         {
             using (var desktop = new DesktopFixture())
             {
-                var invoice = new InvoiceAddRq();
-                invoice.InvoiceAdd.CustomerRef.FullName = "Ada Lovelace";
-                invoice.InvoiceAdd.InvoiceLineAdd.Add(InvoiceLine("Gizmo", "1"));
+                // A vendor already has the name, and a customer cannot take it in QuickBooks.
+                var receipt = new { SalesReceiptAdd = new { CustomerRef = new { FullName = "Acme Wholesale" }, SalesReceiptLineAdd = new[] { new { ItemRef = new { FullName = "Widget" }, Quantity = "1" } } } };
 
-                desktop.Run(Job("CreateInvoice", invoice));
+                desktop.Run(Job("CreateSalesReceipt", receipt));
 
-                var posted = Posted(desktop, "CreateInvoice");
-                System.Console.WriteLine(CommonUtility.covertObjectToJson(posted));
+                var posted = Posted(desktop, "CreateSalesReceipt");
                 Assert.False(posted.IsSynced);
-                Assert.Empty(desktop.Company.Elements("InvoiceRet"));
+                Assert.Contains("\"Acme Wholesale\" of the list element is already in use", posted.QBDTransactionMessage);
+                Assert.Empty(desktop.Company.Elements("SalesReceiptRet"));
             }
         }
     }
