@@ -38,7 +38,7 @@ namespace Interop.QBFC16
         private static readonly string[] EntityRefs = { "CustomerRef", "VendorRef", "PayeeEntityRef", "EntityRef" };
         private static readonly string[] Amounts = { "Amount", "Subtotal", "SalesTaxTotal", "TotalAmount", "AmountDue", "DepositTotal", "BalanceRemaining" };
 
-        private class Fault : Exception
+        internal class Fault : Exception
         {
             public readonly int Code;
 
@@ -164,7 +164,7 @@ namespace Interop.QBFC16
             return rs;
         }
 
-        private static void Status(XElement rs, int code, string message)
+        internal static void Status(XElement rs, int code, string message)
         {
             rs.SetAttributeValue("statusCode", code);
             rs.SetAttributeValue("statusSeverity", code < 500 ? "Info" : code < 1000 ? "Warn" : "Error");
@@ -574,7 +574,7 @@ namespace Interop.QBFC16
             return double.Parse(e.Value, Inv);
         }
 
-        private static string Money(double d)
+        internal static string Money(double d)
         {
             return d.ToString("0.00", Inv);
         }

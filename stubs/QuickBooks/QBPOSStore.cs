@@ -24,16 +24,6 @@ namespace QBPOSFC3Lib
         // The fields a new item has from the start, with the value they start with.
         private static readonly string[] ItemFields = { "ItemType=Inventory", "ALU=", "UPC=", "Desc1=", "Desc2=", "Attribute=", "Size=", "Cost=0", "Price1=0", "COGSAccount=", "IncomeAccount=", "TaxCode=", "QuantityOnHand=0", "QuantityOnCustomerOrder=0" };
 
-        private class Fault : Exception
-        {
-            public readonly int Code;
-
-            public Fault(int code, string message) : base(message)
-            {
-                Code = code;
-            }
-        }
-
         /// <summary>
         /// The full path of the store a session string ("Computer Name=…;Company Data=…;Version=…") names: the company
         /// data is the file (a relative name is taken from the program's folder), kept on this computer.
@@ -128,26 +118,19 @@ namespace QBPOSFC3Lib
                 }
                 else
                 {
-                    throw new Fault(3000, "The request " + rq.Name.LocalName + " is not supported by this QuickBooks POS.");
+                    throw new Interop.QBFC16.QBCompanyFile.Fault(3000, "The request " + rq.Name.LocalName + " is not supported by this QuickBooks POS.");
                 }
                 if (rs.Attribute("statusCode") == null)
                 {
-                    Status(rs, 0, "Status OK");
+                    Interop.QBFC16.QBCompanyFile.Status(rs, 0, "Status OK");
                 }
             }
-            catch (Fault f)
+            catch (Interop.QBFC16.QBCompanyFile.Fault f)
             {
                 rs.RemoveNodes();
-                Status(rs, f.Code, f.Message);
+                Interop.QBFC16.QBCompanyFile.Status(rs, f.Code, f.Message);
             }
             return rs;
-        }
-
-        private static void Status(XElement rs, int code, string message)
-        {
-            rs.SetAttributeValue("statusCode", code);
-            rs.SetAttributeValue("statusSeverity", code < 500 ? "Info" : code < 1000 ? "Warn" : "Error");
-            rs.SetAttributeValue("statusMessage", message);
         }
 
         /// <summary>
@@ -162,7 +145,7 @@ namespace QBPOSFC3Lib
             {
                 if (!Iterators.TryGetValue(id ?? "", out found))
                 {
-                    throw new Fault(3120, "Object \"" + id + "\" specified in the request cannot be found.");
+                    throw new Interop.QBFC16.QBCompanyFile.Fault(3120, "Object \"" + id + "\" specified in the request cannot be found.");
                 }
             }
             else
@@ -193,7 +176,7 @@ namespace QBPOSFC3Lib
             }
             if (!rs.HasElements)
             {
-                Status(rs, 1, "A query request did not find a matching object in QuickBooks POS");
+                Interop.QBFC16.QBCompanyFile.Status(rs, 1, "A query request did not find a matching object in QuickBooks POS");
             }
         }
 
@@ -210,7 +193,7 @@ namespace QBPOSFC3Lib
                 full = full == "" ? (string)add.Element("CompanyName") ?? "" : full;
                 if (full == "")
                 {
-                    throw new Fault(3180, "A customer needs a first name, a last name or a company name.");
+                    throw new Interop.QBFC16.QBCompanyFile.Fault(3180, "A customer needs a first name, a last name or a company name.");
                 }
                 ret.Add(new XElement("FullName", full));
             }
@@ -237,7 +220,7 @@ namespace QBPOSFC3Lib
             XElement item = st.Elements("ItemInventoryRet").FirstOrDefault(r => (string)r.Element("ListID") == id);
             if (item == null)
             {
-                throw new Fault(3120, "Object \"" + id + "\" specified in the request cannot be found.");
+                throw new Interop.QBFC16.QBCompanyFile.Fault(3120, "Object \"" + id + "\" specified in the request cannot be found.");
             }
             foreach (XElement f in mod.Elements().Where(e => e.Name != "ListID"))
             {
@@ -290,8 +273,8 @@ namespace QBPOSFC3Lib
                     line.Add(new XElement(field, (string)item.Element(field)));
                 }
                 line.SetElementValue("Qty", Number(qty));
-                line.SetElementValue("Price", Money(price));
-                line.SetElementValue("ExtendedPrice", Money(amount));
+                line.SetElementValue("Price", Interop.QBFC16.QBCompanyFile.Money(price));
+                line.SetElementValue("ExtendedPrice", Interop.QBFC16.QBCompanyFile.Money(amount));
                 subtotal += amount;
                 tax += rate == null ? 0 : amount * Number(rate) / 100;
                 if ((string)item.Element("ItemType") == "Inventory" || (string)item.Element("ItemType") == "Assembly")
@@ -304,12 +287,12 @@ namespace QBPOSFC3Lib
             tax = Math.Round(tax, 2, MidpointRounding.AwayFromZero);
             receipt.Add(new XElement("SalesReceiptNumber", st.Elements("SalesReceiptRet").Select(r => (int?)r.Element("SalesReceiptNumber") ?? 0).DefaultIfEmpty().Max() + 1));
             receipt.SetElementValue("TxnDate", (string)receipt.Element("TxnDate") ?? DateTime.Today.ToString("yyyy-MM-dd", Inv));
-            receipt.Add(new XElement("Subtotal", Money(subtotal)), new XElement("TaxAmount", Money(tax)), new XElement("Total", Money(subtotal + tax)));
+            receipt.Add(new XElement("Subtotal", Interop.QBFC16.QBCompanyFile.Money(subtotal)), new XElement("TaxAmount", Interop.QBFC16.QBCompanyFile.Money(tax)), new XElement("Total", Interop.QBFC16.QBCompanyFile.Money(subtotal + tax)));
         }
 
         private static Exception Invalid(string kind, string id)
         {
-            return new Fault(3140, "There is an invalid reference to QuickBooks POS " + kind + " \"" + id + "\" in the SalesReceipt.");
+            return new Interop.QBFC16.QBCompanyFile.Fault(3140, "There is an invalid reference to QuickBooks POS " + kind + " \"" + id + "\" in the SalesReceipt.");
         }
 
         /// <summary>
@@ -337,9 +320,5 @@ namespace QBPOSFC3Lib
             return d.ToString("0.#####", Inv);
         }
 
-        private static string Money(double d)
-        {
-            return d.ToString("0.00", Inv);
-        }
     }
 }
