@@ -13,6 +13,8 @@ namespace UnifyUtility.ZipService
         {
             try
             {
+                // FastZip takes an empty file for an empty archive; ZipFile refuses what is no archive.
+                new ZipFile(zipPath).Close();
                 new FastZip().ExtractZip(zipPath, outputFolder, FastZip.Overwrite.Always, null, null, null, true);
             }
             catch (Exception ex)

@@ -208,10 +208,15 @@ namespace UnifyAutoUpdateLib
                 Debug("Error while performing auto upgrade. Error :" + InstallerprogressMsg + ". Please download latest installer from portal.");
 
 
-                lock (m_Lock)
+                // Off the UI thread: the download's completion is raised on the thread that
+                // started it, which must not be the one waiting for it.
+                ThreadPool.QueueUserWorkItem(state =>
                 {
-                    DownloadInstaller(_updateRequest);
-                }
+                    lock (m_Lock)
+                    {
+                        DownloadInstaller(_updateRequest);
+                    }
+                });
             }
             else
             {

@@ -117,7 +117,7 @@ namespace UnifyExtension
                     BeginInvoke((DeleagteHandleGetRequest)(() => AutoUpdater.Start(ExtensionController.upgradeRequest, TrayIcon)));
                     break;
                 case "DownloadInstaller":
-                    BeginInvoke((DeleagteHandleGetRequest)(() => AutoUpdater.DownloadInstaller(ExtensionController.upgradeRequest)));
+                    System.Threading.ThreadPool.QueueUserWorkItem(state => AutoUpdater.DownloadInstaller(ExtensionController.upgradeRequest));
                     break;
                 default:
                     if (CommonUtility.IsShowNotification && !string.IsNullOrEmpty(text))
