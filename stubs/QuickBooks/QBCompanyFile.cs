@@ -94,13 +94,25 @@ namespace Interop.QBFC16
             }
             XElement msgs = root.DescendantsAndSelf("QBXMLMsgsRq").FirstOrDefault() ?? new XElement("QBXMLMsgsRq", root);
             var answers = new XElement("QBXMLMsgsRs");
+            AnswerAll(file, msgs, answers, Answer);
+            return "<?xml version=\"1.0\" ?>" + new XElement("QBXML", answers);
+        }
+
+        internal delegate XElement Answerer(XElement root, XElement rq, ref bool changed);
+
+        /// <summary>
+        /// Answers each request of the message set from the file, in order, stopping at an error when the set asks so,
+        /// and saves the file when a request changed it.
+        /// </summary>
+        internal static void AnswerAll(string file, XElement msgs, XElement answers, Answerer answer)
+        {
             lock (Sync)
             {
-                XDocument company = XDocument.Load(file);
+                XDocument document = XDocument.Load(file);
                 bool changed = false;
                 foreach (XElement rq in msgs.Elements())
                 {
-                    XElement rs = Answer(company.Root, rq, ref changed);
+                    XElement rs = answer(document.Root, rq, ref changed);
                     answers.Add(rs);
                     if ((int)rs.Attribute("statusCode") >= 1000 && (string)msgs.Attribute("onError") == "stopOnError")
                     {
@@ -109,10 +121,9 @@ namespace Interop.QBFC16
                 }
                 if (changed)
                 {
-                    company.Save(file);
+                    document.Save(file);
                 }
             }
-            return "<?xml version=\"1.0\" ?>" + new XElement("QBXML", answers);
         }
 
         private static XElement Answer(XElement co, XElement rq, ref bool changed)

@@ -19,7 +19,6 @@ namespace QBPOSFC3Lib
     internal static class QBPOSStore
     {
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
-        private static readonly object Sync = new object();
         private static readonly Dictionary<string, List<XElement>> Iterators = new Dictionary<string, List<XElement>>();
         // The fields a new item has from the start, with the value they start with.
         private static readonly string[] ItemFields = { "ItemType=Inventory", "ALU=", "UPC=", "Desc1=", "Desc2=", "Attribute=", "Size=", "Cost=0", "Price1=0", "COGSAccount=", "IncomeAccount=", "TaxCode=", "QuantityOnHand=0", "QuantityOnCustomerOrder=0" };
@@ -75,24 +74,7 @@ namespace QBPOSFC3Lib
             }
             XElement msgs = root.Elements().FirstOrDefault(e => e.Name.LocalName.EndsWith("MsgsRq")) ?? new XElement("QBPOSXMLMsgsRq");
             var answers = new XElement(msgs.Name.LocalName.Replace("MsgsRq", "MsgsRs"));
-            lock (Sync)
-            {
-                XDocument store = XDocument.Load(file);
-                bool changed = false;
-                foreach (XElement rq in msgs.Elements())
-                {
-                    XElement rs = Answer(store.Root, rq, ref changed);
-                    answers.Add(rs);
-                    if ((int)rs.Attribute("statusCode") >= 1000 && (string)msgs.Attribute("onError") == "stopOnError")
-                    {
-                        break;
-                    }
-                }
-                if (changed)
-                {
-                    store.Save(file);
-                }
-            }
+            Interop.QBFC16.QBCompanyFile.AnswerAll(file, msgs, answers, Answer);
             return "<?xml version=\"1.0\" ?>" + new XElement(root.Name, answers);
         }
 
