@@ -553,7 +553,7 @@ namespace UnifyAccounting
                         }
                         catch (Exception exp)
                         {
-                            OrderTransactionResponse.IsSynced = true;
+                            OrderTransactionResponse.IsSynced = false;
                             OrderTransactionResponse.QBDTransactionMessage = exp.Message;
                         }
                         // A response is recorded for every listed transaction, in input order,
@@ -612,10 +612,10 @@ namespace UnifyAccounting
         /// <returns></returns>
         private string Left(string str, int lenght)
         {
-            // When str is longer than lenght, the result is Substring(0, lenght - 1). For example,
-            // "abcdef" with 4 gives "abc". A null str throws.
+            // When str is longer than lenght, the result is its first lenght characters. For
+            // example, "abcdef" with 4 gives "abcd". A null str throws.
             if (str.Length > lenght)
-                return str.Substring(0, lenght - 1);
+                return str.Substring(0, lenght);
             else
                 return str;
         }

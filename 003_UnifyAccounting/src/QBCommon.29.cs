@@ -163,8 +163,8 @@ namespace UnifyAccounting
                                         {
                                             itemNonInventoryAdd.SalesTaxCodeRef.FullName.SetValue("Non");
                                         }
-                                        // The map key is the item's running position across all
-                                        // orders in the request. It is recorded only after the add
+                                        // The map key is the item's position among the order's
+                                        // queued requests. It is recorded only after the add
                                         // request has been queued, so failed lines get no key.
                                         dic.Add(itemIndex, "Non-Inventory");
                                         // These two lists are read by response position, so each
@@ -494,6 +494,13 @@ namespace UnifyAccounting
                             objArrarayList.Add("Error");
                             objArrarayList.Add(UtilityFunctions.ToStr(ex.Message));
                         }
+                        // Each order's adds go out once and its responses are matched by position
+                        // to its own requests, so the set and the position lists start anew.
+                        requestMessageSet.ClearRequests();
+                        dic.Clear();
+                        strItemNameComeFromUnify.Clear();
+                        objStoreItemPrimaryKey.Clear();
+                        itemIndex = 0;
                     }
                     // The success triple is appended whenever the connection opened. Per-item
                     // failures are reported only through the Status field of each result.

@@ -36,6 +36,13 @@ namespace Interop.QBFC16
             { "Entity", new[] { "Customer", "Vendor", "Employee", "OtherName" } },
         };
         private static readonly string[] EntityRefs = { "CustomerRef", "VendorRef", "PayeeEntityRef", "EntityRef" };
+        // What an add of each kind can't be stored without; a list record of these kinds needs its Name.
+        private static readonly Dictionary<string, string> Required = new Dictionary<string, string>
+        {
+            { "Invoice", "CustomerRef" }, { "SalesOrder", "CustomerRef" }, { "CreditMemo", "CustomerRef" }, { "ReceivePayment", "CustomerRef" },
+            { "Bill", "VendorRef" }, { "PurchaseOrder", "VendorRef" }, { "Deposit", "DepositToAccountRef" },
+        };
+        private static readonly string[] Named = { "Customer", "Vendor", "Account" };
         private static readonly string[] Amounts = { "Amount", "Subtotal", "SalesTaxTotal", "TotalAmount", "AmountDue", "DepositTotal", "BalanceRemaining" };
 
         internal class Fault : Exception
@@ -295,7 +302,15 @@ namespace Interop.QBFC16
         private static XElement Add(XElement co, XElement add, string kind)
         {
             // A list record (it has a Name) gets a ListID and a FullName, unique among its kind; a transaction a TxnID.
-            string name = (string)add.Element("Name"), now = Now(), full = name;
+            string name = (string)add.Element("Name"), now = Now(), full = name, required;
+            if (!Required.TryGetValue(kind, out required) && (Named.Contains(kind) || Groups["Item"].Contains(kind)))
+            {
+                required = "Name";
+            }
+            if (required != null && string.IsNullOrEmpty((string)add.Element(required)))
+            {
+                throw new Fault(3180, "There was an error when saving a " + kind + ".  QuickBooks error message: The required element " + required + " is missing or empty.");
+            }
             if (name != null)
             {
                 XElement parent = add.Element("ParentRef") == null ? null : Resolve(co, add.Element("ParentRef"), kind);

@@ -20,6 +20,8 @@ namespace Interop.QBFC16
         // QBFC groups these fields in an object of their own; in qbXML they sit in the parent element.
         private static readonly HashSet<string> Groupings = new HashSet<string> { "ListFilter", "CustomerListFilter", "AccountListFilter", "InvoiceFilter", "TxnFilter", "TxnFilterNoAccount", "TxnDateFilter", "ListDataExt" };
         private static readonly Dictionary<Type, MethodInfo> Creators = new Dictionary<Type, MethodInfo>();
+        // Marks an element the code set to "": a name filter of a query that keeps it matches no record.
+        private static readonly object SetEmpty = new object();
 
         private XElement m_El;      // the element this node stands for; for a list, the element holding the items
         private bool m_Request;     // request side: reading a property creates it; response side: absent reads as null
@@ -54,19 +56,22 @@ namespace Interop.QBFC16
         }
 
         /// <summary>
-        /// The qbXML document of a request set: OR choices are unwrapped and fields that were only read are left out.
+        /// The qbXML document of a request set: OR choices are unwrapped and fields that were only read are left out, as
+        /// are other empty fields but a query's FullName set to "".
         /// </summary>
         internal static string Render(IMsgSetRequest request)
         {
             XElement set = ((QBNode)(object)request).m_El;
             var msgs = new XElement(set);
-            foreach (XElement e in msgs.Descendants().Reverse().ToList())
+            List<XElement> copies = msgs.Descendants().ToList(), originals = set.Descendants().ToList();
+            for (int i = copies.Count - 1; i >= 0; i--)
             {
+                XElement e = copies[i];
                 if (e.Name == "_OR")
                 {
                     e.ReplaceWith(e.Nodes());
                 }
-                else if (!e.HasElements && !e.HasAttributes && e.Value == "")
+                else if (!e.HasElements && !e.HasAttributes && e.Value == "" && !(e.Name == "FullName" && originals[i].Annotations<object>().Contains(SetEmpty) && e.Ancestors().Any(a => a.Name.LocalName.EndsWith("QueryRq"))))
                 {
                     e.Remove();
                 }
@@ -119,6 +124,10 @@ namespace Interop.QBFC16
                     else
                     {
                         m_El.Value = text;
+                        if (text == "")
+                        {
+                            m_El.AddAnnotation(SetEmpty);
+                        }
                     }
                     return null;
                 case "GetValue":
@@ -137,7 +146,12 @@ namespace Interop.QBFC16
                     m_El.Add(added);
                     return Wrap(type, added, true);
                 case "Add":
-                    m_El.Add(new XElement(m_Item, Text(args[0], null, false)));
+                    var item = new XElement(m_Item, Text(args[0], null, false));
+                    if (item.Value == "")
+                    {
+                        item.AddAnnotation(SetEmpty);
+                    }
+                    m_El.Add(item);
                     return null;
                 case "ClearRequests":
                     m_El.RemoveNodes();

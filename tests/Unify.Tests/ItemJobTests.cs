@@ -75,6 +75,33 @@ namespace UnifyTests
         }
 
         [Fact]
+        public void CreateItemSendsEachOrdersItemsOnceAndPostsOneResultForEach()
+        {
+            using (var desktop = new DesktopFixture())
+            {
+                QBDPostRequest request = Orders(new List<CreateItemDetail>
+                {
+                    new CreateItemDetail { ItemFullName = "Anchor", ItemNameComeFromUnify = "anchor-1", Rate = "40", InventorySiteId = "", StoreItemPrimaryKey = "701" },
+                    new CreateItemDetail { ItemFullName = "Buoy", ItemNameComeFromUnify = "buoy-1", Rate = "15", InventorySiteId = "", StoreItemPrimaryKey = "702" },
+                });
+                request.TransactionToCreate.Add(new OrderPostRequest { OrderID = "1002", OrderPostDetail = CommonUtility.covertObjectToJson(new List<CreateItemDetail>
+                {
+                    new CreateItemDetail { ItemFullName = "Chain", ItemNameComeFromUnify = "chain-1", Rate = "9", InventorySiteId = "", StoreItemPrimaryKey = "703" },
+                    new CreateItemDetail { ItemFullName = "Davit", ItemNameComeFromUnify = "davit-1", Rate = "120", InventorySiteId = "", StoreItemPrimaryKey = "704" },
+                }) });
+                request.ItemSetting = new ItemPostSetting { QBProductType = "Service", IncomeAccount = Sales };
+
+                desktop.Run(Job("CreateItem", request));
+
+                var posted = CommonUtility.convertJsonToObject<List<QBDItemResponse>>(Assert.Single(desktop.Results("CreateItem")).RequestData);
+                Assert.All(posted, i => Assert.True(i.Status, i.Message));
+                Assert.Equal(new[] { "701", "702", "703", "704" }, posted.Select(i => i.StoreItemPrimaryKey));
+                Assert.Equal(new[] { "anchor-1", "buoy-1", "chain-1", "davit-1" }, posted.Select(i => i.ItemNameComeFromUnify));
+                Assert.Equal(posted.Select(i => i.ListID), new[] { "Anchor", "Buoy", "Chain", "Davit" }.Select(n => Item(desktop, n).Element("ListID").Value));
+            }
+        }
+
+        [Fact]
         public void CreateItemTakesAnItemsOwnSettingOverTheProfiles()
         {
             using (var desktop = new DesktopFixture())
@@ -215,14 +242,16 @@ namespace UnifyTests
                         new TransactionDetail { OrderID = "2", QBDTransactionId = order, QBDTransactionNumber = "8", QBDTransactionType = "Sales Order" },
                         new TransactionDetail { OrderID = "3", QBDTransactionId = "FFFF-1", QBDTransactionNumber = "9", QBDTransactionType = "Invoice" },
                         new TransactionDetail { OrderID = "4", QBDTransactionId = invoice, QBDTransactionNumber = "7", QBDTransactionType = "Estimate" },
+                        new TransactionDetail { OrderID = "5", QBDTransactionId = invoice, QBDTransactionNumber = "7" },
                     },
                 };
 
                 desktop.Run(Job("DeleteTransaction", request));
 
                 var posted = CommonUtility.convertJsonToObject<List<QBDOrderTransactionResponse>>(Assert.Single(desktop.Results("DeleteTransaction")).RequestData);
-                Assert.Equal(new[] { "1", "2", "3", "4" }, posted.Select(p => p.OrderID));
-                Assert.Equal(new[] { true, true, false, false }, posted.Select(p => p.IsSynced));
+                Assert.Equal(new[] { "1", "2", "3", "4", "5" }, posted.Select(p => p.OrderID));
+                // A transaction whose void or delete throws (here: no type) is not synced.
+                Assert.Equal(new[] { true, true, false, false, false }, posted.Select(p => p.IsSynced));
                 Assert.Equal("Invoice # 7 void from QuickBooks", posted[0].QBDTransactionMessage);
                 Assert.Equal("Sales Order # 8 deleted from QuickBooks", posted[1].QBDTransactionMessage);
                 Assert.Equal("Voiding QuickBooks Transaction failed due to Object \"FFFF-1\" specified in the request cannot be found.  ", posted[2].QBDTransactionMessage);

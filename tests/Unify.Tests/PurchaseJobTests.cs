@@ -270,7 +270,7 @@ namespace UnifyTests
                 string listID = stored.Element("PurchaseOrderLineRet").Element("ItemRef").Element("ListID").Value;
                 XElement item = desktop.Company.Elements("ItemNonInventoryRet").Single(i => i.Element("ListID").Value == listID);
                 Assert.StartsWith(item.Element("Name").Value, cleat);
-                Assert.True(item.Element("Name").Value.Length <= 31);
+                Assert.Equal(31, item.Element("Name").Value.Length);
                 Assert.Equal("25.00", stored.Element("TotalAmount").Value);
                 ExtensionResponse created = Assert.Single(desktop.Results("CreateItem"));
                 Assert.Equal(1, created.TransactionType);
@@ -325,6 +325,27 @@ namespace UnifyTests
                 Assert.Contains("\"Sprocket\"", posted.QBDTransactionMessage);
                 Assert.Contains("does not exist", posted.QBDTransactionMessage);
                 Assert.Empty(desktop.Company.Elements("BillRet"));
+            }
+        }
+
+        [Fact]
+        public void AnOrderWithAnEmptyVendorNameIsRefusedNotPostedToAnotherVendor()
+        {
+            using (var desktop = new DesktopFixture())
+            {
+                var order = new PurchaseOrderAddRq();
+                order.PurchaseOrderAdd.VendorRef = new VendorRef { FullName = "" };
+                order.PurchaseOrderAdd.PurchaseOrderLineAddList = new PurchaseOrderLineAddList { PurchaseOrderLineAdd = new List<PurchaseOrderLineAdds>
+                {
+                    new PurchaseOrderLineAdds { ItemRef = new ItemRef { FullName = "Widget" }, Quantity = "1" },
+                } };
+
+                desktop.Run(Job("CreatePurchaseOrder", order));
+
+                QBDOrderTransactionResponse posted = Posted(desktop, "CreatePurchaseOrder");
+                Assert.False(posted.IsSynced);
+                Assert.Contains("VendorRef", posted.QBDTransactionMessage);
+                Assert.Empty(desktop.Company.Elements("PurchaseOrderRet"));
             }
         }
 

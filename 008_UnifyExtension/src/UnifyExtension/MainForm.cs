@@ -37,7 +37,7 @@ namespace UnifyExtension
             Controls.Add(new Label { Text = "Password", Left = 15, Top = 48, Width = 90 });
             Controls.AddRange(new Control[] { m_UserName, m_Password, m_SignIn, m_TestQuickBooks, m_Message });
             m_SignIn.Click += (s, e) => SignIn(m_UserName.Text, m_Password.Text);
-            m_TestQuickBooks.Click += (s, e) => ShowMessage(m_Controller.CheckConnectionWithQuickBook());
+            m_TestQuickBooks.Click += (s, e) => TestQuickBooks();
 
             TrayIcon = new NotifyIcon { Icon = new Icon(SystemIcons.Application, 16, 16), Text = Text, Visible = true };
             TrayIcon.ContextMenuStrip = new ContextMenuStrip();
@@ -62,6 +62,20 @@ namespace UnifyExtension
                 Program.SaveClientID(AppDomain.CurrentDomain.BaseDirectory);
                 StartPolling();
             }
+            return result;
+        }
+
+        /// <summary>
+        /// The connection test; a success that carries no text of its own is shown as such.
+        /// </summary>
+        public MessageDTO TestQuickBooks()
+        {
+            MessageDTO result = m_Controller.CheckConnectionWithQuickBook();
+            if (result != null && result.Status && string.IsNullOrEmpty(result.Message))
+            {
+                result.Message = "Successfully connected to QuickBooks.";
+            }
+            ShowMessage(result);
             return result;
         }
 
