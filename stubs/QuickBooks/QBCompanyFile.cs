@@ -309,7 +309,7 @@ namespace Interop.QBFC16
             }
             if (required != null && string.IsNullOrEmpty((string)add.Element(required)))
             {
-                throw new Fault(3180, "There was an error when saving a " + kind + ".  QuickBooks error message: The required element " + required + " is missing or empty.");
+                throw new Fault(3180, "There was an error when saving the " + kind + ".  QuickBooks error message: The required element " + required + " is missing or empty.");
             }
             if (name != null)
             {

@@ -114,7 +114,10 @@ namespace UnifyTests
             using (var desktop = new DesktopFixture())
             {
                 var controller = new ExtensionController { deleShowBallonIcon = s => { } };
-                Assert.True(controller.CheckConnectionWithQuickBook().Status);
+                using (var form = new UnifyExtension.MainForm())
+                {
+                    Assert.Equal("Successfully connected to QuickBooks.", form.TestQuickBooks().Message);
+                }
 
                 // QuickBooks has the file open multi-user: a single-user session is refused once, then opened multi-user.
                 XDocument company = XDocument.Load(desktop.CompanyFile);
