@@ -13,7 +13,7 @@ namespace UnifyUtility
 {
     /// <summary>
     /// Every method here reports failure through an IWorkflowState instead of throwing, except that
-    /// Copy and IsDirectoryInUse swallow errors and CopyDirectory can still throw from
+    /// IsDirectoryInUse swallows errors and CopyDirectory can still throw from
     /// destination.Create.
     /// </summary>
     public static class DirectoryOperations
@@ -91,8 +91,8 @@ namespace UnifyUtility
 
                 if (!directoryInfo.Exists)
                 {
-                    // This throw is caught by the catch-all below, so a missing source is only
-                    // logged and the method still returns the Ok state.
+                    // This throw is caught by the catch-all below, so a missing source is logged
+                    // and reported in the returned state.
                     throw new DirectoryNotFoundException("Source directory does not exist or could not be found: " +
                                                          sourceDirName);
                 }
@@ -118,17 +118,17 @@ namespace UnifyUtility
                     foreach (var subdir in subDirectories)
                     {
                         var templocation = Path.Combine(destDirName, subdir.Name);
-                        // Child results are merged into this state, but the catch-all means
-                        // failures are logged without adding an error, so the state stays Ok.
+                        // Child results, including their errors, are merged into this state.
                         workflowState.Append(Copy(subdir.FullName, templocation, copySubDirs));
                     }
                 }
             }
             catch (Exception ex)
             {
-                // Every exception, including missing source and access errors, ends here and is
-                // only logged; the returned state carries no error for it.
+                // Every exception, including missing source and access errors, ends here, is
+                // logged and is added to the returned state as an error.
                 LogManager.GetLogger().Exception(ex);
+                workflowState.Append(Filesystem.FileOperationFailed(sourceDirName));
                 LogManager.GetLogger().Debug(
                     string.Format(CultureInfo.InvariantCulture,
                         "Copy directory operation failed for source location {0} to destination {1}.", sourceDirName,
@@ -257,6 +257,9 @@ namespace UnifyUtility
                                 // report the folder as not locked.
                                 isLocked = false;
                             }
+                            catch (IOException)
+                            {
+                            }
                             finally
                             {
                                 if (fileStream != null)
@@ -280,8 +283,8 @@ namespace UnifyUtility
                 }
             }
 
-            // Any IO, access or security exception stops retrying at once and leaves isLocked at
-            // its current value, normally true.
+            // An access or security exception, or an IO error while listing files, stops retrying
+            // at once and leaves isLocked at its current value, normally true.
             return isLocked;
         }
 
@@ -335,9 +338,9 @@ namespace UnifyUtility
 
                     foreach (DirectoryInfo directory in source.GetDirectories())
                     {
-                        // The result of each nested copy is discarded, so failures in subfolders
-                        // do not reach the returned state.
-                        CopyDirectory(directory.FullName, Path.Combine(destination.FullName, directory.Name), overwrite);
+                        // The result of each nested copy is merged, so failures in subfolders
+                        // reach the returned state.
+                        workflowState.Append(CopyDirectory(directory.FullName, Path.Combine(destination.FullName, directory.Name), overwrite));
                     }
                 }
                 catch (UnauthorizedAccessException ex)
