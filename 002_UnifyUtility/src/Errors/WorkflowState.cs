@@ -28,8 +28,7 @@ namespace UnifyUtility.Errors
 
         public WorkflowState(IWorkflowState ex)
         {
-            // Takes the other state's collections by reference when ours are null, so later
-            // appends can show up in both states.
+            // Copies the other state's current errors and discarded errors into lists of our own.
             Append(ex);
         }
 
@@ -155,8 +154,13 @@ namespace UnifyUtility.Errors
             {
                 if (m_errorMessages == null)
                 {
-                    // Shares the source's collection instead of copying it.
-                    m_errorMessages = ex.ErrorMessages;
+                    // Copies the source's entries into a list of our own.
+                    ICollection<ErrorEntry> src = ex.ErrorMessages;
+
+                    if (src != null)
+                    {
+                        m_errorMessages = new List<ErrorEntry>(src);
+                    }
                 }
                 else if (ex.ErrorMessages != null)
                 {
@@ -178,7 +182,10 @@ namespace UnifyUtility.Errors
 
                 if (m_discardedErrorMessages == null)
                 {
-                    m_discardedErrorMessages = ex.DiscardedErrorMessages;
+                    if (ex.DiscardedErrorMessages != null)
+                    {
+                        m_discardedErrorMessages = new List<ErrorEntry>(ex.DiscardedErrorMessages);
+                    }
                 }
                 else if (ex.DiscardedErrorMessages != null)
                 {
