@@ -223,8 +223,8 @@ namespace UnifyUtility.Logging
     {
       get
       {
-        // Debug is not in this set, so CategoriesAll already excludes Debug messages.
-        return new HashSet<LogKind> { LogKind.Fatal, LogKind.Error, LogKind.Warning, LogKind.Info };
+        // Debug is part of this set, so CategoriesAll includes Debug messages.
+        return new HashSet<LogKind> { LogKind.Fatal, LogKind.Error, LogKind.Warning, LogKind.Info, LogKind.Debug };
       }
     }
 
