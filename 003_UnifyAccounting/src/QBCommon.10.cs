@@ -41,6 +41,7 @@ namespace UnifyAccounting
                 IMsgSetResponse responseMsgSet = null;
                 IResponse response = null;
                 String customName = "";
+                String originalCustomerName = UtilityFunctions.ToStr(salerecepit.SalesReceiptAdd.CustomerRef.FullName);
                
                 ResponseStatusDTO objStatus;
                 // An incoming ListID is used as is only when customer criteria are off. When they
@@ -68,7 +69,7 @@ namespace UnifyAccounting
                 else if (listTemp.Keys.Contains(UtilityFunctions.ToStr(salerecepit.SalesReceiptAdd.CustomerRef.FullName)) && UtilityFunctions.ToStr(listTemp[UtilityFunctions.ToStr(salerecepit.SalesReceiptAdd.CustomerRef.FullName)].ListID) != "")
                 {
                     salerecepit.SalesReceiptAdd.CustomerRef.ListID = UtilityFunctions.ToStr(listTemp[UtilityFunctions.ToStr(salerecepit.SalesReceiptAdd.CustomerRef.FullName)].ListID);
-                    if (!objSettingsCustomer.UpdateCustomerAddress)
+                    if (objSettingsCustomer == null || !objSettingsCustomer.UpdateCustomerAddress)
                     {
                         return true;
                     }
@@ -177,14 +178,13 @@ namespace UnifyAccounting
                     salerecepit.SalesReceiptAdd.CustomerRef.ListID = retObj.ListID;
                     listTemp[tempCustomerName] = (QBDCustomerResponse)retObj;
 
-                    OrderCustomer objcust = CreateCustomerList.Where(dto => dto.CustomerFullName == tempCustomerName).FirstOrDefault();
+                    OrderCustomer objcust = CreateCustomerList.Where(dto => dto.CustomerFullName == tempCustomerName).FirstOrDefault() ?? CreateCustomerList.Where(dto => dto.CustomerFullName == originalCustomerName).FirstOrDefault();
                     if (objcust != null && !String.IsNullOrWhiteSpace(UtilityFunctions.ToStr(objcust.CustomFieldJason)))
                     {
                         UpdateCustomerCustomField(objcust.CustomFieldJason, qbSessionManager, retObj.ListID);
                     }
-                    // objSettingsCustomer is dereferenced here without a null check, unlike the
-                    // other branches.
-                    if (objSettingsCustomer.UpdateCustomerAddress)
+                    // objSettingsCustomer may be null here, as in the other branches.
+                    if (objSettingsCustomer != null && objSettingsCustomer.UpdateCustomerAddress)
                     {
                         objStatus = UpdateCustomerAddress(qbSessionManager, ListQuerySet, objSettingsCustomer, GetBillAddress(salerecepit.SalesReceiptAdd.BillAddress), salerecepit.SalesReceiptAdd.ShipAddress, objcust, retObj, responseMsgSet, response);
                         // Both outcomes pass the address update message back to the caller; the
