@@ -82,9 +82,9 @@ namespace UnifyAccounting
                 if (UnifyDTO.UtilityFunctions.ToStr(salesrecipt.SalesReceiptAdd.ShipAddress.PostalCode) != "") { objCustomerAdd.ShipAddress.PostalCode.SetValue(Left(UnifyDTO.UtilityFunctions.ToStr(salesrecipt.SalesReceiptAdd.ShipAddress.PostalCode), 13)); }//Max(13)
                 //Set Field Value for Currnecy
                 if (CreateCustomerList.Where(dto => dto.CustomerFullName == customName && dto.Currency != null && dto.Currency != "") != null && CreateCustomerList.Where(dto => dto.CustomerFullName == customName && dto.Currency != null && dto.Currency != "").ToList().Count > 0)//Check Custome Alreday Exists otherwise Select Currnecy from Settings
-                    objCustomerAdd.CurrencyRef.FullName.SetValue(CreateCustomerList.Where(dto => dto.CustomerFullName == customName).ToList()[0].Currency);
+                    objCustomerAdd.CurrencyRef.FullName.SetValue(CreateCustomerList.Where(dto => dto.CustomerFullName == customName && dto.Currency != null && dto.Currency != "").ToList()[0].Currency);
                 else if (CreateCustomerList.Where(dto => dto.CustomerNameWithCurrency == customName && dto.Currency != null && dto.Currency != "") != null && CreateCustomerList.Where(dto => dto.CustomerNameWithCurrency == customName && dto.Currency != null && dto.Currency != "").ToList().Count > 0)//Check Custome Alreday Exists otherwise Select Currnecy from Settings
-                    objCustomerAdd.CurrencyRef.FullName.SetValue(CreateCustomerList.Where(dto => dto.CustomerNameWithCurrency == customName).ToList()[0].Currency);
+                    objCustomerAdd.CurrencyRef.FullName.SetValue(CreateCustomerList.Where(dto => dto.CustomerNameWithCurrency == customName && dto.Currency != null && dto.Currency != "").ToList()[0].Currency);
                 else if (UnifyDTO.UtilityFunctions.ToStr(objSettingsCustomer.Currency) != "")
                     objCustomerAdd.CurrencyRef.FullName.SetValue(objSettingsCustomer.Currency);
 
