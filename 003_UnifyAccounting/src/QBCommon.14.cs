@@ -577,8 +577,8 @@ namespace UnifyAccounting
                     var attValue = attCollection.GetNamedItem("statusCode").Value;
                     var severity = attCollection.GetNamedItem("statusSeverity").Value;
                     var statusmsg = attCollection.GetNamedItem("statusMessage").Value;
-                    // Only status code 0 is read; any other code, warnings included, leaves the
-                    // response at its default values, with no message and not marked synced.
+                    // Only status code 0 is read; any other code, warnings included, is recorded
+                    // as not synced with the status message.
                     if (Convert.ToInt32(attValue) == 0)
                     {
                         XmlNodeList customerRetNodeList = txnInvoiceAddRsResultNode.SelectNodes("//ReceivePaymentRet");
@@ -627,6 +627,15 @@ namespace UnifyAccounting
                                 orderTransactionResponse.QBDTransactionMessage = "Payment created successfully. Payment no." + orderTransactionResponse.QBDTransactionNumber;
                             }
                         }
+                    }
+                    else
+                    {
+                        orderTransactionResponse.OrderID = Orderid;
+                        orderTransactionResponse.ConsolidateType = objPostrequect.ConsolidateType;
+                        orderTransactionResponse.IsSynced = false;
+                        orderTransactionResponse.OrderSyncType = objPostrequect.OrderSyncType;
+                        orderTransactionResponse.QBDTransactionType = "Payment";
+                        orderTransactionResponse.QBDTransactionMessage = string.Format(strErrorMessage, "Creating", "Payment") + statusmsg;
                     }
                 }
             }
@@ -693,8 +702,8 @@ namespace UnifyAccounting
                     var attValue = attCollection.GetNamedItem("statusCode").Value;
                     var severity = attCollection.GetNamedItem("statusSeverity").Value;
                     var statusmsg = attCollection.GetNamedItem("statusMessage").Value;
-                    // Only status code 0 is read; any other code leaves the response at its
-                    // default values, with no message and not marked synced.
+                    // Only status code 0 is read; any other code is recorded as not synced with
+                    // the status message.
                     if (Convert.ToInt32(attValue) == 0)
                     {
                         XmlNodeList customerRetNodeList = txnInvoiceAddRsResultNode.SelectNodes("//DepositRet");
@@ -742,6 +751,15 @@ namespace UnifyAccounting
                                 orderTransactionResponse.QBDTransactionMessage = "Deposit created successfully. Deposit no." + orderTransactionResponse.QBDTransactionNumber;
                             }
                         }
+                    }
+                    else
+                    {
+                        orderTransactionResponse.OrderID = Orderid;
+                        orderTransactionResponse.ConsolidateType = objPostrequect.ConsolidateType;
+                        orderTransactionResponse.IsSynced = false;
+                        orderTransactionResponse.OrderSyncType = objPostrequect.OrderSyncType;
+                        orderTransactionResponse.QBDTransactionType = "Deposit";
+                        orderTransactionResponse.QBDTransactionMessage = string.Format(strErrorMessage, "Creating", "Deposit") + statusmsg;
                     }
                 }
             }
