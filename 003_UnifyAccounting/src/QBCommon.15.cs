@@ -208,12 +208,12 @@ namespace UnifyAccounting
                 else
                 {
                     m_Logger.Exception(ex, true);
-                    objQBDOrderTransactionResponse.QBDTransactionMessage = ex.Message;
+                    objQBDOrderTransactionResponse.QBDTransactionMessage = objQBDOrderTransactionResponse.IsSynced ? objQBDOrderTransactionResponse.QBDTransactionMessage + " " + ex.Message : ex.Message;
                 }
 
                 objQBDOrderTransactionResponse.OrderID = Orderid;
                 objQBDOrderTransactionResponse.ConsolidateType = objPostrequect.ConsolidateType;
-                objQBDOrderTransactionResponse.IsSynced = false;
+                objQBDOrderTransactionResponse.IsSynced = objQBDOrderTransactionResponse.IsSynced && !string.IsNullOrEmpty(objQBDOrderTransactionResponse.QBDTransactioID);
                 objQBDOrderTransactionResponse.QBDTransactionType = "CreditMemo";
             }
             return objQBDOrderTransactionResponse;
@@ -584,6 +584,10 @@ namespace UnifyAccounting
                                 // repeated conflict is reported as a failure.
                                 if (Response.StatusMessage.ToUpper().Contains("edit sequence".ToUpper()) || Response.StatusMessage.ToUpper().Contains("EditSequence".ToUpper()))
                                 {
+                                    objItemResponse.ListID = ItemToSync[i].ListID;
+                                    objItemResponse.Editsequence = ItemToSync[i].Editsequence;
+                                    objItemResponse.Status = EnumStatus.Failed.ToString();
+                                    objItemResponse.SyncError = Response.StatusMessage;
                                     LatestMsgReqSet.ClearRequests();
                                     LatestMsgReqSet = GetLatestMessageSetRequestInterface(qbSessionManager, objAccountingDTO.BaseVersion);
                                     LatestMsgReqSet.Attributes.OnError = ENRqOnError.roeContinue;
@@ -600,9 +604,8 @@ namespace UnifyAccounting
                                             // The retry uses the item kind reported by the company
                                             // file, not the requested ItemType, and only inventory
                                             // and non-inventory items are retried. For any other
-                                            // kind, the response built before the retry is
-                                            // returned with ListID, Status and SyncError left
-                                            // unset.
+                                            // kind, the failure recorded before the retry is
+                                            // returned.
                                             switch (oItemType)
                                             {
                                                 case ENORItemRet.orirItemInventoryRet:
