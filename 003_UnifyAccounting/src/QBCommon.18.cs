@@ -319,10 +319,9 @@ namespace UnifyAccounting
                         VendorAddRq.CompanyName.SetValue(PurchaseOrder.PurchaseOrderAdd.VendorRef.FullName);
                         VendorAddRq.Name.SetValue(PurchaseOrder.PurchaseOrderAdd.VendorRef.FullName);
                         response = qbSessionManager.DoRequests(ListQuerySet).ResponseList.GetAt(0);
-                        // Any status of 0 or more, which includes warnings, counts as success. A
-                        // Detail that cannot be used still leaves ListID empty and the method
-                        // returns true.
-                        if (response.StatusCode >= 0)
+                        // Only a status of 0 counts as success. A Detail that cannot be used
+                        // still leaves ListID empty and the method returns true.
+                        if (response.StatusCode == 0)
                         {
                             bReturn = true;
                             IVendorRet customer = null;

@@ -344,7 +344,7 @@ namespace UnifyTests
 
                 QBDOrderTransactionResponse posted = Posted(desktop, "CreatePurchaseOrder");
                 Assert.False(posted.IsSynced);
-                Assert.Contains("VendorRef", posted.QBDTransactionMessage);
+                Assert.Contains("Error While Creating Vendor", posted.QBDTransactionMessage);
                 Assert.Empty(desktop.Company.Elements("PurchaseOrderRet"));
             }
         }
