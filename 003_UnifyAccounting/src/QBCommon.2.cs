@@ -347,6 +347,16 @@ namespace UnifyAccounting
                                 if (customerRet.CurrencyRef != null && customerRet.CurrencyRef.FullName != null)
                                     objCustomer.Currency = customerRet.CurrencyRef.FullName.GetValue();
 
+                                if (customerRet.Email == null)
+                                    objCustomer.EmailAddress = "";
+                                else
+                                    objCustomer.EmailAddress = customerRet.Email.GetValue().ToString();
+
+                                if (customerRet.CompanyName == null)
+                                    objCustomer.CompanyName = "";
+                                else
+                                    objCustomer.CompanyName = customerRet.CompanyName.GetValue().ToString();
+
                                 arrLstCustomers.Add(objCustomer);
 
                                 customerRet = null;
