@@ -72,7 +72,7 @@ namespace UnifyAccounting
                     // Reuses the ListID found earlier in this batch so the same name is not looked
                     // up twice.
                     salesOrder.SalesOrderAdd.CustomerRef.ListID = listTemp[salesOrder.SalesOrderAdd.CustomerRef.FullName].ListID;
-                    if (objSettingsCustomer.UpdateCustomerAddress == false)
+                    if (objSettingsCustomer == null || objSettingsCustomer.UpdateCustomerAddress == false)
                     {
                         return true;
                     }
@@ -171,7 +171,7 @@ namespace UnifyAccounting
                     // Address lookup uses the final name, so a customer renamed with a currency
                     // prefix above will not match its create-list entry here, and objCustomer may
                     // be null.
-                    if (objSettingsCustomer.UpdateCustomerAddress == true)
+                    if (objSettingsCustomer != null && objSettingsCustomer.UpdateCustomerAddress == true)
                     {
                         OrderCustomer objCustomer = CreateCustomerList.Where(dto => dto.CustomerFullName == tempCustomerName).FirstOrDefault();
                         objResponseStatusDTO = UpdateCustomerAddress(qbSessionManager, ListQuerySet, objSettingsCustomer, salesOrder.SalesOrderAdd.BillAddress, salesOrder.SalesOrderAdd.ShipAddress, objCustomer, qBDCustomerResponse, myMsgSetResponse, myResponse);
