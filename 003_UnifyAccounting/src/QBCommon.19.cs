@@ -277,7 +277,7 @@ namespace UnifyAccounting
                                             // removed from QBDItemList.
                                             for (int i = 0; i < objOrders.SalesOrderAdd.SalesOrderLineAdd.Count; i++)
                                             {
-                                                if (QBDItemList.Keys.Contains(objOrders.SalesOrderAdd.SalesOrderLineAdd[i].ItemRef.FullName.ToStr()))
+                                                if (objOrders.SalesOrderAdd.SalesOrderLineAdd[i].ItemRef != null && QBDItemList.Keys.Contains(objOrders.SalesOrderAdd.SalesOrderLineAdd[i].ItemRef.FullName.ToStr()))
                                                 {
                                                     // update Item if matched name
                                                     if (QBDItemList[objOrders.SalesOrderAdd.SalesOrderLineAdd[i].ItemRef.FullName.ToStr()].ListID.ToStr() != "")
@@ -338,7 +338,7 @@ namespace UnifyAccounting
                                                         QBDItemList[item.Key] = item.Value;
 
                                                         // update Item Id
-                                                        objOrders.SalesOrderAdd.SalesOrderLineAdd.First(dto => dto.ItemRef.FullName == item.Key).ItemRef.ListID = item.Value.ListID.ToStr();
+                                                        objOrders.SalesOrderAdd.SalesOrderLineAdd.First(dto => dto.ItemRef != null && dto.ItemRef.FullName == item.Key).ItemRef.ListID = item.Value.ListID.ToStr();
                                                     }
 
                                                     if (CreateTransaction)
@@ -476,7 +476,7 @@ namespace UnifyAccounting
                                         ToBeCreatedItemList = new Dictionary<string, QBDItemResponse>();
                                         for (int i = 0; i < objOrders.SalesOrderAdd.SalesOrderLineAdd.Count; i++)
                                         {
-                                            if (QBDItemList.Keys.Contains(objOrders.SalesOrderAdd.SalesOrderLineAdd[i].ItemRef.FullName.ToStr()))
+                                            if (objOrders.SalesOrderAdd.SalesOrderLineAdd[i].ItemRef != null && QBDItemList.Keys.Contains(objOrders.SalesOrderAdd.SalesOrderLineAdd[i].ItemRef.FullName.ToStr()))
                                             {
                                                 // update Item if matched name
                                                 if (QBDItemList[objOrders.SalesOrderAdd.SalesOrderLineAdd[i].ItemRef.FullName.ToStr()].ListID.ToStr() != "")
@@ -531,7 +531,7 @@ namespace UnifyAccounting
                                                     QBDItemList[item.Key] = item.Value;
 
                                                     // update Item Id
-                                                    objOrders.SalesOrderAdd.SalesOrderLineAdd.First(dto => dto.ItemRef.FullName == item.Key).ItemRef.ListID = item.Value.ListID.ToStr();
+                                                    objOrders.SalesOrderAdd.SalesOrderLineAdd.First(dto => dto.ItemRef != null && dto.ItemRef.FullName == item.Key).ItemRef.ListID = item.Value.ListID.ToStr();
                                                 }
 
                                                 if (CreateTransaction)

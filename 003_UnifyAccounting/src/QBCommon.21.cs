@@ -57,11 +57,9 @@ namespace UnifyAccounting
                             if (!listTemp.Keys.Contains(UnifyDTO.UtilityFunctions.ToStr(salesOrder.SalesOrderAdd.SalesOrderLineAdd[i].ItemRef.FullName)))
                             {
                                 listTemp.Add(UnifyDTO.UtilityFunctions.ToStr(salesOrder.SalesOrderAdd.SalesOrderLineAdd[i].ItemRef.FullName), new UnifyDTO.Response.QBDItemResponse());
-                                // QuickBooks matches on at most 31 characters of the name, so
-                                // longer names are cut before they are sent. The dictionary key
-                                // stays the full name. A reply for a cut name therefore has no
-                                // matching key, and that entry's ListID stays empty.
-                                ItemQueryRq.ORListQuery.FullNameList.Add(Left(UnifyDTO.UtilityFunctions.ToStr(salesOrder.SalesOrderAdd.SalesOrderLineAdd[i].ItemRef.FullName), 31));
+                                // The full name is sent as is, and the dictionary key is the
+                                // same full name, so each reply finds its matching key.
+                                ItemQueryRq.ORListQuery.FullNameList.Add(UnifyDTO.UtilityFunctions.ToStr(salesOrder.SalesOrderAdd.SalesOrderLineAdd[i].ItemRef.FullName));
                                 isReturn = true;
                             }
                         }
@@ -281,9 +279,9 @@ namespace UnifyAccounting
                         if (getResponse.StatusCode == 0)
                         {
                             itemResult = ParseMissingCreateItemResponse(ref listInvSet, i, getResponse, itemInventoryCount);
-                            // This match uses the untrimmed FullName. It also expects every line
-                            // to have an ItemRef, unlike the null-checked search above.
-                            UnifyDTO.Request.SalesOrderLineAdds objpayment = salesOrder.SalesOrderAdd.SalesOrderLineAdd.First(dto => dto.ItemRef.FullName == itemName);
+                            // This match uses the untrimmed FullName. Lines without an ItemRef
+                            // are skipped, as in the search above.
+                            UnifyDTO.Request.SalesOrderLineAdds objpayment = salesOrder.SalesOrderAdd.SalesOrderLineAdd.First(dto => dto.ItemRef != null && dto.ItemRef.FullName == itemName);
                             objpayment.ItemRef.ListID = itemResult.ListID;
                             itemResult.Status = true;
                             itemResult.ProfileID = objSettingsItem.ProfileID;
