@@ -53,7 +53,7 @@ namespace UnifyAccounting
                 else if (listTemp.Keys.Contains(UtilityFunctions.ToStr(creditmemo.CreditMemoAdd.CustomerRef.FullName)) && listTemp[UtilityFunctions.ToStr(creditmemo.CreditMemoAdd.CustomerRef.FullName)].ListID != "")
                 {
                     creditmemo.CreditMemoAdd.CustomerRef.ListID = listTemp[creditmemo.CreditMemoAdd.CustomerRef.FullName].ListID;
-                    if (!objSettingsCustomer.UpdateCustomerAddress)
+                    if (objSettingsCustomer == null || !objSettingsCustomer.UpdateCustomerAddress)
                     {
                         return true;
                     }
@@ -150,7 +150,7 @@ namespace UnifyAccounting
                     // Address update only runs after a successful lookup, so a valid customer
                     // ListID exists; its message is passed to the caller whether or not the update
                     // succeeded.
-                    if (objSettingsCustomer.UpdateCustomerAddress)
+                    if (objSettingsCustomer != null && objSettingsCustomer.UpdateCustomerAddress)
                     {
                         OrderCustomer dto = CreateCustomerList.Where(d => d.CustomerFullName == tempCustomerName).FirstOrDefault();
                         postResponse = UpdateCustomerAddress(qbSessionManager, ListQuerySet, objSettingsCustomer, creditmemo.CreditMemoAdd.BillAddress, creditmemo.CreditMemoAdd.ShipAddress, dto, resp, responseMsgSet, response);
