@@ -415,9 +415,9 @@ namespace UnifyAccounting
                                                 bool blnSuccess = true;
                                                 foreach (KeyValuePair<string, QBDItemResponse> obj in ObjItemsCreated)
                                                 {
-                                                    // ListID is compared here without ToStr, unlike the
+                                                    // ListID is compared through ToStr, as in the
                                                     // matching check in the created-customer path.
-                                                    if (obj.Value.ListID == "")
+                                                    if (UtilityFunctions.ToStr(obj.Value.ListID) == "")
                                                     {
                                                         objOrderMessage1 = new QBDOrderTransactionResponse();
                                                         objOrderMessage1.IsPostedByAutomation = OrdersToPost.IsPostedByAutomation;
@@ -564,9 +564,8 @@ namespace UnifyAccounting
                             // An exception anywhere in one order is logged and recorded, and the
                             // loop carries on with the next order.
                             m_Logger.Exception(ex, true);
-                            // Building the message may itself throw, because ex.Message is used as
-                            // a format string. The inner catch only logs, so one bad order cannot
-                            // end the batch.
+                            // Building the message is kept in its own try. The inner catch only
+                            // logs, so one bad order cannot end the batch.
                             try
                             {
                                 objOrderMessage1 = new QBDOrderTransactionResponse();
@@ -574,7 +573,7 @@ namespace UnifyAccounting
                                 objOrderMessage1.OrderID = OrderDTO.OrderID;
                                 objOrderMessage1.ConsolidateType = OrderDTO.ConsolidateType;
                                 objOrderMessage1.OrderSyncType = OrderDTO.OrderSyncType;
-                                objOrderMessage1.QBDTransactionMessage = string.Format(ex.Message, "Process", "Transaction") + " " + Message;
+                                objOrderMessage1.QBDTransactionMessage = string.Format(strErrorMessage, "Process", "Transaction") + ex.Message + " " + Message;
 
                                 objOrderMessage1.QBDTransactionMessage += DeleteMessage;
                                 TransactionMessages.Add(objOrderMessage1);
