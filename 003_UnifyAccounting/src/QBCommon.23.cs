@@ -171,7 +171,7 @@ namespace UnifyAccounting
                                                     // Lines whose item the search left out of
                                                     // ObjItemsToPost are skipped here. They are neither
                                                     // resolved nor queued for creation.
-                                                    if (ObjItemsToPost.Keys.Contains(UtilityFunctions.ToStr(objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd[i].ItemRef.FullName)))
+                                                    if (objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd[i].ItemRef != null && ObjItemsToPost.Keys.Contains(UtilityFunctions.ToStr(objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd[i].ItemRef.FullName)))
                                                     {
                                                         if (UtilityFunctions.ToStr(ObjItemsToPost[UtilityFunctions.ToStr(objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd[i].ItemRef.FullName)].ListID) != "")
                                                         {
@@ -244,7 +244,7 @@ namespace UnifyAccounting
                                                                 // cannot throw here, because every key came from a
                                                                 // line of this memo.
                                                                 ObjItemsToPost[obj.Key] = obj.Value;
-                                                                objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd.First(dto => dto.ItemRef.FullName == obj.Key).ItemRef.ListID = UtilityFunctions.ToStr(obj.Value.ListID);
+                                                                objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd.First(dto => dto.ItemRef != null && dto.ItemRef.FullName == obj.Key).ItemRef.ListID = UtilityFunctions.ToStr(obj.Value.ListID);
                                                             }
                                                         }
 
@@ -392,7 +392,7 @@ namespace UnifyAccounting
                                         ObjItemsCreated = new Dictionary<string, QBDItemResponse>();
                                         for (int i = 0; i < objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd.Count; i++)
                                         {
-                                            if (ObjItemsToPost.Keys.Contains(UtilityFunctions.ToStr(objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd[i].ItemRef.FullName)))
+                                            if (objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd[i].ItemRef != null && ObjItemsToPost.Keys.Contains(UtilityFunctions.ToStr(objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd[i].ItemRef.FullName)))
                                             {
                                                 if (UtilityFunctions.ToStr(ObjItemsToPost[UtilityFunctions.ToStr(objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd[i].ItemRef.FullName)].ListID) != "")
                                                 {
@@ -445,7 +445,7 @@ namespace UnifyAccounting
                                                     else
                                                     {
                                                         ObjItemsToPost[obj.Key] = obj.Value;
-                                                        objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd.First(dto => dto.ItemRef.FullName == obj.Key).ItemRef.ListID = UtilityFunctions.ToStr(obj.Value.ListID);
+                                                        objCreditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd.First(dto => dto.ItemRef != null && dto.ItemRef.FullName == obj.Key).ItemRef.ListID = UtilityFunctions.ToStr(obj.Value.ListID);
                                                     }
                                                 }
 

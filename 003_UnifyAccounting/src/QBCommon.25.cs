@@ -212,10 +212,10 @@ internal partial class QBCommon : IAccounting
                         try
                         {
                           
-                                 // First throws when no line has this name, or when a line's
-                                 // ItemRef is null. The catch skips the entry without advancing j,
+                                 // First throws when no line has this name. Lines without an
+                                 // ItemRef are passed over. The catch skips the entry without advancing j,
                                  // so indexes stay aligned with the appended requests.
-                                 itemlinform = creditmemo.CreditMemoAdd.CreditMemoLineAdd.First(dto => dto.ItemRef.FullName == itemold.Key.ToStr());
+                                 itemlinform = creditmemo.CreditMemoAdd.CreditMemoLineAdd.First(dto => dto.ItemRef != null && dto.ItemRef.FullName == itemold.Key.ToStr());
 
                         }
                         catch (Exception ex)
@@ -259,7 +259,7 @@ internal partial class QBCommon : IAccounting
                                 
                                 // Only the first line with this name receives the new ListID.
                                 // Later lines with the same name are not changed.
-                                creditmemo.CreditMemoAdd.CreditMemoLineAdd.First(dto => dto.ItemRef.FullName == itemName).ItemRef.ListID = objResD.ListID;
+                                creditmemo.CreditMemoAdd.CreditMemoLineAdd.First(dto => dto.ItemRef != null && dto.ItemRef.FullName == itemName).ItemRef.ListID = objResD.ListID;
                                 
                                 objResD.Status = true;
                                 objResD.ProfileID = objSettingsItem.ProfileID;
