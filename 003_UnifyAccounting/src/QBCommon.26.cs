@@ -200,6 +200,11 @@ namespace UnifyAccounting
                         // The request is deserialized again from the original JSON, so the objects
                         // read during the first pass are not reused here.
                         InvoiceAddRq invoiceAddRq = CommonUtility.convertJsonToObject<InvoiceAddRq>(postrequest);
+                        // An order with only group lines has no plain line list yet.
+                        if (invoiceAddRq.InvoiceAdd.InvoiceLineAdd == null)
+                        {
+                            invoiceAddRq.InvoiceAdd.InvoiceLineAdd = new List<InvoiceLineAdds>();
+                        }
 
                         // Sequence numbers are trusted unless the lines look unnumbered. That is
                         // the case when more than one plain line, or more than one group line, has
@@ -267,7 +272,7 @@ namespace UnifyAccounting
                             {
                                 // Blanking the request here means no group prices were returned
                                 // for the groups.
-                                postrequest = "";
+                                return "";
                             }
                         }
                         else
@@ -280,6 +285,19 @@ namespace UnifyAccounting
                                 // lines add up to 99.99.
                                 double invlinetotal = totalAmountofGroup / lstGroupLineIndividualItems.Count;
 
+                                lastSequence = iShiftedSequenceStartedNo;
+                                if (lastSequenceFound == true)
+                                {
+                                    // The shift happens once, before the loop, moving every
+                                    // existing plain line up by the component count. The
+                                    // components take the freed sequences through the increment
+                                    // after each add.
+                                    invoiceAddRq.InvoiceAdd.InvoiceLineAdd.Where(objsalesLine => objsalesLine.LineItemSequence >= iShiftedSequenceStartedNo).ToList().ForEach(objsalesLine =>
+                                       {
+                                           objsalesLine.LineItemSequence = objsalesLine.LineItemSequence + lstGroupLineIndividualItems.Count;
+                                       });
+                                }
+
                                 foreach (QBDItemResponse objLine in lstGroupLineIndividualItems)
                                 {
                                     // The rate is the per-component share divided by that
@@ -287,22 +305,6 @@ namespace UnifyAccounting
                                     // is treated as 1 so the division never hits zero. For
                                     // example, a share of 30 with quantity 2 gives a rate of 15.
                                     double itemprice = invlinetotal / ((objLine.QuantityInGroupItem > 0 ? objLine.QuantityInGroupItem : 1));
-
-                                    // lastSequence is reset on every pass, so the increment at the
-                                    // end of the loop never carries over to the next component.
-                                    lastSequence = iShiftedSequenceStartedNo;
-                                    if (lastSequenceFound == true)
-                                    {
-                                        // This runs once for every component, and
-                                        // iShiftedSequenceStartedNo is 0, so each pass moves every
-                                        // existing plain line, including components added on
-                                        // earlier passes, up by the component count. Each new
-                                        // component is then given sequence 0.
-                                        invoiceAddRq.InvoiceAdd.InvoiceLineAdd.Where(objsalesLine => objsalesLine.LineItemSequence >= iShiftedSequenceStartedNo).ToList().ForEach(objsalesLine =>
-                                           {
-                                               objsalesLine.LineItemSequence = objsalesLine.LineItemSequence + lstGroupLineIndividualItems.Count;
-                                           });
-                                    }
 
                                     InvoiceLineAdds invoiceLineAdd = new InvoiceLineAdds() { Amount = UtilityFunctions.ToStr(invlinetotal.ToString("#.00")), Rate = UtilityFunctions.ToStr(itemprice.ToString("#.00")) };
 
@@ -338,6 +340,11 @@ namespace UnifyAccounting
                     {
                         //start- BugId#42383 
                         SalesOrderAddRq salesOrderAddRq = CommonUtility.convertJsonToObject<SalesOrderAddRq>(postrequest);
+                        // An order with only group lines has no plain line list yet.
+                        if (salesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd == null)
+                        {
+                            salesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd = new List<SalesOrderLineAdds>();
+                        }
 
                         if (!(((salesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd != null && salesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd.Count > 1) && (salesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd.Where(objLine => objLine.LineItemSequence == 0).Count() > 1))
                             || ((salesOrderAddRq.SalesOrderAdd.SalesOrderLineGroupAdd != null && salesOrderAddRq.SalesOrderAdd.SalesOrderLineGroupAdd.Count > 1) && (salesOrderAddRq.SalesOrderAdd.SalesOrderLineGroupAdd.Where(objLine => objLine.LineItemSequence == 0).Count() > 1))
@@ -387,7 +394,7 @@ namespace UnifyAccounting
                             }
                             else
                             {
-                                postrequest = "";
+                                return "";
                             }
                         }
                         else
@@ -449,6 +456,11 @@ namespace UnifyAccounting
                     {
                             //start-BugId#42103 
                         SalesReceiptAddRq salesReceiptAddRq = CommonUtility.convertJsonToObject<SalesReceiptAddRq>(postrequest);
+                        // An order with only group lines has no plain line list yet.
+                        if (salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd == null)
+                        {
+                            salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd = new List<SalesReceiptLineAdds>();
+                        }
 
                         if (!(((salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd != null && salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd.Count > 1) && (salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd.Where(objLine => objLine.LineItemSequence == 0).Count() > 1))
                             || ((salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineGroupAdd != null && salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineGroupAdd.Count > 1) && (salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineGroupAdd.Where(objLine => objLine.LineItemSequence == 0).Count() > 1))
@@ -495,7 +507,7 @@ namespace UnifyAccounting
                             }
                             else
                             {
-                                postrequest = "";
+                                return "";
                             }
                         }
                         else
@@ -504,26 +516,24 @@ namespace UnifyAccounting
                             {
                                 double salesLinetotal = totalAmountofGroup / lstGroupLineIndividualItems.Count;
 
+                                lastSequence = iShiftedSequenceStartedNo;
+                                if (lastSequenceFound == true)
+                                {
+                                    // This works the same way as the invoice branch. The shift
+                                    // happens once, before the loop, and the components take the
+                                    // freed sequences through the increment after each add.
+                                    salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd.Where(objsalesLine => objsalesLine.LineItemSequence >= iShiftedSequenceStartedNo).ToList().ForEach(objsalesLine =>
+                                    {
+                                        objsalesLine.LineItemSequence = objsalesLine.LineItemSequence + lstGroupLineIndividualItems.Count;
+                                    });
+                                }
+
                                 foreach (QBDItemResponse objLine in lstGroupLineIndividualItems)
                                 {
                                     // The rate is the share divided by the component quantity,
                                     // with 0 or negative quantities treated as 1 to avoid dividing
                                     // by zero.
                                     double itemprice = salesLinetotal / ((objLine.QuantityInGroupItem > 0 ? objLine.QuantityInGroupItem : 1));
-
-                                    // lastSequence is reset on every pass, so the increment at the
-                                    // end of the loop never carries over to the next component.
-                                    lastSequence = iShiftedSequenceStartedNo;
-                                    if (lastSequenceFound == true)
-                                    {
-                                        // This works the same way as the invoice branch. The shift
-                                        // is repeated for each component, and each new component
-                                        // is placed at sequence 0.
-                                        salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd.Where(objsalesLine => objsalesLine.LineItemSequence >= iShiftedSequenceStartedNo).ToList().ForEach(objsalesLine =>
-                                        {
-                                            objsalesLine.LineItemSequence = objsalesLine.LineItemSequence + lstGroupLineIndividualItems.Count;
-                                        });
-                                    }
 
                                     SalesReceiptLineAdds salesRecLineAdd = new SalesReceiptLineAdds() { Amount = UtilityFunctions.ToStr(salesLinetotal.ToString("#.00")), Rate = UtilityFunctions.ToStr(itemprice.ToString("#.00")) };
 
@@ -553,6 +563,11 @@ namespace UnifyAccounting
                     else if (type == "CREDIT MEMO")
                     {
                         CreditMemoAddRq creditMemoAddRq = CommonUtility.convertJsonToObject<CreditMemoAddRq>(postrequest);
+                        // An order with only group lines has no plain line list yet.
+                        if (creditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd == null)
+                        {
+                            creditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd = new List<CreditMemoLineAdds>();
+                        }
 
                         //start- Bug Id #42383 
                         if (isPostGroupItemsAsIndividualItems)
@@ -607,7 +622,7 @@ namespace UnifyAccounting
                             }
                             else
                             {
-                                postrequest = "";
+                                return "";
                             }
                         }
 
