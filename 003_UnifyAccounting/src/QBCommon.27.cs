@@ -42,8 +42,9 @@ namespace UnifyAccounting
                 // response list instead of stopping the set, so status codes are checked below
                 // rather than relying on exceptions alone.
                 requestset.Attributes.OnError = ENRqOnError.roeContinue;
-                // The lookup is by full name. Only the first returned entry is compared below.
-                requestset.AppendPaymentMethodQueryRq().ORPaymentMethodListQuery.FullNameList.Add(paymentMethod);
+                // The lookup uses the first 31 characters of the name, as the add does. Only the
+                // first returned entry is compared below.
+                requestset.AppendPaymentMethodQueryRq().ORPaymentMethodListQuery.FullNameList.Add(Left(paymentMethod, 31));
                 responseset = sessionmanager.DoRequests(requestset);
                 if ((responseset != null) && (responseset.ResponseList != null) && (responseset.ResponseList.Count > 0))
                 {
@@ -59,7 +60,7 @@ namespace UnifyAccounting
                                 {
                                     // The comparison ignores case, so "Cash" and "CASH" count as
                                     // the same method and no duplicate is added.
-                                    if (paymentmehodset.GetAt(0).Name.GetValue().ToUpper() == paymentMethod.ToUpper())
+                                    if (paymentmehodset.GetAt(0).Name.GetValue().ToUpper() == Left(paymentMethod, 31).ToUpper())
                                     {
                                         returnvalue = true;
                                     }
@@ -77,9 +78,8 @@ namespace UnifyAccounting
                     requestset.ClearRequests();
                     requestset = GetLatestMessageSetRequestInterface(sessionmanager, CommonUtility.BaseVersion.ToInt());
                     requestset.Attributes.OnError = ENRqOnError.roeContinue;
-                    // Only the first 31 characters of the name are sent on add. The lookup above
-                    // used the full string, so a longer name is looked up untruncated but created
-                    // shortened.
+                    // Only the first 31 characters of the name are sent on add, the same name the
+                    // lookup above used.
                     requestset.AppendPaymentMethodAddRq().Name.SetValue(Left(paymentMethod, 31));
                     responseset = sessionmanager.DoRequests(requestset);
                     if ((responseset != null) && (responseset.ResponseList != null) && (responseset.ResponseList.Count > 0))
@@ -134,9 +134,9 @@ namespace UnifyAccounting
                 requestset = GetLatestMessageSetRequestInterface(sessionmanager, CommonUtility.BaseVersion.ToInt());
                 requestset.Attributes.OnError = ENRqOnError.roeContinue;
 
-                // The lookup uses the full name as given. Only the first returned entry is
-                // compared below.
-                requestset.AppendShipMethodQueryRq().ORListQuery.FullNameList.Add(shipmethod);
+                // The lookup uses the first 15 characters of the name, as the add does. Only the
+                // first returned entry is compared below.
+                requestset.AppendShipMethodQueryRq().ORListQuery.FullNameList.Add(Left(shipmethod, 15));
 
                 responseset = sessionmanager.DoRequests(requestset);
 
@@ -155,7 +155,7 @@ namespace UnifyAccounting
                                 {
                                     // The match ignores case, so names that differ only in case
                                     // count as existing and no add is attempted.
-                                    if (shipmehodset.GetAt(0).Name.GetValue().ToUpper() == shipmethod.ToUpper())
+                                    if (shipmehodset.GetAt(0).Name.GetValue().ToUpper() == Left(shipmethod, 15).ToUpper())
                                     {
                                         returnvalue = true;
                                     }
@@ -175,7 +175,7 @@ namespace UnifyAccounting
 
                     // Shipping method names are cut to their first 15 characters on add. This is a
                     // shorter limit than the 31 used for payment methods, and the lookup above
-                    // uses the untruncated name.
+                    // uses the same truncated name.
                     requestset.AppendShipMethodAddRq().Name.SetValue(Left(shipmethod, 15));
 
                     responseset = sessionmanager.DoRequests(requestset);
@@ -273,11 +273,9 @@ namespace UnifyAccounting
                         // The tax item name is sent without truncation, unlike the payment and
                         // shipping names.
                         itemsalestaxadd.Name.SetValue(taxcodeName);
-                        // The vendor is referenced by the untruncated vendorname, while
-                        // CheckAndAddVendorForTaxCode matches and creates the first 41 characters.
-                        // A name longer than 41 characters is therefore referenced by a different
-                        // string than the one created.
-                        itemsalestaxadd.TaxVendorRef.FullName.SetValue(vendorname);
+                        // The vendor is referenced by the first 41 characters of vendorname, the
+                        // same name CheckAndAddVendorForTaxCode matches and creates.
+                        itemsalestaxadd.TaxVendorRef.FullName.SetValue(Left(vendorname, 41));
                         responseset = sessionmanager.DoRequests(requestset);
                         if ((responseset.ResponseList != null) && (responseset.ResponseList.Count > 0))
                         {
