@@ -56,8 +56,7 @@ namespace UnifyAccounting
 
                     itemAddDetailsForNonInv = ListQuerySet.AppendItemNonInventoryAddRq();
 
-                    // Non-inventory, other-charge and sales-tax item names are cut to 31
-                    // characters, service and inventory names to 41. A name longer than its limit
+                    // Item names of every type are cut to 31 characters. A name longer than its limit
                     // is created under the shortened name, so it will not equal obj.Key on later
                     // lookups.
                     itemAddDetailsForNonInv.Name.SetValue(Left(obj.Key, 31));
@@ -186,7 +185,7 @@ namespace UnifyAccounting
 
                    
                     itemAddDetailsForService = ListQuerySet.AppendItemServiceAddRq();
-                    itemAddDetailsForService.Name.SetValue(Left(obj.Key, 41));
+                    itemAddDetailsForService.Name.SetValue(Left(obj.Key, 31));
                     if (UnifyDTO.UtilityFunctions.ToBoolean(CreateItemSetting.IsTaxable))
                     {
                         
@@ -258,7 +257,7 @@ namespace UnifyAccounting
                     
 
                     itemAddDetails = ListQuerySet.AppendItemInventoryAddRq();
-                    itemAddDetails.Name.SetValue(Left(obj.Key, 41));
+                    itemAddDetails.Name.SetValue(Left(obj.Key, 31));
                     itemAddDetails.SalesPrice.SetValue(UnifyDTO.UtilityFunctions.ToDouble(rate));
                     if (OrderInventoryItem != null)
                     {
