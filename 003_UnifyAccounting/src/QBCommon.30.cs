@@ -361,6 +361,7 @@ namespace UnifyAccounting
                 {
                     objMessageDTO.Message = ex.Message;
                 }
+                return objMessageDTO;
             }
             finally
             {
