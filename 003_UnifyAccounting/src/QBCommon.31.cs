@@ -182,9 +182,9 @@ namespace UnifyAccounting
                         break;
                 }
 
-                // When any assembly line names a site, only the per-site stock is checked.
-                // Assemblies ordered without a site are in AssemblyItem but not in
-                // AssemblyItemDic, so on this path they can never reach TempItems.
+                // When any assembly line names a site, per-site stock is checked for those items.
+                // Assemblies ordered without a site are checked against the item query's total
+                // stock on this path.
                 if (AssemblyItemDic != null && AssemblyItemDic.Count > 0)
                 {
                     responseMsgSet = sessionmanager.DoRequests(requestMsgSet);
@@ -274,7 +274,20 @@ namespace UnifyAccounting
                         {
                             if (!TempItems.ContainsKey(pair.Key) && !ExistItems.Contains(pair.Key))
                             {
-                                TempItems.Add(pair.Key, pair.Value);
+                                TempItems.Add(pair.Key, AssemblyItem[pair.Key]);
+                            }
+                        }
+                        // Assemblies without a site use the item query response at index 0.
+                        IORItemRetList itemRets = (IORItemRetList)responseMsgSet.ResponseList.GetAt(0).Detail;
+                        if (itemRets != null)
+                        {
+                            for (int k = 0; k < itemRets.Count; k++)
+                            {
+                                IORItemRet itemRet = itemRets.GetAt(k);
+                                if (itemRet.ortype == ENORItemRet.orirItemInventoryAssemblyRet && itemRet.ItemInventoryAssemblyRet != null && !AssemblyItemDic.ContainsKey(itemRet.ItemInventoryAssemblyRet.ListID.GetValue()) && itemRet.ItemInventoryAssemblyRet.QuantityOnHand != null && itemRet.ItemInventoryAssemblyRet.QuantityOnHand.GetValue() < AssemblyItem[itemRet.ItemInventoryAssemblyRet.ListID.GetValue()])
+                                {
+                                    TempItems.Add(itemRet.ItemInventoryAssemblyRet.ListID.GetValue(), AssemblyItem[itemRet.ItemInventoryAssemblyRet.ListID.GetValue()] - itemRet.ItemInventoryAssemblyRet.QuantityOnHand.GetValue());
+                                }
                             }
                         }
                     }
@@ -425,25 +438,22 @@ namespace UnifyAccounting
                             // sent.
                             foreach (var dataItem in CommonUtility.convertJsonToObject<List<OpenTransaction>>(item.OrderPostDetail))
                             {
-                                ITxnDisplayMod txnDisplayMod = reqMsgSet.AppendTxnDisplayModRq();
-                                // The TxnID is set before the type is known, so the request is
-                                // appended even when the type is not recognised.
-                                txnDisplayMod.TxnID.SetValue(dataItem.TransactionID);
+                                ENTxnDisplayModType displayModType;
                                 switch (dataItem.TransactionType)
                                 {
                                     case "INVOICE":
-                                        txnDisplayMod.TxnDisplayModType.SetValue(ENTxnDisplayModType.tdmtInvoice);
+                                        displayModType = ENTxnDisplayModType.tdmtInvoice;
                                         break;
                                     case "SALESRECEIPT":
                                     case "SALES RECEIPT":
-                                        txnDisplayMod.TxnDisplayModType.SetValue(ENTxnDisplayModType.tdmtSalesReceipt);
+                                        displayModType = ENTxnDisplayModType.tdmtSalesReceipt;
                                         break;
                                     // Every bill variant opens as a bill.
                                     case "BILL":
                                     case "BILL-AMAZON":
                                     case "BILL-EBAY":
                                     case "BILL-SHIPMENT":
-                                        txnDisplayMod.TxnDisplayModType.SetValue(ENTxnDisplayModType.tdmtBill);
+                                        displayModType = ENTxnDisplayModType.tdmtBill;
                                         break;
                                     // The part after ":" gives the payment kind, so all check-paid
                                     // variants open as checks.
@@ -454,7 +464,7 @@ namespace UnifyAccounting
                                     case "BILL-EBAY:CHECK":
                                     case "CHECK":
                                     case "CREDITMEMO:CHECK":
-                                        txnDisplayMod.TxnDisplayModType.SetValue(ENTxnDisplayModType.tdmtCheck);
+                                        displayModType = ENTxnDisplayModType.tdmtCheck;
                                         break;
                                     // Bill payments made by credit card open as credit card
                                     // credits.
@@ -463,27 +473,30 @@ namespace UnifyAccounting
                                     case "BILL-AMAZON:CREDITCARD":
                                     case "BILL-SHIPMENT:CREDITCARD":
                                     case "BILL-EBAY:CREDITCARD":
-                                        txnDisplayMod.TxnDisplayModType.SetValue(ENTxnDisplayModType.tdmtCreditCardCredit);
+                                        displayModType = ENTxnDisplayModType.tdmtCreditCardCredit;
                                         break;
                                     case "CREDITMEMO":
                                     case "CREDIT MEMO":
-                                        txnDisplayMod.TxnDisplayModType.SetValue(ENTxnDisplayModType.tdmtCreditMemo);
+                                        displayModType = ENTxnDisplayModType.tdmtCreditMemo;
                                         break;
                                     // A payment recorded against an invoice opens as a received
                                     // payment.
                                     case "PAYMENT":
                                     case "INVOICE:PAYMENT":
-                                        txnDisplayMod.TxnDisplayModType.SetValue(ENTxnDisplayModType.tdmtReceivePayment);
+                                        displayModType = ENTxnDisplayModType.tdmtReceivePayment;
                                         break;
                                     case "SALESORDER":
                                     case "SALES ORDER":
-                                        txnDisplayMod.TxnDisplayModType.SetValue(ENTxnDisplayModType.tdmtSalesOrder);
+                                        displayModType = ENTxnDisplayModType.tdmtSalesOrder;
                                         break;
                                     default:
-                                        // An unknown type leaves the display type unset and moves
-                                        // to the next item in the list.
+                                        // An unknown type appends no request and moves to the next
+                                        // item in the list.
                                         continue;
                                 }
+                                ITxnDisplayMod txnDisplayMod = reqMsgSet.AppendTxnDisplayModRq();
+                                txnDisplayMod.TxnID.SetValue(dataItem.TransactionID);
+                                txnDisplayMod.TxnDisplayModType.SetValue(displayModType);
                             }
                             sessionManager.DoRequests(reqMsgSet);
 
