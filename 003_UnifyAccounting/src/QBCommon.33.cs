@@ -253,7 +253,7 @@ namespace UnifyAccounting
         /// <summary>
         /// Writes each entry of the JSON list as a customer custom field on CustomerListID. All
         /// modifications go in one message set. The method returns true when the JSON is empty,
-        /// parses to an empty list, or the first response succeeds.
+        /// parses to an empty list, or every response succeeds.
         /// </summary>
         private bool UpdateCustomerCustomField(string customfieldjason, QBSessionManager qbSessionManager, string CustomerListID)
         {
@@ -294,15 +294,15 @@ namespace UnifyAccounting
 
                             if (responseList != null)
                             {
-                                // Only the first response decides the result: success or failure
-                                // both break out of the loop. Statuses of the later field updates
-                                // are not examined.
+                                // Every response is examined: a success moves on to the next one,
+                                // and the first failure marks the update as failed and stops the
+                                // loop.
                                 for (int i = 0; i < responseList.Count; i++)
                                 {
                                     IResponse response = responseList.GetAt(i);
                                     if (response.StatusCode == 0)
                                     {
-                                        break;
+                                        continue;
                                     }
                                     else
                                     {
