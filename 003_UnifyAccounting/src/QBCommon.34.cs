@@ -40,7 +40,7 @@ namespace UnifyAccounting
             Dictionary<string, string> dictListOfFoundFullName = null;
             string iteratorId = "";
             // This is set only by the catch inside the email block. It is read by the name search,
-            // which is chained as an else-if to that same block.
+            // which follows that same block.
             bool isAnyExceptionThrown = false;
             bool isEmailOnlyMatchingCheck = false;
             try
@@ -97,9 +97,9 @@ namespace UnifyAccounting
                                 {
                                     QBDCustomerResponse returnDTO = (QBDCustomerResponse)GetResponse.Data;
                                     // When multi-currency checking is on, a currency mismatch is
-                                    // recorded, but the customer is still added to the found list
-                                    // below. This differs from the paged searches, which skip
-                                    // mismatches.
+                                    // recorded, and the customer is not added to the found list
+                                    // below, as in the paged searches.
+                                    bool isCurrencyMismatch = false;
                                     if (UnifyDTO.UtilityFunctions.ToBoolean(L_OrderCustomer.IsMultiCurrencyCheck))
                                     {
                                         if (returnDTO == null || !returnDTO.Currency.Equals(L_OrderCustomer.Currency, StringComparison.OrdinalIgnoreCase))
@@ -109,13 +109,14 @@ namespace UnifyAccounting
                                                 lstNameOfCustomerFoundWithDifferentCurrency = new List<string>();
                                             }
                                             lstNameOfCustomerFoundWithDifferentCurrency.Add(returnDTO.Fullname.ToUpper());
+                                            isCurrencyMismatch = true;
                                         }
                                     }
                                     if (dictListOfFoundFullName == null)
                                     {
                                         dictListOfFoundFullName = new Dictionary<string, string>();
                                     }
-                                    if (!dictListOfFoundFullName.ContainsKey(returnDTO.Fullname.ToUpper()))
+                                    if (!isCurrencyMismatch && !dictListOfFoundFullName.ContainsKey(returnDTO.Fullname.ToUpper()))
                                     {
                                         dictListOfFoundFullName.Add(returnDTO.Fullname.ToUpper(), returnDTO.ListID + ":" + returnDTO.EmailAddress.ToUpper());
                                     }
@@ -362,12 +363,11 @@ namespace UnifyAccounting
 
                                 foreach (OrderCustomerMatchingCriteria obj in newlstCriteria_With_Priority)
                                 {
-                                    // An exact full-name hit returns the stored value as the
-                                    // ListID. For an email match, that value still carries the
-                                    // ":EMAIL" suffix.
+                                    // An exact full-name hit returns the ListID part of the
+                                    // stored value, without any ":EMAIL" suffix.
                                     if (dictListOfFoundFullName.ContainsKey(obj.StoreNameFormat.ToUpper()))
                                     {
-                                        customerListID = dictListOfFoundFullName[obj.StoreNameFormat.ToUpper()];
+                                        customerListID = dictListOfFoundFullName[obj.StoreNameFormat.ToUpper()].Split(':')[0];
                                         customerName = obj.StoreNameFormat.ToUpper();
                                         return true;
                                     }
@@ -399,7 +399,7 @@ namespace UnifyAccounting
                                 {
                                     if (dictListOfFoundFullName.ContainsKey(obj.StoreNameFormat.ToUpper()))
                                     {
-                                        customerListID = dictListOfFoundFullName[obj.StoreNameFormat.ToUpper()];
+                                        customerListID = dictListOfFoundFullName[obj.StoreNameFormat.ToUpper()].Split(':')[0];
                                         customerName = obj.StoreNameFormat.ToUpper();
                                         return true;
                                     }
@@ -429,7 +429,7 @@ namespace UnifyAccounting
                                 {
                                     if (dictListOfFoundFullName.ContainsKey(obj.StoreNameFormat.ToUpper()))
                                     {
-                                        customerListID = dictListOfFoundFullName[obj.StoreNameFormat.ToUpper()];
+                                        customerListID = dictListOfFoundFullName[obj.StoreNameFormat.ToUpper()].Split(':')[0];
                                         customerName = obj.StoreNameFormat.ToUpper();
                                         return true;
                                     }
@@ -473,14 +473,13 @@ namespace UnifyAccounting
                     }
                     catch (Exception)
                     {
-                        // This marks the email search as failed. However, the name search is
-                        // chained as an else-if to the email block, so it does not run in the same
-                        // call.
+                        // This marks the email search as failed, so the name search below still
+                        // runs in the same call.
                         isAnyExceptionThrown = true;
                     }
                 }
                 #endregion
-                else if (isAnyExceptionThrown || isEmailOnlyMatchingCheck == false)
+                if (isAnyExceptionThrown || isEmailOnlyMatchingCheck == false)
                 {
                     #region OTHERWISE CHECK ON NAME
                     //CHECK ON NAME
