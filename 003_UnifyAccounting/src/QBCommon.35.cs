@@ -410,19 +410,18 @@ namespace UnifyAccounting
                     // without any error.
                     do
                     {
-                        // When a group and a line share a sequence number, only the group is
-                        // added, and only the first match of each is used. Any other entries with
-                        // a repeated number are dropped without notice.
-                        InvoiceLineGroupAdds objInvoiceLineGroupAdd = p_InvoiceAddRq.InvoiceAdd.InvoiceLineGroupAdd != null ? p_InvoiceAddRq.InvoiceAdd.InvoiceLineGroupAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber).FirstOrDefault() : null;
-
-                        if (objInvoiceLineGroupAdd != null)
+                        // When groups and lines share a sequence number, every group at that
+                        // number is added first and then every line at it, each in list order.
+                        if (p_InvoiceAddRq.InvoiceAdd.InvoiceLineGroupAdd != null)
                         {
-                            InvoiceGroupLineItemAdd(objInvoiceAdd, dicSearchKeys, objInvoiceLineGroupAdd);
+                            foreach (InvoiceLineGroupAdds objInvoiceLineGroupAdd in p_InvoiceAddRq.InvoiceAdd.InvoiceLineGroupAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber))
+                            {
+                                InvoiceGroupLineItemAdd(objInvoiceAdd, dicSearchKeys, objInvoiceLineGroupAdd);
+                            }
                         }
-                        else
+                        if (p_InvoiceAddRq.InvoiceAdd.InvoiceLineAdd != null)
                         {
-                            InvoiceLineAdds objInvoiceLineAdd = p_InvoiceAddRq.InvoiceAdd.InvoiceLineAdd != null ? p_InvoiceAddRq.InvoiceAdd.InvoiceLineAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber).FirstOrDefault() : null;
-                            if (objInvoiceLineAdd != null)
+                            foreach (InvoiceLineAdds objInvoiceLineAdd in p_InvoiceAddRq.InvoiceAdd.InvoiceLineAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber))
                             {
                                 InvoiceLineItemAdd(objInvoiceAdd, dicSearchKeys, objInvoiceLineAdd);
                             }
