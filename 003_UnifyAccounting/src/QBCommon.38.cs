@@ -51,10 +51,13 @@ namespace UnifyAccounting
         }
       }
 
-      // Quantity is always set on a group line, even when the input is empty. Other optional
-      // fields here are only set when present.
-      objsalesReciptGroupLineadd.Quantity.SetValue(
-        UtilityFunctions.ToDouble(salesReciptGroupadd.Quantity));
+      // Quantity is set on a group line only when it is not 0, which is what an omitted
+      // quantity reads as. Other optional fields here are only set when present.
+      if (salesReciptGroupadd.Quantity != 0)
+      {
+        objsalesReciptGroupLineadd.Quantity.SetValue(
+          UtilityFunctions.ToDouble(salesReciptGroupadd.Quantity));
+      }
 
       if (!string.IsNullOrWhiteSpace(salesReciptGroupadd.UnitOfMeasure))
       {
@@ -151,7 +154,7 @@ namespace UnifyAccounting
 
       if (!string.IsNullOrWhiteSpace(salesReciptadd.Quantity))
       {
-        // Unlike the group line, quantity is set only when text is supplied. An omitted quantity
+        // Quantity is set only when text is supplied. An omitted quantity
         // leaves the field unset on the request.
         objsalesReciptLineadd.Quantity.SetValue(
           UtilityFunctions.ToDouble(salesReciptadd.Quantity));
