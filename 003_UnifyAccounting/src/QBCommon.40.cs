@@ -548,6 +548,8 @@ namespace UnifyAccounting
                     {
                         if (l_QBDOrderTransactionResponse.IsSynced)
                         {
+                            try
+                            {
                             // The check goes in its own request set after the credit memo
                             // succeeds, because it needs the memo's TxnID.
                             IMsgSetRequest l_RequestMsgSet1 = GetLatestMessageSetRequestInterface(sessionmanager, CommonUtility.BaseVersion.ToInt());
@@ -571,7 +573,7 @@ namespace UnifyAccounting
                             }
                             // The check reuses the credit memo number as its own number whenever
                             // the memo returned one.
-                            if (l_QBDOrderTransactionResponse.QBDTransactionNumber != "")
+                            if (!string.IsNullOrEmpty(l_QBDOrderTransactionResponse.QBDTransactionNumber))
                             {
                                 l_CheckAdd.RefNumber.SetValue(l_QBDOrderTransactionResponse.QBDTransactionNumber);
                             }
@@ -655,6 +657,12 @@ namespace UnifyAccounting
                             }
                             // The second request set is cleared once the check request has run.
                             l_RequestMsgSet1.ClearRequests();
+                            }
+                            catch (Exception ex)
+                            {
+                                m_Logger.Exception(ex, true);
+                                l_QBDOrderTransactionResponse.QBDTransactionMessage = l_QBDOrderTransactionResponse.QBDTransactionMessage + " Error while creating check. Error: " + ex.Message;
+                            }
                         }
                     }
                 }
