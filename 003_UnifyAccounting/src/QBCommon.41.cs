@@ -311,12 +311,12 @@ namespace UnifyAccounting
                 {
                     objSalesOrderAdd.Other.SetValue(Left(p_SalesOrderAddRq.SalesOrderAdd.Other.Trim(), 29));
                 }
-                // ExternalGUID is passed through Left with 29 as well.
+                // ExternalGUID is sent whole, without a length cap.
                 if ((p_SalesOrderAddRq.SalesOrderAdd.ExternalGUID != null))
                 {
                     if ((!string.IsNullOrWhiteSpace(p_SalesOrderAddRq.SalesOrderAdd.ExternalGUID)))
                     {
-                        objSalesOrderAdd.ExternalGUID.SetValue(Left(p_SalesOrderAddRq.SalesOrderAdd.ExternalGUID.Trim(), 29));
+                        objSalesOrderAdd.ExternalGUID.SetValue(p_SalesOrderAddRq.SalesOrderAdd.ExternalGUID.Trim());
                     }
                 }
                 // Sequencing is skipped when sequence numbers look unset. That is when more than
@@ -360,21 +360,27 @@ namespace UnifyAccounting
                     // order. Gaps in the numbering are simply skipped.
                     do
                     {
-                        // Despite its name, this variable holds the group with the current
-                        // sequence. Only the first group with that number is considered.
-                        var ObjsalesOrderLineItemAdds = p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineGroupAdd != null ? p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineGroupAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber).FirstOrDefault() : null;
-                        // Despite its name, this variable holds the plain line with the current
-                        // sequence. Only the first line with that number is considered.
-                        var ObjsalesOrderGroupItemAdds = p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd != null ? p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber).FirstOrDefault() : null;
+                        // Despite its name, this variable holds the groups with the current
+                        // sequence. Every group with that number is considered, in list order.
+                        var ObjsalesOrderLineItemAdds = p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineGroupAdd != null ? p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineGroupAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber).ToList() : null;
+                        // Despite its name, this variable holds the plain lines with the current
+                        // sequence. Every line with that number is considered, in list order.
+                        var ObjsalesOrderGroupItemAdds = p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd != null ? p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber).ToList() : null;
                         // When a group and a plain line share a sequence number, the group is
-                        // added and that plain line is not added at all.
+                        // added first and then the plain line.
                         if (ObjsalesOrderLineItemAdds != null)
                         {
-                            SalesOrderGroupLineItemAdd(objSalesOrderAdd, de, ObjsalesOrderLineItemAdds);
+                            foreach (var objGroupAdd in ObjsalesOrderLineItemAdds)
+                            {
+                                SalesOrderGroupLineItemAdd(objSalesOrderAdd, de, objGroupAdd);
+                            }
                         }
-                        else if (ObjsalesOrderGroupItemAdds != null)
+                        if (ObjsalesOrderGroupItemAdds != null)
                         {
-                            SalesOrderLineItemAdd(objSalesOrderAdd, de, ObjsalesOrderGroupItemAdds);
+                            foreach (var objLineAdd in ObjsalesOrderGroupItemAdds)
+                            {
+                                SalesOrderLineItemAdd(objSalesOrderAdd, de, objLineAdd);
+                            }
                         }
 
                         iLineItemSequenceNumber++;
