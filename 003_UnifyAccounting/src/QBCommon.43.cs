@@ -106,11 +106,18 @@ namespace UnifyAccounting
 
 
                     // With a blank name, no Name is set and the add request is sent anyway, so
-                    // QuickBooks decides the result. The currencyRef parameter is not applied to
-                    // the request.
+                    // QuickBooks decides the result. A supplied currencyRef sets the customer's
+                    // currency.
                     if (!string.IsNullOrWhiteSpace(FullName))
                     {
                         CustomerAddRq.Name.SetValue(FullName);
+                    }
+                    if (currencyRef != null)
+                    {
+                        if (!string.IsNullOrWhiteSpace(currencyRef.ListID))
+                            CustomerAddRq.CurrencyRef.ListID.SetValue(currencyRef.ListID);
+                        else if (!string.IsNullOrWhiteSpace(currencyRef.FullName))
+                            CustomerAddRq.CurrencyRef.FullName.SetValue(currencyRef.FullName);
                     }
                    
                     objresponse = qbSessionManager.DoRequests(requestmsgSet);
