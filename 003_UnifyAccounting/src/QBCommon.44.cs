@@ -169,10 +169,8 @@ namespace UnifyAccounting
                 if (response.StatusCode == 0)
                 {
                     commonResposeDTO.StatusCode = 0;
-                    // objOrderCustomer is read here without a null check; if it is null, the
-                    // exception lands in the catch below and the generic address error is
-                    // reported.
-                    commonResposeDTO.Message = "Customer " + objOrderCustomer.CustomerFullName + " updated in QuickBooks.";
+                    // objOrderCustomer may be null here, in which case the name is left blank.
+                    commonResposeDTO.Message = "Customer " + objOrderCustomer?.CustomerFullName + " updated in QuickBooks.";
                 }
                 else
                 {
@@ -322,7 +320,10 @@ namespace UnifyAccounting
                             connectionmsg = ex1.Message;
                         }
                         m_Logger.Exception(ex1, true);
-                        sessionManager.EndSession();
+                        if (BeginSessionflag == true)
+                        {
+                            sessionManager.EndSession();
+                        }
                         sessionManager.CloseConnection();
                         sessionManager = null;
                     }
@@ -371,7 +372,7 @@ namespace UnifyAccounting
                         {
                             CommonUtility.ReInstall_MergeModule();
                         }
-                        sessionManager.CloseConnection();
+                        sessionManager?.CloseConnection();
                         sessionManager = null;
                     }
                     objMessageDTO.Status = false;
@@ -381,7 +382,11 @@ namespace UnifyAccounting
             finally
             {
                 // Clearing the local reference does not close the connection. On success the
-                // session is left open and the manager is simply dropped.
+                // session is ended and the connection closed before the manager is dropped.
+                if (BeginSessionflag == true)
+                {
+                    DisconnectFromQuickBooks(sessionManager);
+                }
                 sessionManager = null;
             }
             // Success rests only on BeginSessionflag, which also covers a successful retry in the
