@@ -632,9 +632,8 @@ namespace UnifyAccounting
                                 OrderTransaction.OrderID = item.OrderID;
                                 OrderTransaction.ConsolidateType = item.ConsolidateType;
                                 OrderTransaction.OrderSyncType = item.OrderSyncType;
-                                // The exception message is used as the format string for the
-                                // result text.
-                                OrderTransaction.QBDTransactionMessage = string.Format(ex.Message, "Process", "Transaction") + " " + strmsgTemplate;
+                                // The exception message is appended after the error template.
+                                OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Process", "Transaction") + ex.Message + " " + strmsgTemplate;
                                 OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
                                 OrderResponse.Add(OrderTransaction);
                             }
