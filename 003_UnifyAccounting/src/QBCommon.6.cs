@@ -38,6 +38,7 @@ namespace UnifyAccounting
                 IResponse response = null;
 
                 string customName = "";
+                string originalCustomerName = UtilityFunctions.ToStr(invoice.InvoiceAdd.CustomerRef.FullName);
                 // A ListID already on the invoice is trusted only when CustomerCriteria is off.
                 // With CustomerCriteria on, the customer is always resolved through the cache or
                 // the matching rules below.
@@ -177,7 +178,7 @@ namespace UnifyAccounting
                     // the same name skip the lookup.
                     listTemp[tempCustomerName] = resp2;
                     //Update Customer
-                    var CreateCustomerDto = CreateCustomerList.Where(dto => dto.CustomerFullName == tempCustomerName).FirstOrDefault();
+                    var CreateCustomerDto = CreateCustomerList.Where(dto => dto.CustomerFullName == originalCustomerName).FirstOrDefault();
                     if (CreateCustomerDto != null && !string.IsNullOrWhiteSpace(UtilityFunctions.ToStr(CreateCustomerDto.CustomFieldJason)))
                     {
                         this.UpdateCustomerCustomField(CreateCustomerDto.CustomFieldJason, qbSessionManager, resp2.ListID);
