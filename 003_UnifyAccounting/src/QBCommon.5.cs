@@ -264,7 +264,7 @@ namespace UnifyAccounting
                                                 // onto the line and the entry is dropped; a line
                                                 // that still has no ListID is queued once per name
                                                 // for creation.
-                                                if (itemToAdd.Keys.Contains(UtilityFunctions.ToStr(Invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef.FullName)))
+                                                if (Invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef != null && itemToAdd.Keys.Contains(UtilityFunctions.ToStr(Invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef.FullName)))
                                                 {
                                                     if (UtilityFunctions.ToStr(itemToAdd[UtilityFunctions.ToStr(Invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef.FullName)].ListID) != "")
                                                     {
@@ -463,7 +463,7 @@ namespace UnifyAccounting
                                         itemMissing = new Dictionary<string, QBDItemResponse>();
                                         for (int i = 0; i < Invoice.InvoiceAdd.InvoiceLineAdd.Count; i++)
                                         {
-                                            if (itemToAdd.Keys.Contains(UtilityFunctions.ToStr(Invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef.FullName)))
+                                            if (Invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef != null && itemToAdd.Keys.Contains(UtilityFunctions.ToStr(Invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef.FullName)))
                                             {
                                                 if (UtilityFunctions.ToStr(itemToAdd[UtilityFunctions.ToStr(Invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef.FullName)].ListID) != "")
                                                 {

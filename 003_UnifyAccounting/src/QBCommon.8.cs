@@ -46,9 +46,9 @@ namespace UnifyAccounting
                     {
                         continue;
                     }
-                    // A line with an ItemRef but an empty FullName has nothing to search by. A
-                    // line whose ItemRef is null passes both checks and reaches the next line.
-                    if (invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef != null && UtilityFunctions.ToStr(invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef.FullName) == "")
+                    // A line with no ItemRef, or with an ItemRef but an empty FullName, has nothing
+                    // to search by.
+                    if (invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef == null || UtilityFunctions.ToStr(invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef.FullName) == "")
                     {
                         continue;
                     }
@@ -284,7 +284,7 @@ namespace UnifyAccounting
 
                             // The first invoice line with this exact name receives the ListID.
                             // Other lines with the same name are not updated here.
-                            InvoiceLineAdds objLineCreated = Invoice.InvoiceAdd.InvoiceLineAdd.First(dto => dto.ItemRef.FullName == ItemName);
+                            InvoiceLineAdds objLineCreated = Invoice.InvoiceAdd.InvoiceLineAdd.First(dto => dto.ItemRef != null && dto.ItemRef.FullName == ItemName);
                             objLineCreated.ItemRef.ListID = objItem.ListID;
                            
                             objItem.Status = true;
