@@ -720,9 +720,8 @@ namespace UnifyAccounting
                             // Any error inside one order is logged and recorded as that order's
                             // result, and the batch continues with the next order.
                             m_Logger.Exception(e, true);
-                            // Building the result can throw again, for example when the message is
-                            // used as a format string. That second error is only logged, so the
-                            // batch still continues.
+                            // Building the result can throw again. That second error is only
+                            // logged, so the batch still continues.
                             try
                             {
                                 oneOrderTransId = new QBDOrderTransactionResponse();
@@ -730,7 +729,7 @@ namespace UnifyAccounting
                                 oneOrderTransId.OrderID = OneOrder.OrderID;
                                 oneOrderTransId.ConsolidateType = OneOrder.ConsolidateType;
                                 oneOrderTransId.OrderSyncType = OneOrder.OrderSyncType;
-                                oneOrderTransId.QBDTransactionMessage = String.Format(e.Message, "Process", "Transaction") + " " + strErrorMessageTemp;
+                                oneOrderTransId.QBDTransactionMessage = String.Format(strErrorMessage, "Process", "Transaction") + e.Message + " " + strErrorMessageTemp;
                                 oneOrderTransId.QBDTransactionMessage += TransactionMessage;
                                 orderTransIds.Add(oneOrderTransId);
                             }
