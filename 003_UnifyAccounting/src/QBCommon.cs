@@ -512,8 +512,11 @@ namespace UnifyAccounting
                             connectionmsg = ex1.Message;
                         }
                         m_Logger.Exception(ex1, true);
-                        // Ends the session and closes the connection before returning null.
-                        sessionManager.EndSession();
+                        // Ends the session if one was begun and closes the connection before returning null.
+                        if (sessionBegun)
+                        {
+                            sessionManager.EndSession();
+                        }
                         sessionManager.CloseConnection();
                         sessionManager = null;
                     }
