@@ -423,6 +423,11 @@ namespace UnifyAutoUpdateLib
                             // Use Semaphore(not mutex) so that we can share an existing handle
                             ApplicationEnvironment.AutoUpdateSemaphore = new Semaphore(1, 1, ApplicationEnvironment.s_singleWorkflowMutexName,
                                 out createdNewUpgradeMutex);
+                            if (!createdNewUpgradeMutex)
+                            {
+                                ApplicationEnvironment.AutoUpdateSemaphore.Close();
+                                ApplicationEnvironment.AutoUpdateSemaphore = null;
+                            }
 
                         }
                         catch (Exception ex)
