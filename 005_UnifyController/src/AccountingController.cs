@@ -60,15 +60,14 @@ namespace UnifyController
             {
                 // Only a COM failure, and only when the merge module still needs installing,
                 // triggers a reinstall and a retry; every other exception is rethrown. The retry
-                // is recursive and unbounded, so if the reinstall never clears
-                // RequiersInstallation_MergeModule and the COM error repeats, this keeps recursing
-                // until the stack overflows.
+                // is made only once, so if the COM error repeats after the reinstall it reaches
+                // the caller.
                 if (ex.GetType().Name.ToUpper() == "COMEXCEPTION" && CommonUtility.RequiersInstallation_MergeModule())
                 {
                     CommonUtility.ReInstall_MergeModule();
                     // The retry passes the same settings object it received, not this controller's
                     // own field, so a caller's overrides survive the reinstall.
-                    return CheckConnection(objAccountingSoftwareDTO);
+                    return UnifyAccounting.AccountingFactory.Create(objAccountingSoftwareDTO.BaseVersion).CheckConnection(objAccountingSoftwareDTO);
                 }
                 else
                     throw ex;
