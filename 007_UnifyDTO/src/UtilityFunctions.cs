@@ -268,8 +268,8 @@ namespace UnifyDTO
         public static string SqlInt(string val)
         {
             string result;
-            // A null val throws here, and the value is not checked for being numeric.
-            if (val.Length > 0)
+            // A null val throws here, and text that is not a plain number gives "0".
+            if (val.Length > 0 && Regex.IsMatch(val.Trim(), @"^[+-]?\d+(\.\d+)?$"))
             {
                 result = val.Trim();
             }
@@ -521,9 +521,9 @@ namespace UnifyDTO
 
             {
 
-                // The last label must be 2 or 3 characters long and not numeric, so ".museum" and
-                // ".info" are rejected, as is "host.123".
-                if (DomainCollection[count - 1].Value.Length < 2 || DomainCollection[count - 1].Value.Length > 3 || IsInt(DomainCollection[count - 1].Value))
+                // The last label must be at least 2 characters long and not numeric, so
+                // "host.123" is rejected.
+                if (DomainCollection[count - 1].Value.Length < 2 || IsInt(DomainCollection[count - 1].Value))
 
                     return "INVALID_DOMAIN";
 
@@ -1214,7 +1214,9 @@ namespace UnifyDTO
                     {
                         // Splits on single spaces, so runs of spaces give empty words, which the
                         // length check skips.
-                        foreach (string word in str.Split(' '))
+                        string[] words = str.Split(' ');
+                        int wordIndex = 0;
+                        foreach (string word in words)
                         {
                             int index = 0;
                             string newWord = string.Empty;
@@ -1226,12 +1228,13 @@ namespace UnifyDTO
 
                             if (word.Trim().Length > 0)
                             {
-                                // Replaces every occurrence of the word in the whole string,
-                                // substrings included. For example, "a" inside "bAnana" is changed
-                                // as well once "a" has been processed.
-                                str = str.Replace(word, newWord);
+                                // Only this word's own position is changed, so substrings of
+                                // other words are left alone.
+                                words[wordIndex] = newWord;
                             }
+                            wordIndex++;
                         }
+                        str = string.Join(" ", words);
 
                     }
                 }
@@ -1333,7 +1336,9 @@ namespace UnifyDTO
                 str = str.Replace("х", "h");
                 str = str.Replace("х", "x");
                 str = str.Replace("ц", "c");
+                str = str.Replace("ъ", "''");
                 str = str.Replace("ы", "y");
+                str = str.Replace("ь", "'");
                 str = str.Replace("№", "#");
 
 
