@@ -22,9 +22,9 @@ namespace UnifyFileCopier
 
         }
 
-        public static async void DelayTask(int milliseconds)
+        public static void DelayTask(int milliseconds)
         {
-            await Task.Delay(milliseconds);
+            Task.Delay(milliseconds).Wait();
         }
         /// <summary>
         /// Deletes subfolders first, then the folder itself. A null or empty path is ignored, and
