@@ -288,6 +288,7 @@ namespace UnifyUpgrade
             catch (Exception ex)
             {
                 m_Logger.Exception(ex, true);
+                throw;
             }
         }
 
