@@ -447,8 +447,7 @@ namespace UnifyAccounting
                                 objOrder.OrderID = order.OrderID;
                                 objOrder.ConsolidateType = order.ConsolidateType;
                                 objOrder.OrderSyncType = order.OrderSyncType;
-                                // ex.Message is used as the format string here.
-                                objOrder.QBDTransactionMessage = string.Format(ex.Message, "Process", "Transaction") + " " + strMessage;
+                                objOrder.QBDTransactionMessage = string.Format(strErrorMessage, "Process", "Transaction") + ex.Message + " " + strMessage;
 
                                 lstOrders.Add(objOrder);
                             }

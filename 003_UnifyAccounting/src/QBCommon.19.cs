@@ -649,10 +649,8 @@ namespace UnifyAccounting
                                 QBDLogRecord.OrderID = objOrdersToPost.OrderID;
                                 QBDLogRecord.ConsolidateType = objOrdersToPost.ConsolidateType;
                                 QBDLogRecord.OrderSyncType = objOrdersToPost.OrderSyncType;
-                                // The exception message itself is used as the format string, so
-                                // braces inside it affect formatting. A failure here is caught by
-                                // the inner catch and only logged.
-                                QBDLogRecord.QBDTransactionMessage = String.Format(ex.Message, "Process", "Transaction") + " " + strShippingMethod;
+                                // A failure here is caught by the inner catch and only logged.
+                                QBDLogRecord.QBDTransactionMessage = String.Format(strErrorMessage, "Process", "Transaction") + ex.Message + " " + strShippingMethod;
 
                                 QBDLogRecord.QBDTransactionMessage += QBSettingClosingMessage;
                                 QBDLog.Add(QBDLogRecord);
