@@ -40,7 +40,7 @@ namespace UnifyAccounting
                 {
                     // Only lines with a blank ListID and a non-blank FullName need a lookup. Lines
                     // that already have a ListID, or have no name at all, are left untouched.
-                    if ((UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.ListID) == "") && !(UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName) == ""))
+                    if (salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef != null && (UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.ListID) == "") && !(UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName) == ""))
                     {
                         // A cached entry counts as resolved only when its ListID is non-blank.
                         // Placeholders added by an earlier call still have a blank ListID, so
