@@ -46,6 +46,7 @@ namespace UnifyAccounting
                 IMsgSetResponse myMsgSetResponse = null;
                 IResponse myResponse = null;
                 string customName = "";
+                string originalCustomerName = UtilityFunctions.ToStr(salesOrder.SalesOrderAdd.CustomerRef.FullName);
                 // Checks the three lookups in order: an order that already has a ListID while
                 // criteria matching is off, then a name already resolved in listTemp, then the
                 // name being matched against the order's create-customer entry.
@@ -168,12 +169,11 @@ namespace UnifyAccounting
                     salesOrder.SalesOrderAdd.CustomerRef.ListID = qBDCustomerResponse.ListID;
                     listTemp[tempCustomerName] = qBDCustomerResponse;
 
-                    // Address lookup uses the final name, so a customer renamed with a currency
-                    // prefix above will not match its create-list entry here, and objCustomer may
-                    // be null.
+                    // Address lookup uses the order's own name, which keys its create-list entry
+                    // even when the customer was renamed above.
                     if (objSettingsCustomer != null && objSettingsCustomer.UpdateCustomerAddress == true)
                     {
-                        OrderCustomer objCustomer = CreateCustomerList.Where(dto => dto.CustomerFullName == tempCustomerName).FirstOrDefault();
+                        OrderCustomer objCustomer = CreateCustomerList.Where(dto => dto.CustomerFullName == originalCustomerName).FirstOrDefault();
                         objResponseStatusDTO = UpdateCustomerAddress(qbSessionManager, ListQuerySet, objSettingsCustomer, salesOrder.SalesOrderAdd.BillAddress, salesOrder.SalesOrderAdd.ShipAddress, objCustomer, qBDCustomerResponse, myMsgSetResponse, myResponse);
                         // Both outcomes pass the update's message on, and a failed address update
                         // does not change result.

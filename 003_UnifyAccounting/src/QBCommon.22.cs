@@ -38,6 +38,7 @@ namespace UnifyAccounting
                 IMsgSetResponse responseMsgSet = null;
                 IResponse response = null;
                 ResponseStatusDTO postResponse;
+                string originalCustomerName = UtilityFunctions.ToStr(creditmemo.CreditMemoAdd.CustomerRef.FullName);
 
                 // With CustomerCriteria off, a memo that already has a ListID needs no lookup; it
                 // is only searched again when its address has to be updated.
@@ -152,7 +153,7 @@ namespace UnifyAccounting
                     // succeeded.
                     if (objSettingsCustomer != null && objSettingsCustomer.UpdateCustomerAddress)
                     {
-                        OrderCustomer dto = CreateCustomerList.Where(d => d.CustomerFullName == tempCustomerName).FirstOrDefault();
+                        OrderCustomer dto = CreateCustomerList.Where(d => d.CustomerFullName == originalCustomerName).FirstOrDefault();
                         postResponse = UpdateCustomerAddress(qbSessionManager, ListQuerySet, objSettingsCustomer, creditmemo.CreditMemoAdd.BillAddress, creditmemo.CreditMemoAdd.ShipAddress, dto, resp, responseMsgSet, response);
                         if (postResponse.StatusCode == 0)
                         {
