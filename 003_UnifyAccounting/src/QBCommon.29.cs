@@ -95,9 +95,7 @@ namespace UnifyAccounting
                                         || itemlist.ItemFullName == "Store Credit" || itemlist.ItemFullName == "Other Charges")
                                     {
                                         IItemNonInventoryAdd itemNonInventoryAdd = requestMessageSet.AppendItemNonInventoryAddRq();
-                                        // Left keeps at most 31 characters for non-inventory,
-                                        // other charge and sales tax item names. Service and
-                                        // inventory names keep 41.
+                                        // Left keeps at most 31 characters for every item name.
                                         itemNonInventoryAdd.Name.SetValue(Left(itemlist.ItemFullName, 31));
                                         // With both accounts set, the item is created as bought
                                         // and sold, with separate income and expense accounts.
@@ -214,7 +212,7 @@ namespace UnifyAccounting
                                     else if(Tracking.QBProductType.ToString().Trim().Equals("Service"))
                                     {
                                         IItemServiceAdd itemServiceAdd = requestMessageSet.AppendItemServiceAddRq();
-                                        itemServiceAdd.Name.SetValue(Left(itemlist.ItemFullName, 41));
+                                        itemServiceAdd.Name.SetValue(Left(itemlist.ItemFullName, 31));
 
                                         if(UtilityFunctions.ToBoolean(Tracking.IsTaxable))
                                         {
@@ -265,7 +263,7 @@ namespace UnifyAccounting
                                     else if(Tracking.QBProductType.ToString().Trim().Equals("Inventory"))
                                     {
                                         IItemInventoryAdd itemInventoryAdd = requestMessageSet.AppendItemInventoryAddRq();
-                                        itemInventoryAdd.Name.SetValue(Left(itemlist.ItemFullName, 41));
+                                        itemInventoryAdd.Name.SetValue(Left(itemlist.ItemFullName, 31));
                                         // Rate is always used as the sales price. Descriptions and
                                         // cost come from the ItemInventory entry when one matches
                                         // this item.
