@@ -59,11 +59,9 @@ namespace UnifyAccounting
                                 listTemp.Add(UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName), new QBDItemResponse());
                                 flag2 = true;
                             }
-                            // Each name is cut to 0x1f (31) characters before it is added to the
-                            // query. A longer name is therefore searched by its first 31
-                            // characters, and the FullName returned may not match the untruncated
+                            // The full name is sent as is, so the FullName returned matches the
                             // listTemp key.
-                            query.ORListQuery.FullNameList.Add(Left(UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName), 0x1f));
+                            query.ORListQuery.FullNameList.Add(UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName));
                         }
                     }
                 }

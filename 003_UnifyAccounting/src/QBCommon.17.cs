@@ -594,11 +594,8 @@ namespace UnifyAccounting
                         else if (!listTemp.Keys.Contains(purchaseorder.PurchaseOrderAdd.PurchaseOrderLineAddList.PurchaseOrderLineAdd[i].ItemRef.FullName.ToStr()))
                         {
                             listTemp.Add(purchaseorder.PurchaseOrderAdd.PurchaseOrderLineAddList.PurchaseOrderLineAdd[i].ItemRef.FullName.ToStr(), new QBDItemResponse());
-                            // The query name is cut to its first 31 characters; for example, a
-                            // 40-character name is sent as its first 31. The map key stays the
-                            // full name, so a truncated match only fills the map when the returned
-                            // FullName equals the full key.
-                            purchaseOrderSearch.ORListQuery.FullNameList.Add(Left(purchaseorder.PurchaseOrderAdd.PurchaseOrderLineAddList.PurchaseOrderLineAdd[i].ItemRef.FullName.ToStr(), 31));
+                            // The full name is sent as is, and the map key is the same full name.
+                            purchaseOrderSearch.ORListQuery.FullNameList.Add(purchaseorder.PurchaseOrderAdd.PurchaseOrderLineAddList.PurchaseOrderLineAdd[i].ItemRef.FullName.ToStr());
                             ItemSearch = true;
                         }
                     }

@@ -62,10 +62,9 @@ internal partial class QBCommon : IAccounting
                             // not return keeps this placeholder with an empty ListID.
                             listTemp.Add(creditmemo.CreditMemoAdd.CreditMemoLineAdd[i].ItemRef.FullName.ToStr(), new QBDItemResponse());
                            
-                                // Only the first 31 characters of the name go into the query. The
-                                // cache key stays the untruncated name, for example a 40-character
-                                // name is keyed by all 40 characters.
-                                itemQuery.ORListQuery.FullNameList.Add(Left(creditmemo.CreditMemoAdd.CreditMemoLineAdd[i].ItemRef.FullName.ToStr(), 31));
+                                // The full name goes into the query, and the cache key is the same
+                                // full name.
+                                itemQuery.ORListQuery.FullNameList.Add(creditmemo.CreditMemoAdd.CreditMemoLineAdd[i].ItemRef.FullName.ToStr());
                             flg = true;
                         }
                     }

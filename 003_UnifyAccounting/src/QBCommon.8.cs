@@ -66,10 +66,9 @@ namespace UnifyAccounting
                         if (!listTemp.Keys.Contains(UtilityFunctions.ToStr(invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef.FullName)))
                         {
                             listTemp.Add(UtilityFunctions.ToStr(invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef.FullName), new QBDItemResponse());
-                            // The name is cut to its first 31 characters before it is added to the
-                            // query. Matches are written back by the full name QuickBooks returns,
-                            // so a name longer than that will not match its cache key.
-                            queryItem.ORListQuery.FullNameList.Add(Left(UtilityFunctions.ToStr(invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef.FullName), 31));
+                            // The full name is sent as is. Matches are written back by the full name
+                            // QuickBooks returns, which is the cache key.
+                            queryItem.ORListQuery.FullNameList.Add(UtilityFunctions.ToStr(invoice.InvoiceAdd.InvoiceLineAdd[i].ItemRef.FullName));
                             FoundItemForQuery = true;
                         }
 
