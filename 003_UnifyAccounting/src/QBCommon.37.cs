@@ -377,26 +377,25 @@ namespace UnifyAccounting
                     int iMaxLineItemSequence = Math.Max((p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd == null || p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd.Count <= 0) ? 0 : p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd.Max(objLine => objLine.LineItemSequence)
                         , (p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineGroupAdd == null || p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineGroupAdd.Count <= 0) ? 0 : p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineGroupAdd.Max(objLine => objLine.LineItemSequence));
 
-                    // This walks sequence numbers from 0 up to the highest one in either list, and
-                    // sends at most one line per number. If a group line and a plain line share a
-                    // number, only the group line is sent. A second line with the same number is
-                    // never sent. Numbers with no line are skipped. Example: sequences 0, 2 and 5
-                    // give six passes and three lines added.
+                    // This walks sequence numbers from 0 up to the highest one in either list. At
+                    // each number every group line is sent first and then every plain line, each
+                    // in list order. Numbers with no line are skipped. Example: sequences 0, 2 and
+                    // 5 give six passes and three lines added.
                     do
                     {
-                        SalesReceiptLineGroupAdds objGroupLineItem = p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineGroupAdd == null ? null :
-                            p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineGroupAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber).FirstOrDefault();
-
-                        SalesReceiptLineAdds objLine = p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd == null ? null :
-                            p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber).FirstOrDefault();
-
-                        if (objGroupLineItem != null)
+                        if (p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineGroupAdd != null)
                         {
-                            SalesReceiptGroupLineItemAdd(SalesReceiptAdd, lstCheckForAccountingSyncingErrors, objGroupLineItem);
+                            foreach (SalesReceiptLineGroupAdds objGroupLineItem in p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineGroupAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber))
+                            {
+                                SalesReceiptGroupLineItemAdd(SalesReceiptAdd, lstCheckForAccountingSyncingErrors, objGroupLineItem);
+                            }
                         }
-                        else if (objLine != null)
+                        if (p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd != null)
                         {
-                            SalesReceiptLineItemAdd(SalesReceiptAdd, lstCheckForAccountingSyncingErrors, objLine);
+                            foreach (SalesReceiptLineAdds objLine in p_SalesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber))
+                            {
+                                SalesReceiptLineItemAdd(SalesReceiptAdd, lstCheckForAccountingSyncingErrors, objLine);
+                            }
                         }
 
                         // The loop runs at least once, even with no lines at all. Both lookups
