@@ -290,6 +290,7 @@ namespace UnifyTests
                     JournalEntryId = "J-2",
                     TxnDate = "2024-03-02",
                     CustomerRef = new ObjectRef { FullName = "Grace Hopper" },
+                    CurrencyRef = new ObjectRef { FullName = "Canadian Dollar" },
                     LineItemList = new List<JournalLineItem>
                     {
                         new JournalLineItem { AccountDetail = new AccountAddRq { AccountRef = new ObjectRef { FullName = "Checking" }, AccountType = "Bank" }, Amount = 30, IsDebitNote = true },
@@ -301,7 +302,9 @@ namespace UnifyTests
 
                 QBDOrderTransactionResponse posted = Posted(desktop, "CreateJournal");
                 Assert.True(posted.IsSynced, posted.QBDTransactionMessage);
-                string grace = desktop.Company.Elements("CustomerRet").Single(c => c.Element("Name").Value == "Grace Hopper").Element("ListID").Value;
+                XElement graceRet = desktop.Company.Elements("CustomerRet").Single(c => c.Element("Name").Value == "Grace Hopper");
+                Assert.Equal("Canadian Dollar", graceRet.Element("CurrencyRef").Element("FullName").Value);
+                string grace = graceRet.Element("ListID").Value;
                 Assert.Equal(grace, posted.CreatedCustomerList.Single().ListID);
                 XElement stored = desktop.Company.Elements("JournalEntryRet").Single(j => j.Element("TxnID").Value == posted.QBDTransactioID);
                 Assert.Equal(grace, stored.Element("JournalDebitLine").Element("EntityRef").Element("ListID").Value);
@@ -325,6 +328,27 @@ namespace UnifyTests
                 Assert.Contains("\"Sprocket\"", posted.QBDTransactionMessage);
                 Assert.Contains("does not exist", posted.QBDTransactionMessage);
                 Assert.Empty(desktop.Company.Elements("BillRet"));
+            }
+        }
+
+        [Fact]
+        public void APaymentOrDepositQuickBooksRefusesIsPostedBackWithItsOrderAndReason()
+        {
+            using (var desktop = new DesktopFixture())
+            {
+                var payment = new ReceivePaymentAddRq { ReceivePaymentAdd = new ReceivePaymentAdd { TotalAmount = "10.00", DepositToAccountRef = new DepositToAccountRef { FullName = "Undeposited Funds" } } };
+                var deposit = new DepositAddRq { DepositAdd = new DepositAdd { DepositLineAdd = new List<DepositLineAdds> { new DepositLineAdds { AccountRef = new AccountRef { FullName = "Sales" }, Amount = "5.00" } } } };
+
+                desktop.Run(Job("CreatePayment", payment));
+                desktop.Run(Job("CreateDeposit", deposit));
+
+                foreach (var refused in new[] { Tuple.Create("CreatePayment", "CustomerRef"), Tuple.Create("CreateDeposit", "DepositToAccountRef") })
+                {
+                    QBDOrderTransactionResponse posted = Posted(desktop, refused.Item1);
+                    Assert.False(posted.IsSynced);
+                    Assert.Equal("1001", posted.OrderID);
+                    Assert.Contains(refused.Item2, posted.QBDTransactionMessage);
+                }
             }
         }
 

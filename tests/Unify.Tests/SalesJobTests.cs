@@ -106,6 +106,56 @@ namespace UnifyTests
             }
         }
 
+        [Fact]
+        public void LinesThatShareASequenceNumberAreAllPostedInOrder()
+        {
+            using (var desktop = new DesktopFixture())
+            {
+                var invoice = new InvoiceAddRq();
+                invoice.InvoiceAdd.CustomerRef.FullName = "Ada Lovelace";
+                foreach (var line in new[] { Tuple.Create("Widget", 1), Tuple.Create("Consulting", 1), Tuple.Create("Installation", 2) })
+                {
+                    InvoiceLineAdds added = InvoiceLine(line.Item1, "1");
+                    added.LineItemSequence = line.Item2;
+                    invoice.InvoiceAdd.InvoiceLineAdd.Add(added);
+                }
+                var lines = new[] { new { ItemRef = new { FullName = "Widget" }, Quantity = "1", LineItemSequence = 1 }, new { ItemRef = new { FullName = "Installation" }, Quantity = "1", LineItemSequence = 1 } };
+                var order = new { SalesOrderAdd = new { CustomerRef = new { FullName = "Ada Lovelace" }, SalesOrderLineAdd = lines } };
+                var receipt = new { SalesReceiptAdd = new { CustomerRef = new { FullName = "Ada Lovelace" }, SalesReceiptLineAdd = lines } };
+
+                desktop.Run(Job("CreateInvoice", invoice));
+                desktop.Run(Job("CreateSalesOrder", order));
+                desktop.Run(Job("CreateSalesReceipt", receipt));
+
+                foreach (var kind in new[] { Tuple.Create("CreateInvoice", "Invoice", new[] { "Widget", "Consulting", "Installation" }), Tuple.Create("CreateSalesOrder", "SalesOrder", new[] { "Widget", "Installation" }), Tuple.Create("CreateSalesReceipt", "SalesReceipt", new[] { "Widget", "Installation" }) })
+                {
+                    var posted = Posted(desktop, kind.Item1);
+                    Assert.True(posted.IsSynced, posted.QBDTransactionMessage);
+                    XElement stored = desktop.Company.Elements(kind.Item2 + "Ret").Single(r => r.Element("TxnID").Value == posted.QBDTransactioID);
+                    Assert.Equal(kind.Item3, stored.Elements(kind.Item2 + "LineRet").Select(l => l.Element("ItemRef").Element("FullName").Value));
+                }
+            }
+        }
+
+        [Fact]
+        public void AnInvoiceWithADescriptionOnlyLineIsPosted()
+        {
+            using (var desktop = new DesktopFixture())
+            {
+                var invoice = new InvoiceAddRq();
+                invoice.InvoiceAdd.CustomerRef.FullName = "Ada Lovelace";
+                invoice.InvoiceAdd.InvoiceLineAdd.Add(InvoiceLine("Widget", "1"));
+                invoice.InvoiceAdd.InvoiceLineAdd.Add(new InvoiceLineAdds { ItemRef = null, Desc = "Thank you" });
+
+                desktop.Run(Job("CreateInvoice", invoice));
+
+                var posted = Posted(desktop, "CreateInvoice");
+                Assert.True(posted.IsSynced, posted.QBDTransactionMessage);
+                XElement stored = desktop.Company.Elements("InvoiceRet").Single(i => i.Element("TxnID").Value == posted.QBDTransactioID);
+                Assert.Equal("Widget", stored.Element("InvoiceLineRet").Element("ItemRef").Element("FullName").Value);
+            }
+        }
+
         /// <summary>
         /// Queues the later batches of a consolidation on the replacement and runs the first one through GetReqest.
         /// </summary>
