@@ -36,9 +36,7 @@ namespace UnifyAccounting
             List<string> lstGroupNames = null;
             Dictionary<string, double> dictionaryGroupQuantity = null;
             Dictionary<string, double> dictGroupItemPrice = null;
-            //start- BugId#42383 
             IList<QBDItemResponse> lstGroupLineIndividualItems = null;
-            //end- BugId#42383 
 
             try
             {
@@ -107,7 +105,6 @@ namespace UnifyAccounting
                 }
                 else if (type == "SALES RECEIPT")
                 {
-                    //start-BugId#42103 
                     SalesReceiptAddRq salesReceiptAddRq = CommonUtility.convertJsonToObject<SalesReceiptAddRq>(postrequest);
 
                     if (salesReceiptAddRq != null && salesReceiptAddRq.SalesReceiptAdd != null && salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineGroupAdd != null && salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineGroupAdd.Count > 0)
@@ -134,11 +131,9 @@ namespace UnifyAccounting
                             }
                         }
                     }
-                    //end-BugId#42103 
                 }
                 else if (type == "CREDIT MEMO")
                 {
-                    //start-BugId#42103 
                     CreditMemoAddRq creditMemoAddRq = CommonUtility.convertJsonToObject<CreditMemoAddRq>(postrequest);
 
                     if (creditMemoAddRq != null && creditMemoAddRq.CreditMemoAdd != null && creditMemoAddRq.CreditMemoAdd.CreditMemoLineGroupAdd != null && creditMemoAddRq.CreditMemoAdd.CreditMemoLineGroupAdd.Count > 0)
@@ -165,7 +160,6 @@ namespace UnifyAccounting
                             }
                         }
                     }
-                    //end-BugId#42103 
                 }
 
                 /*START-MONDAY - RELEASE #3 - Unify 2016 Bug #39765*/
@@ -173,7 +167,6 @@ namespace UnifyAccounting
                 {
                     double groupNetPrice = 0;
 
-                    //start- BugId#42383
                     if (!isPostGroupItemsAsIndividualItems)
                     {
                         // This call fills groupNetPrice through the ref parameter. A null result
@@ -186,7 +179,6 @@ namespace UnifyAccounting
                         // using their summed quantities.
                         lstGroupLineIndividualItems = GetGroupLineIndividualItems(sessionmanger, lstGroupNames, dictionaryGroupQuantity);
                     }
-                    //end- BugId#42383
 
                     int lastSequence = 0;
                     // lastSequenceFound controls whether existing lines are renumbered when
@@ -194,7 +186,6 @@ namespace UnifyAccounting
                     bool lastSequenceFound = false;
 
                     int iShiftedSequenceStartedNo = 0;
-                    //start- BugId#42383 
                     if (type == "INVOICE")
                     {
                         // The request is deserialized again from the original JSON, so the objects
@@ -233,7 +224,6 @@ namespace UnifyAccounting
                         {
                             lastSequence = 0;
                         }
-                        //end- BugId#42383
 
                         if (!isPostGroupItemsAsIndividualItems)
                         {
@@ -244,9 +234,7 @@ namespace UnifyAccounting
                                 // all, and the difference can be negative.
                                 if (totalAmountofGroup != groupNetPrice) //condition if adjust item toggle is on or off
                                 {
-                                    //start- BugId#42383
                                     lastSequence += 1;
-                                    //end- BugId#42383
 
                                     InvoiceLineAdds invoiceLineAdd = new InvoiceLineAdds();
 
@@ -338,7 +326,6 @@ namespace UnifyAccounting
                     }
                     else if (type == "SALES ORDER")
                     {
-                        //start- BugId#42383 
                         SalesOrderAddRq salesOrderAddRq = CommonUtility.convertJsonToObject<SalesOrderAddRq>(postrequest);
                         // An order with only group lines has no plain line list yet.
                         if (salesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd == null)
@@ -364,7 +351,6 @@ namespace UnifyAccounting
                         {
                             lastSequence = 0;
                         }
-                        //end- BugId#42383
 
                         if (!isPostGroupItemsAsIndividualItems)
                         {
@@ -375,9 +361,7 @@ namespace UnifyAccounting
                                 // of 1.
                                 if (totalAmountofGroup != groupNetPrice) //condition if adjust item toggle is on or off
                                 {
-                                    //start- BugId#42383
                                     lastSequence += 1;
-                                    //end- BugId#42383
 
                                     SalesOrderLineAdds salesOrderLineAdd = new SalesOrderLineAdds();
 
@@ -403,7 +387,6 @@ namespace UnifyAccounting
                             {
                                 double salesLinetotal = totalAmountofGroup / lstGroupLineIndividualItems.Count;
 
-                                //start- BugId#42455
                                 lastSequence = iShiftedSequenceStartedNo;
                                 if (lastSequenceFound == true)
                                 {
@@ -416,7 +399,6 @@ namespace UnifyAccounting
                                         objsalesLine.LineItemSequence = objsalesLine.LineItemSequence + lstGroupLineIndividualItems.Count;
                                     });
                                 }
-                                //end- BugId#42455
 
                                 foreach (QBDItemResponse objLine in lstGroupLineIndividualItems)
                                 {
@@ -434,12 +416,10 @@ namespace UnifyAccounting
 
                                     salesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd.Add(salesOrderLineAdd);
 
-                                    //start- BugId#42455
                                     if (lastSequenceFound == true)
                                     {
                                         lastSequence += 1;
                                     }
-                                    //end- BugId#42455
                                 }
 
                                 if (salesOrderAddRq.SalesOrderAdd.SalesOrderLineGroupAdd != null)
@@ -454,7 +434,6 @@ namespace UnifyAccounting
                     }
                     else if (type == "SALES RECEIPT")
                     {
-                            //start-BugId#42103 
                         SalesReceiptAddRq salesReceiptAddRq = CommonUtility.convertJsonToObject<SalesReceiptAddRq>(postrequest);
                         // An order with only group lines has no plain line list yet.
                         if (salesReceiptAddRq.SalesReceiptAdd.SalesReceiptLineAdd == null)
@@ -569,7 +548,6 @@ namespace UnifyAccounting
                             creditMemoAddRq.CreditMemoAdd.CreditMemoLineAdd = new List<CreditMemoLineAdds>();
                         }
 
-                        //start- Bug Id #42383 
                         if (isPostGroupItemsAsIndividualItems)
                         {
                             if (lstGroupLineIndividualItems != null && lstGroupLineIndividualItems.Count > 0)

@@ -75,13 +75,12 @@ namespace UnifyAccounting
                             // so this call must stay ahead of both the assembly build and the
                             // parse.
                             item.OrderPostDetail = UpdateTransactionRequestForGroupItemprice(item.OrderPostDetail, "INVOICE", sessionManager, UtilityFunctions.ToDouble(item.GroupItemAmount), item.IsPostGroupItemsAsIndividual);
-                            //ORD_16
                             if (item.IsBuildAssembly && item.SpecificLineItems != null && item.SpecificLineItems.Count > 0)
                             {
                                 // When there is not enough stock to build the assembly, the order
                                 // gets a failure result and is skipped. Nothing is searched or
                                 // created for it.
-                                if (!CheckAndBuildAssembly(item.OrderPostDetail, "INVOICE", sessionManager, item.SpecificLineItems).Status)//ORD_16
+                                if (!CheckAndBuildAssembly(item.OrderPostDetail, "INVOICE", sessionManager, item.SpecificLineItems).Status)
                                 {
                                     OrderTransaction = new QBDOrderTransactionResponse();
                                     OrderTransaction.IsPostedByAutomation = OrdersToPost.IsPostedByAutomation;
@@ -89,7 +88,7 @@ namespace UnifyAccounting
                                     OrderTransaction.ConsolidateType = item.ConsolidateType;
                                     OrderTransaction.OrderSyncType = item.OrderSyncType;
                                     OrderTransaction.QBDTransactionMessage = "QuickBooks does not have sufficent quantity to build assembly.";
-                                    OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42                                   
+                                    OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                     OrderResponse.Add(OrderTransaction);
                                     continue;
                                 }
@@ -170,7 +169,7 @@ namespace UnifyAccounting
                                     OrderTransaction.ConsolidateType = item.ConsolidateType;
                                     OrderTransaction.OrderSyncType = item.OrderSyncType;
                                     OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Creating", "Shipping Method") + strmsgTemplate;
-                                    OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42                                    
+                                    OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                     OrderResponse.Add(OrderTransaction);
                                     continue;
                                 }
@@ -201,7 +200,7 @@ namespace UnifyAccounting
                                 OrderTransaction.ConsolidateType = item.ConsolidateType;
                                 OrderTransaction.OrderSyncType = item.OrderSyncType;
                                 OrderTransaction.QBDTransactionMessage = "Error While Parsing Invoice. " + item.OrderPostDetail;
-                                OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42                                
+                                OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                 OrderResponse.Add(OrderTransaction);
                                 continue;
                             }
@@ -242,7 +241,7 @@ namespace UnifyAccounting
                                             {
                                                 OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Creating", "Customer " + Invoice.InvoiceAdd.CustomerRef.FullName) + strmsgTemplate;
                                             }
-                                            OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42  
+                                            OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                             OrderResponse.Add(OrderTransaction);
                                             continue;
                                         }
@@ -312,7 +311,7 @@ namespace UnifyAccounting
                                                             {
                                                                 OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Creating", "Item") + strmsgTemplate;
                                                             }
-                                                            OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                                            OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                                             OrderResponse.Add(OrderTransaction);
                                                             missingflag = false;
                                                             // The first item that failed ends the check for this
@@ -347,7 +346,7 @@ namespace UnifyAccounting
                                                             // PostInvoice's result is the last entry in the
                                                             // list, so it is changed through that index.
                                                             OrderResponse[OrderResponse.Count - 1].IsPostedByAutomation = OrdersToPost.IsPostedByAutomation;
-                                                            OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage = OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage + innerDelMessage; //ORD_42 
+                                                            OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage = OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage + innerDelMessage;
                                                         }
                                                         catch (Exception ex)
                                                         {
@@ -367,7 +366,7 @@ namespace UnifyAccounting
                                                             {
                                                                 OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Search", "Item") + ex.Message;
                                                             }
-                                                            OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                                            OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                                             OrderResponse.Add(OrderTransaction);
                                                         }
                                                     }
@@ -387,7 +386,7 @@ namespace UnifyAccounting
                                                     {
                                                         OrderTransaction.QBDTransactionMessage = "Error While create Items in QuickBooks.";
                                                     }
-                                                    OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                                    OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                                     OrderResponse.Add(OrderTransaction);
                                                 }
                                             }
@@ -401,7 +400,7 @@ namespace UnifyAccounting
                                                     InvoiceAddRq InvoiceTemp = CommonUtility.convertJsonToObject<InvoiceAddRq>(item.OrderPostDetail);
                                                     OrderResponse.Add(PostInvoice(item.OrderID, ref strmsgTemplate, item.ConsolidateType, item.OrderSyncType, OrdersToPost.PaidTransactionSettings, item.PaymentMethod, sessionManager, InvoiceTemp));
                                                     OrderResponse[OrderResponse.Count - 1].IsPostedByAutomation = OrdersToPost.IsPostedByAutomation;
-                                                    OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage = OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage + innerDelMessage; //ORD_42 
+                                                    OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage = OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage + innerDelMessage;
                                                 }
                                                 catch (Exception ex)
                                                 {
@@ -419,7 +418,7 @@ namespace UnifyAccounting
                                                     {
                                                         OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Search", "Item") + ex.Message;
                                                     }
-                                                    OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                                    OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                                     OrderResponse.Add(OrderTransaction);
                                                 }
                                             }
@@ -432,7 +431,7 @@ namespace UnifyAccounting
                                             OrderTransaction.ConsolidateType = item.ConsolidateType;
                                             OrderTransaction.OrderSyncType = item.OrderSyncType;
                                             OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Search", "Item") + " " + strmsgTemplate;
-                                            OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                            OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                             OrderResponse.Add(OrderTransaction);
                                         }
                                     }
@@ -446,7 +445,7 @@ namespace UnifyAccounting
                                         // A customer lookup that succeeded but returned no entries
                                         // gets a bare creation error.
                                         OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Creating", "Customer");
-                                        OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                        OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                         OrderResponse.Add(OrderTransaction);
                                     }
                                     // customerAdded is cleared so a later order cannot read this
@@ -506,7 +505,7 @@ namespace UnifyAccounting
                                                         {
                                                             OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Creating", "Item") + strmsgTemplate;
                                                         }
-                                                        OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                                        OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                                         OrderResponse.Add(OrderTransaction);
                                                         missingflag = false;
                                                         break;
@@ -528,7 +527,7 @@ namespace UnifyAccounting
                                                         InvoiceAddRq InvoiceTemp = CommonUtility.convertJsonToObject<InvoiceAddRq>(item.OrderPostDetail);
                                                         OrderResponse.Add(PostInvoice(item.OrderID, ref strmsgTemplate, item.ConsolidateType, item.OrderSyncType, OrdersToPost.PaidTransactionSettings, item.PaymentMethod, sessionManager, InvoiceTemp));
                                                         OrderResponse[OrderResponse.Count - 1].IsPostedByAutomation = OrdersToPost.IsPostedByAutomation;
-                                                        OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage = OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage + innerDelMessage; //ORD_42 
+                                                        OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage = OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage + innerDelMessage;
                                                     }
                                                     catch (Exception ex)
                                                     {
@@ -548,7 +547,7 @@ namespace UnifyAccounting
                                                         {
                                                             OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Search", "Item") + ex.Message;
                                                         }
-                                                        OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                                        OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                                         OrderResponse.Add(OrderTransaction);
                                                     }
                                                 }
@@ -561,7 +560,7 @@ namespace UnifyAccounting
                                                 OrderTransaction.ConsolidateType = item.ConsolidateType;
                                                 OrderTransaction.OrderSyncType = item.OrderSyncType;
                                                 OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Create", "Item") + " " + strmsgTemplate;
-                                                OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                                OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                                 OrderResponse.Add(OrderTransaction);
                                             }
                                         }
@@ -575,7 +574,7 @@ namespace UnifyAccounting
                                                 InvoiceAddRq InvoiceTemp = CommonUtility.convertJsonToObject<InvoiceAddRq>(item.OrderPostDetail);
                                                 OrderResponse.Add(PostInvoice(item.OrderID, ref strmsgTemplate, item.ConsolidateType, item.OrderSyncType, OrdersToPost.PaidTransactionSettings, item.PaymentMethod, sessionManager, InvoiceTemp));
                                                 OrderResponse[OrderResponse.Count - 1].IsPostedByAutomation = OrdersToPost.IsPostedByAutomation;
-                                                OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage = OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage + innerDelMessage; //ORD_42 
+                                                OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage = OrderResponse[OrderResponse.Count - 1].QBDTransactionMessage + innerDelMessage;
                                             }
                                             catch (Exception ex)
                                             {
@@ -592,7 +591,7 @@ namespace UnifyAccounting
                                                 {
                                                     OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Search", "Item") + ex.Message;
                                                 }
-                                                OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                                OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                                 OrderResponse.Add(OrderTransaction);
                                             }
                                         }
@@ -605,7 +604,7 @@ namespace UnifyAccounting
                                         OrderTransaction.ConsolidateType = item.ConsolidateType;
                                         OrderTransaction.OrderSyncType = item.OrderSyncType;
                                         OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Search", "Item") + " " + strmsgTemplate;
-                                        OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                        OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                         OrderResponse.Add(OrderTransaction);
                                     }
                                 }
@@ -618,7 +617,7 @@ namespace UnifyAccounting
                                 OrderTransaction.OrderSyncType = item.OrderSyncType;
                                 OrderTransaction.IsPostedByAutomation = OrdersToPost.IsPostedByAutomation;
                                 OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Search", "Customer") + " " + strmsgTemplate;
-                                OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                 OrderResponse.Add(OrderTransaction);
                             }
                         }
@@ -634,7 +633,7 @@ namespace UnifyAccounting
                                 OrderTransaction.OrderSyncType = item.OrderSyncType;
                                 // The exception message is appended after the error template.
                                 OrderTransaction.QBDTransactionMessage = string.Format(strErrorMessage, "Process", "Transaction") + ex.Message + " " + strmsgTemplate;
-                                OrderTransaction.QBDTransactionMessage += innerDelMessage; //ORD_42 
+                                OrderTransaction.QBDTransactionMessage += innerDelMessage;
                                 OrderResponse.Add(OrderTransaction);
                             }
                             catch (Exception ex1)
