@@ -454,9 +454,9 @@ namespace UnifyAccounting
                             {
                                 item2 = response.ResponseList.GetAt(0);
                                 // A name counts as existing only when the response has detail,
-                                // status 0, and response type 1082. Anything else, including a
+                                // status 0, and an account query response type. Anything else, including a
                                 // query error, puts the name on the create list.
-                                if (((item2.Detail != null) && (item2.StatusCode == 0)) && ((int)item2.Type.GetValue() == 1082))
+                                if (((item2.Detail != null) && (item2.StatusCode == 0)) && (item2.Type.GetValue() == (short)Interop.QBFC16.ENResponseType.rtAccountQueryRs))
                                 {
                                     flag2 = true;
                                 }
@@ -503,8 +503,8 @@ namespace UnifyAccounting
                             {
                                 item2 = response.ResponseList.GetAt(0);
                                 // A vendor counts as existing only when the response has detail,
-                                // status 0, and response type 1110.
-                                if (((item2.Detail != null) && (item2.StatusCode == 0)) && ((int)item2.Type.GetValue() == 1110))
+                                // status 0, and a vendor query response type.
+                                if (((item2.Detail != null) && (item2.StatusCode == 0)) && (item2.Type.GetValue() == (short)Interop.QBFC16.ENResponseType.rtVendorQueryRs))
                                 {
                                     flag3 = true;
                                 }

@@ -110,7 +110,7 @@ namespace UnifyAccounting
                     oResponse = oResponseList.GetAt(0);
                     // Detail is cast to IHostRet only when the response type matches this code. A
                     // failed or different response is skipped, and then no product name is added.
-                    if (oResponse.Type.GetValue() == 1008)
+                    if (oResponse.Type.GetValue() == (short)ENResponseType.rtHostQueryRs)
                     {
                         IHostRet oHostRet = null;
                         oHostRet = (IHostRet)oResponse.Detail;
@@ -127,7 +127,7 @@ namespace UnifyAccounting
                     try
                     {
                         oResponse = oResponseList.GetAt(1);
-                        if (oResponse.Type.GetValue() == 1106)
+                        if (oResponse.Type.GetValue() == (short)ENResponseType.rtPreferencesQueryRs)
                         {
                             IPreferencesRet oPreferencesRet = null;
                             oPreferencesRet = (IPreferencesRet)oResponse.Detail;
@@ -206,7 +206,7 @@ namespace UnifyAccounting
                         // The third response belongs to the third appended request. Country is
                         // only filled when this response type matches.
                         oResponse = oResponseList.GetAt(2);
-                        if (oResponse.Type.GetValue() == 1077)
+                        if (oResponse.Type.GetValue() == (short)ENResponseType.rtCompanyQueryRs)
                         {
                             cd.Country = Nation;
                             ICompanyRet oCompanyRet = null;

@@ -121,11 +121,11 @@ namespace Interop.QBFC16
 
     public enum ENResponseType
     {
-        rtHostQueryRs = 1008,  // not used by name; literal 1008 in QBCommon.cs:115 (HostQuery response)
-        rtCompanyQueryRs = 1077,  // not used by name; literal 1077 in QBCommon.cs:211 (CompanyQuery response)
-        rtAccountQueryRs = 1082,  // used by name; 1082 is also the literal compared for an AccountQuery response (QBCommon.12.cs:462)
-        rtPreferencesQueryRs = 1106,  // not used by name; literal 1106 in QBCommon.cs:132 (PreferencesQuery response)
-        rtVendorQueryRs = 1110,  // not used by name; literal 1110 in QBCommon.12.cs:510 (VendorQuery response)
+        rtHostQueryRs = 1008,
+        rtCompanyQueryRs = 1077,
+        rtAccountQueryRs = 1082,
+        rtPreferencesQueryRs = 1106,
+        rtVendorQueryRs = 1110,
     }
 
     public enum ENRqOnError
@@ -1579,7 +1579,7 @@ namespace Interop.QBFC16
 
     public interface IQBENResponseTypeType : IQBBase
     {
-        short GetValue();  // must be short (or int): code compares with int literals 1008/1077/1082/1106/1110 and with (short)ENResponseType.x; real QBFC declares ENResponseType -- the code as written needs a numeric return
+        short GetValue();  // numeric: the code compares it with (short)ENResponseType.x
     }
 
     public interface IQBENServiceStatusType : IQBBase
