@@ -4,7 +4,7 @@
 #pragma warning disable
 namespace Interop.QBFC16
 {
-    // member NAMES matter: GetValue().ToString() is stripped of "at" and upper-cased (QBCommon.4.cs:209-218)
+    // member NAMES matter: GetValue().ToString() is stripped of "at" and upper-cased (QBCommon.PostData.cs)
     public enum ENAccountType
     {
         atAccountsPayable,

@@ -1,124 +1,52 @@
+using System.Web;
+
 namespace UnifyDTO.Request
 {
     /// <summary>
-    /// Bill-to address for a sales order. With no attributes, the element names are the property
-    /// names, in declaration order.
+    /// Request body for adding a sales order. All members are auto-properties with no initializers,
+    /// so every reference, including both line lists, starts null, and both flags start false. Code
+    /// that fills or reads one must allocate the lists and references itself.
     /// </summary>
-    public class BillAddress
+    public class SalesOrderAdd
     {
-
+        public UnifyDTO.Request.CustomerRef CustomerRef { get; set; }
+        public UnifyDTO.Request.ClassRef ClassRef { get; set; }
+        public UnifyDTO.Request.TemplateRef TemplateRef { get; set; }
+        public string TxnDate { get; set; }
+        public string RefNumber { get; set; }
+        public UnifyDTO.Request.BillAddress BillAddress { get; set; }
+        public UnifyDTO.Request.ShipAddress ShipAddress { get; set; }
+        public string PONumber { get; set; }
+        public UnifyDTO.Request.TermsRef TermsRef { get; set; }
+        public string DueDate { get; set; }
+        public UnifyDTO.Request.SalesRepRef SalesRepRef { get; set; }
+        public string FOB { get; set; }
+        public string ShipDate { get; set; }
+        public UnifyDTO.Request.ShipMethodRef ShipMethodRef { get; set; }
+        public UnifyDTO.Request.ItemSalesTaxRef ItemSalesTaxRef { get; set; }
+        public string IsManuallyClosed { get; set; }
+        public string Memo { get; set; }
+        public UnifyDTO.Request.CustomerMsgRef CustomerMsgRef { get; set; }
+        public bool IsToBePrinted { get; set; }
+        public bool IsToBeEmailed { get; set; }
+        public UnifyDTO.Request.CustomerSalesTaxCodeRef CustomerSalesTaxCodeRef { get; set; }
+        public string Other { get; set; }
+        public string ExchangeRate { get; set; }
+        public string ExternalGUID { get; set; }
         /// <summary>
-        /// Street address.
+        /// Null until assigned, unlike the receipt's line list, which is created up front. Check
+        /// for null before adding lines.
         /// </summary>
-        public string Addr1 { get; set; }
-
-        /// <summary>
-        /// Continued address. For example, the name of a building 
-        /// within a campus.
-        /// </summary>
-        public string Addr2 { get; set; }
-
-        /// <summary>
-        /// Continued address. For example, descriptive comments.
-        /// </summary>
-        public string Addr3 { get; set; }
-
-        /// <summary>
-        /// Continued address. For example, descriptive comments.
-        /// </summary>
-        public string Addr4 { get; set; }
-
-        /// <summary>
-        /// The City where the customer resides.
-        /// </summary>
-        public string Addr5 { get; set; }
-
-        /// <summary>
-        /// The City where the customer resides.
-        /// </summary>
-        public string City { get; set; }
-
-        /// <summary>
-        /// The State, Territory, or Province where the customer resides.
-        /// </summary>
-        public string State { get; set; }
-
-        /// <summary>
-        /// The Zip Code of the city where the customer resides.
-        /// </summary>
-        public string PostalCode { get; set; }
-
-        /// <summary>
-        /// The Country where the customer resides.
-        /// </summary>
-        public string Country { get; set; }
-
-        /// <summary>
-        /// This data field that may contain up to 41 characters. 
-        /// This data is for your use; the application does not 
-        /// use the data. This data can be cleared on a mod.
-        /// </summary>
-        public string Note { get; set; }
+        public System.Collections.Generic.List<SalesOrderLineAdds> SalesOrderLineAdd { get; set; }
+        public System.Collections.Generic.List<SalesOrderLineGroupAdds> SalesOrderLineGroupAdd { get; set; }
+        public string DefMacro { get; set; }
     }
-
     /// <summary>
-    /// Sales-order ship-to address with the same fields as BillAddress. It is a separate type from
-    /// POShipAddress, which purchase orders use.
+    /// Wrapper that pairs the order with IncludeRetElement. Both start null.
     /// </summary>
-    public class ShipAddress
+    public class SalesOrderAddRq
     {
-
-        /// <summary>
-        /// Street address.
-        /// </summary>
-        public string Addr1 { get; set; }
-
-        /// <summary>
-        /// Continued address. For example, the name of a building 
-        /// within a campus.
-        /// </summary>
-        public string Addr2 { get; set; }
-
-        /// <summary>
-        /// Continued address. For example, descriptive comments.
-        /// </summary>
-        public string Addr3 { get; set; }
-
-        /// <summary>
-        /// Continued address. For example, descriptive comments.
-        /// </summary>
-        public string Addr4 { get; set; }
-
-        /// <summary>
-        /// The City where the customer resides.
-        /// </summary>
-        public string Addr5 { get; set; }
-
-        /// <summary>
-        /// The City where the customer resides.
-        /// </summary>
-        public string City { get; set; }
-
-        /// <summary>
-        /// The State, Territory, or Province where the customer resides.
-        /// </summary>
-        public string State { get; set; }
-
-        /// <summary>
-        /// The Zip Code of the city where the customer resides.
-        /// </summary>
-        public string PostalCode { get; set; }
-
-        /// <summary>
-        /// The Country where the customer resides.
-        /// </summary>
-        public string Country { get; set; }
-
-        /// <summary>
-        /// This data field that may contain up to 41 characters. 
-        /// This data is for your use; the application does not 
-        /// use the data. This data can be cleared on a mod.
-        /// </summary>
-        public string Note { get; set; }
+        public SalesOrderAdd SalesOrderAdd { get; set; }
+        public string IncludeRetElement { get; set; }
     }
 }
