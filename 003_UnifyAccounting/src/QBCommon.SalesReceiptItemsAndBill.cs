@@ -35,7 +35,7 @@ namespace UnifyAccounting
                 Interop.QBFC16.IItemQuery query = null;
                 query = ListQuerySet.AppendItemQueryRq();
                 Interop.QBFC16.IResponse item = null;
-                bool flag2 = false;
+                bool newNameQueued = false;
                 for (int j = 0; j < salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd.Count; j++)
                 {
                     // Only lines with a blank ListID and a non-blank FullName need a lookup. Lines
@@ -52,12 +52,12 @@ namespace UnifyAccounting
                         else
                         {
                             // Each new name gets an empty placeholder, so later lines with the
-                            // same name are not added twice. flag2 records that at least one new
+                            // same name are not added twice. newNameQueued records that at least one new
                             // name was seen.
                             if (!listTemp.Keys.Contains(UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName)))
                             {
                                 listTemp.Add(UtilityFunctions.ToStr(salesRecepit.SalesReceiptAdd.SalesReceiptLineAdd[j].ItemRef.FullName), new QBDItemResponse());
-                                flag2 = true;
+                                newNameQueued = true;
                             }
                             // The full name is sent as is, so the FullName returned matches the
                             // listTemp key.
@@ -67,7 +67,7 @@ namespace UnifyAccounting
                 }
                 // If every unresolved name was already a placeholder from an earlier call, no
                 // query is sent and the method returns true. Those lines keep their blank ListID.
-                if (!flag2)
+                if (!newNameQueued)
                 {
                     return true;
                 }
@@ -216,16 +216,16 @@ namespace UnifyAccounting
             bool flag = false;
             Interop.QBFC16.IMsgSetResponse responses = null;
             Interop.QBFC16.IResponse item = null;
-            QBDItemResponse response2 = null;
+            QBDItemResponse createdItem = null;
             double quantity = 0.0;
             try
             {
-                // num3 is the zero-based position of each create request in the set. dictionary2
+                // requestIndex is the zero-based position of each create request in the set. itemNameByRequest
                 // maps that position back to the item name, because responses come back in the
                 // same order the requests were appended.
-                int num3 = -1;
+                int requestIndex = -1;
                 Dictionary<int, string> dictionary = new Dictionary<int, string>();
-                Dictionary<int, string> dictionary2 = new Dictionary<int, string>();
+                Dictionary<int, string> itemNameByRequest = new Dictionary<int, string>();
                 if (CreateItemList == null)
                 {
                     CreateItemList = new List<OrderInventoryItem>();
@@ -255,9 +255,9 @@ namespace UnifyAccounting
                         {
                             osSite = UtilityFunctions.ToStr(adds.InventorySiteRef.ListID);
                         }
-                        num3++;
-                        dictionary2.Add(num3, adds.ItemRef.FullName);
-                        this.CreateItemrequestForMissingItem(objSettingsItem, CreateItemList, pair, ref ListQuerySet, UtilityFunctions.ToDouble(adds.Rate), UtilityFunctions.ToDouble(adds.Quantity), ref dictionary, num3, vendorname, osSite, qbSessionManager);
+                        requestIndex++;
+                        itemNameByRequest.Add(requestIndex, adds.ItemRef.FullName);
+                        this.CreateItemrequestForMissingItem(objSettingsItem, CreateItemList, pair, ref ListQuerySet, UtilityFunctions.ToDouble(adds.Rate), UtilityFunctions.ToDouble(adds.Quantity), ref dictionary, requestIndex, vendorname, osSite, qbSessionManager);
                     }
                 }
                 responses = qbSessionManager.DoRequests(ListQuerySet);
@@ -267,40 +267,40 @@ namespace UnifyAccounting
                     flag = true;
                     for (int i = 0; i < responses.ResponseList.Count; i++)
                     {
-                        // This lookup assumes every response index has an entry in dictionary2.
+                        // This lookup assumes every response index has an entry in itemNameByRequest.
                         // That holds only if the request builder appends exactly one request per
                         // call, in the same order.
-                        itemName = dictionary2[i];
+                        itemName = itemNameByRequest[i];
                         item = responses.ResponseList.GetAt(i);
                         // Only status 0 counts as created here, unlike the query step above, which
                         // also accepts positive warning codes.
                         if (item.StatusCode == 0)
                         {
-                            response2 = this.ParseMissingCreateItemResponse(ref dictionary, i, item, quantity);
+                            createdItem = this.ParseMissingCreateItemResponse(ref dictionary, i, item, quantity);
                             // This matches on the exact FullName, while the request was selected
                             // with a trimmed comparison. A line whose name has surrounding spaces
                             // would not be found here, and First would throw into the outer catch.
                             SalesReceiptLineAdds adds2 = salesrecepit.SalesReceiptAdd.SalesReceiptLineAdd.First((SalesReceiptLineAdds dto) => (dto.ItemRef.FullName == itemName));
-                            adds2.ItemRef.ListID = response2.ListID;
-                            response2.Status = true;
-                            response2.ProfileID = objSettingsItem.ProfileID;
+                            adds2.ItemRef.ListID = createdItem.ListID;
+                            createdItem.Status = true;
+                            createdItem.ProfileID = objSettingsItem.ProfileID;
                             // When the caller passed a matching OrderInventoryItem, its store key,
                             // source name and profile replace the defaults from objSettingsItem.
                             if (CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>().Count > 0)
                             {
-                                response2.StoreItemPrimaryKey = CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].StoreItemPrimaryKey;
-                                response2.ItemNameComeFromUnify = CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].ItemNameComeFromUnify;
-                                response2.ProfileID = CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].ProfileID;
+                                createdItem.StoreItemPrimaryKey = CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].StoreItemPrimaryKey;
+                                createdItem.ItemNameComeFromUnify = CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].ItemNameComeFromUnify;
+                                createdItem.ProfileID = CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].ProfileID;
                             }
                             if (ListItem.ContainsKey(itemName))
                             {
-                                ListItem[itemName] = response2;
+                                ListItem[itemName] = createdItem;
                             }
                             if (msg.Length > 0)
                             {
                                 msg = msg + "\r\n";
                             }
-                            msg = msg + "New product " + response2.FullyQualifiedName + " (" + response2.ItemType + ") created in QuickBooks.";
+                            msg = msg + "New product " + createdItem.FullyQualifiedName + " (" + createdItem.ItemType + ") created in QuickBooks.";
                             string osSite = "";
                             try
                             {
@@ -308,7 +308,7 @@ namespace UnifyAccounting
                                 // names a site. The location is optional and is left empty when
                                 // absent. Any exception in this step is swallowed, so the item
                                 // still counts as created.
-                                if ((response2.ItemType.ToUpper() == "INVENTORY") && ((adds2.InventorySiteRef != null) && (UtilityFunctions.ToStr(adds2.InventorySiteRef.ListID) != "")))
+                                if ((createdItem.ItemType.ToUpper() == "INVENTORY") && ((adds2.InventorySiteRef != null) && (UtilityFunctions.ToStr(adds2.InventorySiteRef.ListID) != "")))
                                 {
                                     osSite = UtilityFunctions.ToStr(adds2.InventorySiteRef.ListID);
                                     string isLocation = "";
@@ -327,38 +327,38 @@ namespace UnifyAccounting
                                         {
                                             settings = CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].CreateItemPreferredSetting;
                                         }
-                                        this.UpdateQtyInInventorySite(settings, qbSessionManager, response2.ListID, osSite, UtilityFunctions.ToDouble(CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].StoreQuantity), isLocation, ref msg);
+                                        this.UpdateQtyInInventorySite(settings, qbSessionManager, createdItem.ListID, osSite, UtilityFunctions.ToDouble(CreateItemList.Where((OrderInventoryItem dto) => (dto.ItemFullName == itemName)).ToList<OrderInventoryItem>()[0].StoreQuantity), isLocation, ref msg);
                                     }
                                     else
                                     {
-                                        this.UpdateQtyInInventorySite(settings, qbSessionManager, response2.ListID, osSite, UtilityFunctions.ToDouble(adds2.Quantity), isLocation, ref msg);
+                                        this.UpdateQtyInInventorySite(settings, qbSessionManager, createdItem.ListID, osSite, UtilityFunctions.ToDouble(adds2.Quantity), isLocation, ref msg);
                                     }
                                 }
                             }
                             catch (Exception)
                             {
                             }
-                            response2 = null;
+                            createdItem = null;
                         }
                         else
                         {
                             // A failed create is recorded with Status false and the status message
                             // from the accounting package, and that message is also appended to
                             // msg.
-                            response2 = new QBDItemResponse();
-                            response2.Status = false;
-                            response2.ProfileID = objSettingsItem.ProfileID;
-                            response2.Message = item.StatusMessage;
+                            createdItem = new QBDItemResponse();
+                            createdItem.Status = false;
+                            createdItem.ProfileID = objSettingsItem.ProfileID;
+                            createdItem.Message = item.StatusMessage;
                             if (ListItem.ContainsKey(itemName))
                             {
-                                ListItem[itemName] = response2;
+                                ListItem[itemName] = createdItem;
                             }
                             if (msg.Length > 0)
                             {
                                 msg = msg + "\r\n";
                             }
                             msg = msg + item.StatusMessage;
-                            response2 = null;
+                            createdItem = null;
                         }
                     }
                 }
@@ -395,21 +395,21 @@ namespace UnifyAccounting
             List<QBDOrderTransactionResponse> list = null;
             QBDOrderTransactionResponse item = null;
             GenericXMLSerialization serialization = null;
-            ArrayList list2 = null;
+            ArrayList result = null;
             Interop.QBFC16.QBSessionManager qbSessionManager = null;
             bool isWeightAddition = false;
             try
             {
-                list2 = new ArrayList();
+                result = new ArrayList();
                 list = new List<QBDOrderTransactionResponse>();
                 serialization = new GenericXMLSerialization();
                 qbSessionManager = this.ConnectToQuickBooks(objAccountingSoftwareDTO);
                 if (qbSessionManager != null)
                 {
-                    ArrayList list3 = new ArrayList();
-                    ArrayList list4 = new ArrayList();
-                    ArrayList list5 = new ArrayList();
-                    ArrayList list6 = new ArrayList();
+                    ArrayList vendorNames = new ArrayList();
+                    ArrayList accountNames = new ArrayList();
+                    ArrayList missingVendorNames = new ArrayList();
+                    ArrayList missingAccountNames = new ArrayList();
                     foreach (OrderPostRequest request in OrdersToPost.TransactionToCreate)
                     {
                         BillAddRq qbXMLToPost = CommonUtility.convertJsonToObject<BillAddRq>(request.OrderPostDetail);
@@ -418,29 +418,29 @@ namespace UnifyAccounting
                         serialization.ConvertObjectToXML<BillAddRq>(qbXMLToPost);
                         if ((qbXMLToPost != null) && (qbXMLToPost.BillAdd != null))
                         {
-                            // list3 collects distinct vendor names and list4 distinct AP account
+                            // vendorNames collects distinct vendor names and accountNames distinct AP account
                             // names. A name is added only when the reference has no ListID and a
                             // non-blank FullName.
-                            if (((qbXMLToPost.BillAdd.VendorRef != null) && (UtilityFunctions.ToStr(qbXMLToPost.BillAdd.VendorRef.ListID) == "")) && ((UtilityFunctions.ToStr(qbXMLToPost.BillAdd.VendorRef.FullName) != "") && !list3.Contains(UtilityFunctions.ToStr(qbXMLToPost.BillAdd.VendorRef.FullName))))
+                            if (((qbXMLToPost.BillAdd.VendorRef != null) && (UtilityFunctions.ToStr(qbXMLToPost.BillAdd.VendorRef.ListID) == "")) && ((UtilityFunctions.ToStr(qbXMLToPost.BillAdd.VendorRef.FullName) != "") && !vendorNames.Contains(UtilityFunctions.ToStr(qbXMLToPost.BillAdd.VendorRef.FullName))))
                             {
-                                list3.Add(UtilityFunctions.ToStr(qbXMLToPost.BillAdd.VendorRef.FullName));
+                                vendorNames.Add(UtilityFunctions.ToStr(qbXMLToPost.BillAdd.VendorRef.FullName));
                             }
-                            if (((qbXMLToPost.BillAdd.APAccountRef != null) && (UtilityFunctions.ToStr(qbXMLToPost.BillAdd.APAccountRef.ListID) == "")) && ((UtilityFunctions.ToStr(qbXMLToPost.BillAdd.APAccountRef.FullName) != "") && !list4.Contains(UtilityFunctions.ToStr(qbXMLToPost.BillAdd.APAccountRef.FullName))))
+                            if (((qbXMLToPost.BillAdd.APAccountRef != null) && (UtilityFunctions.ToStr(qbXMLToPost.BillAdd.APAccountRef.ListID) == "")) && ((UtilityFunctions.ToStr(qbXMLToPost.BillAdd.APAccountRef.FullName) != "") && !accountNames.Contains(UtilityFunctions.ToStr(qbXMLToPost.BillAdd.APAccountRef.FullName))))
                             {
-                                list4.Add(UtilityFunctions.ToStr(qbXMLToPost.BillAdd.APAccountRef.FullName));
+                                accountNames.Add(UtilityFunctions.ToStr(qbXMLToPost.BillAdd.APAccountRef.FullName));
                             }
                         }
                     }
                     Interop.QBFC16.IMsgSetRequest requests = this.GetLatestMessageSetRequestInterface(qbSessionManager, objAccountingSoftwareDTO.BaseVersion);
                     Interop.QBFC16.IMsgSetResponse response = null;
-                    Interop.QBFC16.IResponse item2 = null;
+                    Interop.QBFC16.IResponse queryResponse = null;
                     // Accounts are resolved before vendors. Each name goes in its own request set,
                     // so one failure does not affect the lookups for other names.
-                    if (list4.Count > 0)
+                    if (accountNames.Count > 0)
                     {
-                        for (int i = 0; i < list4.Count; i++)
+                        for (int i = 0; i < accountNames.Count; i++)
                         {
-                            bool flag2 = false;
+                            bool accountFound = false;
                             requests.ClearRequests();
                             requests = this.GetLatestMessageSetRequestInterface(qbSessionManager, objAccountingSoftwareDTO.BaseVersion);
                             requests.Attributes.OnError = Interop.QBFC16.ENRqOnError.roeContinue;
@@ -448,27 +448,27 @@ namespace UnifyAccounting
                             // This filters accounts by name rather than by exact full name, so a
                             // match on a different account with a similar name may also count as
                             // found.
-                            query.ORAccountListQuery.AccountListFilter.ORNameFilter.NameFilter.Name.SetValue(UtilityFunctions.ToStr(list4[i]));
+                            query.ORAccountListQuery.AccountListFilter.ORNameFilter.NameFilter.Name.SetValue(UtilityFunctions.ToStr(accountNames[i]));
                             response = qbSessionManager.DoRequests(requests);
                             if ((response.ResponseList != null) && (response.ResponseList.Count > 0))
                             {
-                                item2 = response.ResponseList.GetAt(0);
+                                queryResponse = response.ResponseList.GetAt(0);
                                 // A name counts as existing only when the response has detail,
                                 // status 0, and an account query response type. Anything else, including a
                                 // query error, puts the name on the create list.
-                                if (((item2.Detail != null) && (item2.StatusCode == 0)) && (item2.Type.GetValue() == (short)Interop.QBFC16.ENResponseType.rtAccountQueryRs))
+                                if (((queryResponse.Detail != null) && (queryResponse.StatusCode == 0)) && (queryResponse.Type.GetValue() == (short)Interop.QBFC16.ENResponseType.rtAccountQueryRs))
                                 {
-                                    flag2 = true;
+                                    accountFound = true;
                                 }
                             }
-                            if (!flag2)
+                            if (!accountFound)
                             {
-                                list6.Add(UtilityFunctions.ToStr(list4[i]));
+                                missingAccountNames.Add(UtilityFunctions.ToStr(accountNames[i]));
                             }
                         }
-                        if (list6.Count > 0)
+                        if (missingAccountNames.Count > 0)
                         {
-                            for (int j = 0; j < list6.Count; j++)
+                            for (int j = 0; j < missingAccountNames.Count; j++)
                             {
                                 requests.ClearRequests();
                                 requests = this.GetLatestMessageSetRequestInterface(qbSessionManager, objAccountingSoftwareDTO.BaseVersion);
@@ -478,62 +478,62 @@ namespace UnifyAccounting
                                 // AccountsPayable. The add response is not checked, so a failed
                                 // create is only seen later when the bill post fails.
                                 add.AccountType.SetValue(Interop.QBFC16.ENAccountType.atAccountsPayable);
-                                add.Name.SetValue(UtilityFunctions.ToStr(list6[j]));
+                                add.Name.SetValue(UtilityFunctions.ToStr(missingAccountNames[j]));
                                 response = qbSessionManager.DoRequests(requests);
                                 if ((response.ResponseList != null) && (response.ResponseList.Count > 0))
                                 {
-                                    item2 = response.ResponseList.GetAt(0);
+                                    queryResponse = response.ResponseList.GetAt(0);
                                 }
                             }
                         }
                     }
-                    if (list3.Count > 0)
+                    if (vendorNames.Count > 0)
                     {
-                        for (int k = 0; k < list3.Count; k++)
+                        for (int k = 0; k < vendorNames.Count; k++)
                         {
-                            bool flag3 = false;
+                            bool vendorFound = false;
                             requests.ClearRequests();
                             requests = this.GetLatestMessageSetRequestInterface(qbSessionManager, objAccountingSoftwareDTO.BaseVersion);
                             requests.Attributes.OnError = Interop.QBFC16.ENRqOnError.roeContinue;
-                            Interop.QBFC16.IVendorQuery query2 = requests.AppendVendorQueryRq();
+                            Interop.QBFC16.IVendorQuery vendorQuery = requests.AppendVendorQueryRq();
                             // Vendors are looked up by exact full name.
-                            query2.ORVendorListQuery.FullNameList.Add(UtilityFunctions.ToStr(list3[k]));
+                            vendorQuery.ORVendorListQuery.FullNameList.Add(UtilityFunctions.ToStr(vendorNames[k]));
                             response = qbSessionManager.DoRequests(requests);
                             if ((response.ResponseList != null) && (response.ResponseList.Count > 0))
                             {
-                                item2 = response.ResponseList.GetAt(0);
+                                queryResponse = response.ResponseList.GetAt(0);
                                 // A vendor counts as existing only when the response has detail,
                                 // status 0, and a vendor query response type.
-                                if (((item2.Detail != null) && (item2.StatusCode == 0)) && (item2.Type.GetValue() == (short)Interop.QBFC16.ENResponseType.rtVendorQueryRs))
+                                if (((queryResponse.Detail != null) && (queryResponse.StatusCode == 0)) && (queryResponse.Type.GetValue() == (short)Interop.QBFC16.ENResponseType.rtVendorQueryRs))
                                 {
-                                    flag3 = true;
+                                    vendorFound = true;
                                 }
                             }
-                            if (!flag3)
+                            if (!vendorFound)
                             {
-                                list5.Add(UtilityFunctions.ToStr(list3[k]));
+                                missingVendorNames.Add(UtilityFunctions.ToStr(vendorNames[k]));
                             }
                         }
-                        if (list5.Count > 0)
+                        if (missingVendorNames.Count > 0)
                         {
-                            for (int m = 0; m < list5.Count; m++)
+                            for (int m = 0; m < missingVendorNames.Count; m++)
                             {
                                 requests.ClearRequests();
                                 requests = this.GetLatestMessageSetRequestInterface(qbSessionManager, objAccountingSoftwareDTO.BaseVersion);
                                 requests.Attributes.OnError = Interop.QBFC16.ENRqOnError.roeContinue;
-                                Interop.QBFC16.IVendorAdd add2 = requests.AppendVendorAddRq();
+                                Interop.QBFC16.IVendorAdd vendorAdd = requests.AppendVendorAddRq();
                                 // Missing vendors are created with only a name. As with accounts,
                                 // the result is not checked.
-                                add2.Name.SetValue(UtilityFunctions.ToStr(list5[m]));
+                                vendorAdd.Name.SetValue(UtilityFunctions.ToStr(missingVendorNames[m]));
                                 response = qbSessionManager.DoRequests(requests);
                                 if ((response.ResponseList != null) && (response.ResponseList.Count > 0))
                                 {
-                                    item2 = response.ResponseList.GetAt(0);
+                                    queryResponse = response.ResponseList.GetAt(0);
                                 }
                             }
                         }
                     }
-                    foreach (OrderPostRequest request2 in OrdersToPost.TransactionToCreate)
+                    foreach (OrderPostRequest order in OrdersToPost.TransactionToCreate)
                     {
                         try
                         {
@@ -548,14 +548,14 @@ namespace UnifyAccounting
                                 {
                                     this.ticket = this.rp.BeginSession(objAccountingSoftwareDTO.CompanyFileName, (QBFileMode) Enum.Parse(typeof(QBFileMode), objAccountingSoftwareDTO.CompanyFileMode.ToString()));
                                 }
-                                catch (Exception exception2)
+                                catch (Exception sessionException)
                                 {
                                     // This matches the exact exception text for a file already
                                     // open in another mode. In that case the session is retried
                                     // once in the opposite mode. Any other BeginSession error is
                                     // swallowed, so the posts that follow run with whatever ticket
                                     // is already stored.
-                                    if (exception2.Message == "The QuickBooks company data file is currently open in a mode other than the one specified by your application.")
+                                    if (sessionException.Message == "The QuickBooks company data file is currently open in a mode other than the one specified by your application.")
                                     {
                                         try
                                         {
@@ -568,74 +568,74 @@ namespace UnifyAccounting
                                                 this.ticket = this.rp.BeginSession(objAccountingSoftwareDTO.CompanyFileName, QBFileMode.qbFileOpenSingleUser);
                                             }
                                         }
-                                        catch (Exception exception3)
+                                        catch (Exception retryException)
                                         {
-                                            m_Logger.Exception(exception3, true);
-                                            throw exception3;
+                                            m_Logger.Exception(retryException, true);
+                                            throw retryException;
                                         }
                                     }
                                 }
                             }
                             // The JSON is parsed twice: once to build the XML to post, and once to
                             // pass the bill's DueDate into response parsing.
-                            string strPostXML = serialization.ConvertObjectToXML<BillAddRq>(CommonUtility.convertJsonToObject<BillAddRq>(request2.OrderPostDetail));
-                            BillAddRq request3 = CommonUtility.convertJsonToObject<BillAddRq>(request2.OrderPostDetail);
+                            string strPostXML = serialization.ConvertObjectToXML<BillAddRq>(CommonUtility.convertJsonToObject<BillAddRq>(order.OrderPostDetail));
+                            BillAddRq bill = CommonUtility.convertJsonToObject<BillAddRq>(order.OrderPostDetail);
                             string xMLResponse = this.PostDataToQuickBooks(objAccountingSoftwareDTO, strPostXML, this.ticket, out isWeightAddition);
-                            list.Add(this.WalkBillAddRs(xMLResponse, request2.OrderID, OrdersToPost.ExpenseAndFeesSettings, request2, qbSessionManager, isWeightAddition, request3.BillAdd?.DueDate));
+                            list.Add(this.WalkBillAddRs(xMLResponse, order.OrderID, OrdersToPost.ExpenseAndFeesSettings, order, qbSessionManager, isWeightAddition, bill.BillAdd?.DueDate));
                             list[list.Count - 1].IsPostedByAutomation = OrdersToPost.IsPostedByAutomation;
                         }
-                        catch (Exception exception4)
+                        catch (Exception postException)
                         {
                             item = new QBDOrderTransactionResponse();
-                            item.OrderID = request2.OrderID;
-                            item.ConsolidateType = request2.ConsolidateType;
-                            if ((exception4.InnerException != null) && (exception4.InnerException.Message != null))
+                            item.OrderID = order.OrderID;
+                            item.ConsolidateType = order.ConsolidateType;
+                            if ((postException.InnerException != null) && (postException.InnerException.Message != null))
                             {
-                                item.QBDTransactionMessage = string.Format(this.strErrorMessage, "Creating", "Bill") + exception4.InnerException.Message;
+                                item.QBDTransactionMessage = string.Format(this.strErrorMessage, "Creating", "Bill") + postException.InnerException.Message;
                             }
                             else
                             {
-                                item.QBDTransactionMessage = string.Format(this.strErrorMessage, "Creating", "Bill") + exception4.Message;
+                                item.QBDTransactionMessage = string.Format(this.strErrorMessage, "Creating", "Bill") + postException.Message;
                             }
                             list.Add(item);
                             list[list.Count - 1].IsPostedByAutomation = OrdersToPost.IsPostedByAutomation;
                         }
                     }
-                    list2.Add("0");
-                    list2.Add("Success");
-                    list2.Add(list);
+                    result.Add("0");
+                    result.Add("Success");
+                    result.Add(list);
                 }
                 else
                 {
-                    list2.Add("1");
-                    list2.Add("Error");
+                    result.Add("1");
+                    result.Add("Error");
                     // A pending connection message takes priority over the generic connect error,
                     // and it is cleared after use so a later call does not report it again.
                     if (this.connectionmsg != "")
                     {
-                        list2.Add(this.connectionmsg);
+                        result.Add(this.connectionmsg);
                         this.connectionmsg = "";
                     }
                     else
                     {
-                        list2.Add(this.strErrorConnecttoQB);
+                        result.Add(this.strErrorConnecttoQB);
                     }
                 }
             }
-            catch (Exception exception5)
+            catch (Exception connectException)
             {
-                list2.Add("1");
-                list2.Add("Error");
+                result.Add("1");
+                result.Add("Error");
                 if (this.connectionmsg != "")
                 {
-                    list2.Add(this.connectionmsg);
+                    result.Add(this.connectionmsg);
                     this.connectionmsg = "";
                 }
                 else
                 {
-                    list2.Add(this.strErrorConnecttoQB);
+                    result.Add(this.strErrorConnecttoQB);
                 }
-                m_Logger.Exception(exception5, true);
+                m_Logger.Exception(connectException, true);
             }
             finally
             {
@@ -660,7 +660,7 @@ namespace UnifyAccounting
                     }
                 }
             }
-            return list2;
+            return result;
         }
     }
 }
