@@ -251,7 +251,7 @@ namespace UnifyAccounting
                                         // stopping the batch.
                                         requestSet.Attributes.OnError = ENRqOnError.roeContinue;
                                         IResponseList resputil = null;
-                                        IResponse response1 = null;
+                                        IResponse paymentResponse = null;
                                         // Only a method of "BANK", in any case, pays by check;
                                         // every other value, including an empty one, pays by
                                         // credit card.
@@ -343,8 +343,8 @@ namespace UnifyAccounting
                                             resputil = qbSessionManager.DoRequests(requestSet).ResponseList;
                                             if (resputil != null)
                                             {
-                                                response1 = resputil.GetAt(0);
-                                                if (response1.StatusCode == 0)
+                                                paymentResponse = resputil.GetAt(0);
+                                                if (paymentResponse.StatusCode == 0)
                                                 {
                                                     try
                                                     {
@@ -352,7 +352,7 @@ namespace UnifyAccounting
                                                         // check return type; a failed cast is caught and
                                                         // logged, and the payment status message is
                                                         // appended.
-                                                        IBillPaymentCheckRet billpayment = (IBillPaymentCheckRet)response1.Detail;
+                                                        IBillPaymentCheckRet billpayment = (IBillPaymentCheckRet)paymentResponse.Detail;
                                                         if (billpayment != null)
                                                         {
                                                             // The payment id, type and number are added after
@@ -374,12 +374,12 @@ namespace UnifyAccounting
                                                     catch (Exception ex)
                                                     {
                                                         m_Logger.Exception(ex, true);
-                                                        orderTransactionResponse.QBDTransactionMessage += (". Error while parse check response. Error:" + response1.StatusMessage);
+                                                        orderTransactionResponse.QBDTransactionMessage += (". Error while parse check response. Error:" + paymentResponse.StatusMessage);
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    orderTransactionResponse.QBDTransactionMessage += (". Error while creating check response. Error:" + response1.StatusMessage);
+                                                    orderTransactionResponse.QBDTransactionMessage += (". Error while creating check response. Error:" + paymentResponse.StatusMessage);
                                                 }
                                             }
                                             // Requests are cleared after each send so the set
@@ -458,12 +458,12 @@ namespace UnifyAccounting
                                             resputil = qbSessionManager.DoRequests(requestSet).ResponseList;
                                             if (resputil != null)
                                             {
-                                                response1 = resputil.GetAt(0);
-                                                if (response1.StatusCode == 0)
+                                                paymentResponse = resputil.GetAt(0);
+                                                if (paymentResponse.StatusCode == 0)
                                                 {
                                                     try
                                                     {
-                                                        IBillPaymentCreditCardRet billpayment = (IBillPaymentCreditCardRet)response1.Detail;
+                                                        IBillPaymentCreditCardRet billpayment = (IBillPaymentCreditCardRet)paymentResponse.Detail;
                                                         if (billpayment != null)
                                                         {
                                                             orderTransactionResponse.QBDTransactioID += (":" + billpayment.TxnID.GetValue());
@@ -485,12 +485,12 @@ namespace UnifyAccounting
                                                     catch (Exception ex)
                                                     {
                                                         m_Logger.Exception(ex, true);
-                                                        orderTransactionResponse.QBDTransactionMessage += (". Error while parse payment response. Error:" + response1.StatusMessage);
+                                                        orderTransactionResponse.QBDTransactionMessage += (". Error while parse payment response. Error:" + paymentResponse.StatusMessage);
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    orderTransactionResponse.QBDTransactionMessage += (". Error while creating payment response. Error:" + response1.StatusMessage);
+                                                    orderTransactionResponse.QBDTransactionMessage += (". Error while creating payment response. Error:" + paymentResponse.StatusMessage);
                                                 }
                                             }
                                             // Requests are cleared after each send so the set

@@ -662,7 +662,7 @@ namespace UnifyAccounting
                                         // non-zero status, which is handled in the APPEND region.
                                         requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
                                         IResponseList responseList = null;
-                                        IResponse response1 = null;
+                                        IResponse paymentResponse = null;
                                         IReceivePaymentAdd receivePaymentAdd = requestMsgSet.AppendReceivePaymentAddRq();
                                         #region "Customer"
                                         // FullName is preferred over ListID. When the invoice
@@ -798,12 +798,12 @@ namespace UnifyAccounting
                                         {
                                             // Only one request is in the set, so its reply is at
                                             // index 0.
-                                            response1 = responseList.GetAt(0);
-                                            if (response1.StatusCode == 0)
+                                            paymentResponse = responseList.GetAt(0);
+                                            if (paymentResponse.StatusCode == 0)
                                             {
                                                 try
                                                 {
-                                                    IReceivePaymentRet paymentret = (IReceivePaymentRet)response1.Detail;
+                                                    IReceivePaymentRet paymentret = (IReceivePaymentRet)paymentResponse.Detail;
                                                     if (paymentret != null)
                                                     {
                                                         // Both IDs, types and numbers are joined with ':',
@@ -833,12 +833,12 @@ namespace UnifyAccounting
                                                 {
                                                     // Only a failure to read the payment reply is caught
                                                     // here. The payment may still have been created.
-                                                    objQBDOrderTransactionResponse.QBDTransactionMessage = objQBDOrderTransactionResponse.QBDTransactionMessage + ". Error while parse payment response. Error:" + response1.StatusMessage;
+                                                    objQBDOrderTransactionResponse.QBDTransactionMessage = objQBDOrderTransactionResponse.QBDTransactionMessage + ". Error while parse payment response. Error:" + paymentResponse.StatusMessage;
                                                 }
                                             }
                                             else
                                             {
-                                                objQBDOrderTransactionResponse.QBDTransactionMessage = objQBDOrderTransactionResponse.QBDTransactionMessage + ". Error while creating payment. Error:" + response1.StatusMessage;
+                                                objQBDOrderTransactionResponse.QBDTransactionMessage = objQBDOrderTransactionResponse.QBDTransactionMessage + ". Error while creating payment. Error:" + paymentResponse.StatusMessage;
                                             }
                                         }
                                         #endregion "APPEND"

@@ -76,10 +76,10 @@ namespace UnifyAccounting
                     //Price Level
                     requestMsgSet.AppendPriceLevelQueryRq();
                     //For Custome Filed
-                    var obj1 = requestMsgSet.AppendDataExtDefQueryRq();
+                    var dataExtDefQuery = requestMsgSet.AppendDataExtDefQueryRq();
                     // Only custom field definitions assigned to items are requested, so every
                     // "CUSTOM FIELD" entry below refers to an item field.
-                    obj1.ORDataExtDefQuery.AssignToObjectList.Add(ENAssignToObject.atoItem);
+                    dataExtDefQuery.ORDataExtDefQuery.AssignToObjectList.Add(ENAssignToObject.atoItem);
                     //For Vendor
                     requestMsgSet.AppendVendorQueryRq();
                     //Preference

@@ -1364,18 +1364,18 @@ namespace UnifyController
                                                 objPendReq.Status = "SentMail";
                                                 objExtensionRequestDAO.Update(objPendReq);
 
-                                                ExtensionResponse obj1 = new ExtensionResponse();
-                                                obj1.MethodName = "UpgradeRequest";
-                                                obj1.ClientID = CommonUtility.ClientID;                                                
-                                                obj1.ResponseMessage = "Error";
-                                                obj1.ISFromRN = IsRN;
+                                                ExtensionResponse upgradeResult = new ExtensionResponse();
+                                                upgradeResult.MethodName = "UpgradeRequest";
+                                                upgradeResult.ClientID = CommonUtility.ClientID;                                                
+                                                upgradeResult.ResponseMessage = "Error";
+                                                upgradeResult.ISFromRN = IsRN;
                                                 if (objExtension == null)
                                                 {
                                                     objExtension = ExtensionFactory.Create(ExtensionID);
                                                 }
 
-                                                string request1 = CommonUtility.covertObjectToJson(obj1);
-                                                objExtension.PostTrasactionToExtension(request1);
+                                                string upgradeResultJson = CommonUtility.covertObjectToJson(upgradeResult);
+                                                objExtension.PostTrasactionToExtension(upgradeResultJson);
                                                 return null;
 
                                             }
@@ -1440,18 +1440,18 @@ namespace UnifyController
                                         // removed.
                                         if (objPendReq != null && objPendReq.Response == bsresponse.AppVersion && objPendReq.Status == "Error1")
                                         {
-                                            ExtensionResponse obj1 = new ExtensionResponse();
-                                            obj1.MethodName = "UpgradeRequest";
-                                            obj1.ClientID = CommonUtility.ClientID;                                            
-                                            obj1.ResponseMessage = "Success";
-                                            obj1.ISFromRN = IsRN;
+                                            ExtensionResponse upgradeResult = new ExtensionResponse();
+                                            upgradeResult.MethodName = "UpgradeRequest";
+                                            upgradeResult.ClientID = CommonUtility.ClientID;                                            
+                                            upgradeResult.ResponseMessage = "Success";
+                                            upgradeResult.ISFromRN = IsRN;
                                             if (objExtension == null)
                                             {
                                                 objExtension = ExtensionFactory.Create(ExtensionID);
                                             }
 
-                                            string request1 = CommonUtility.covertObjectToJson(obj1);
-                                            objExtension.PostTrasactionToExtension(request1);
+                                            string upgradeResultJson = CommonUtility.covertObjectToJson(upgradeResult);
+                                            objExtension.PostTrasactionToExtension(upgradeResultJson);
                                             objExtensionRequestDAO.Delete(objPendReq.Id);
                                         }
                                     }
