@@ -1,6 +1,6 @@
 // Stand-in for the Interop.QBFC16 COM interop assembly (QuickBooks Desktop SDK, QBFC 16), which can't be had here.
-// Written from the project's own call sites in 003_UnifyAccounting (QBCommon*.cs): called members only.
-// Goes with 003_UnifyAccounting/src/Interop/QBFC16/Interop.QBFC16.dll.cs, whose 24 interfaces are not declared again.
+// Written from the project's own call sites in UnifyAccounting (QBCommon*.cs): called members only.
+// Goes with UnifyAccounting/src/Interop/QBFC16/Interop.QBFC16.dll.cs, whose 24 interfaces are not declared again.
 #pragma warning disable
 namespace Interop.QBFC16
 {

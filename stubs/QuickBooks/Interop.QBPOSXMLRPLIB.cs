@@ -1,5 +1,5 @@
 // Stand-in for the Interop.QBPOSXMLRPLIB COM interop assembly (QuickBooks POS qbposXML request processor), which can't
-// be had here. Written from the project's own call sites in 003_UnifyAccounting/src/QBPOS.cs: called members only.
+// be had here. Written from the project's own call sites in UnifyAccounting/src/QBPOS.cs: called members only.
 using System.Collections.Generic;
 using QBPOSFC3Lib;
 

@@ -1,5 +1,5 @@
 // Stand-in for the Interop.QBXMLRP2 COM interop assembly (QuickBooks qbXML request processor), which can't be had here.
-// Written from the project's own call sites in 003_UnifyAccounting (QBCommon*.cs, QBPOS.cs): called members only.
+// Written from the project's own call sites in UnifyAccounting (QBCommon*.cs, QBPOS.cs): called members only.
 #pragma warning disable
 namespace Interop.QBXMLRP2
 {

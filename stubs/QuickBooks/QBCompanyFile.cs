@@ -1,4 +1,4 @@
-// Stand-in for QuickBooks Desktop, written from the project's calls (003_UnifyAccounting/src/QBCommon*.cs through
+// Stand-in for QuickBooks Desktop, written from the project's calls (UnifyAccounting/src/QBCommon*.cs through
 // QBFC16 and QBXMLRP2): it answers qbXML request documents from a company file, an XML file of qbXML records
 // (CustomerRet, ItemServiceRet, InvoiceRet, HostRet, …; stubs/QuickBooks/SampleCompany.xml). Requests are handled by
 // naming convention over record kind X: XAddRq stores an XRet, XModRq changes it, XQueryRq filters the XRet records,

@@ -1,5 +1,5 @@
 // Stand-in for QuickBooks Desktop (its QBFC16 object model), written from the project's calls in
-// 003_UnifyAccounting/src/QBCommon*.cs. One node class implements every Interop.QBFC16 interface over a qbXML
+// UnifyAccounting/src/QBCommon*.cs. One node class implements every Interop.QBFC16 interface over a qbXML
 // element: a request set is built as the qbXML it stands for, and a qbXML response is read through the same
 // interfaces. Property name = element name, except where QBFC and qbXML differ (gaps/03-qbfc16-surface.md §7):
 // OR… wrappers and QBFC-only groupings add no element, …List properties are repeated elements, lower-case

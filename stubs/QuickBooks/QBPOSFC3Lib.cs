@@ -1,6 +1,6 @@
 // Stand-in for the QBPOSFC3Lib COM interop assembly (QuickBooks Point of Sale SDK, QBPOSFC 3), which can't be had here.
-// Written from the project's own call sites in 003_UnifyAccounting/src/QBPOS.cs: called members only. Goes with
-// 003_UnifyAccounting/src/QBPOSFC3Lib/*.cs, whose interfaces (IMsgSetRequest, IResponse, IQB…Type, …) are not declared again.
+// Written from the project's own call sites in UnifyAccounting/src/QBPOS.cs: called members only. Goes with
+// UnifyAccounting/src/QBPOSFC3Lib/*.cs, whose interfaces (IMsgSetRequest, IResponse, IQB…Type, …) are not declared again.
 namespace QBPOSFC3Lib
 {
     // A plain class with a public ctor (the real one is a COM coclass). A session opens the POS store the session string

@@ -1,5 +1,5 @@
 // Stand-in for QuickBooks Point of Sale's object model (QBPOSFC3), written from the project's calls in
-// 003_UnifyAccounting/src/QBPOS.cs: the request set, the response set, its list and each response. A request set is
+// UnifyAccounting/src/QBPOS.cs: the request set, the response set, its list and each response. A request set is
 // built as the qbposXML it stands for and a response read from the store's qbposXML answer; the fields of both go
 // through the Desktop stand-in's generic node (Interop.QBFC16.QBNode: property name = element name).
 using System;

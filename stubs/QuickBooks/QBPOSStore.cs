@@ -1,4 +1,4 @@
-// Stand-in for QuickBooks Point of Sale, written from the project's calls (003_UnifyAccounting/src/QBPOS.cs through
+// Stand-in for QuickBooks Point of Sale, written from the project's calls (UnifyAccounting/src/QBPOS.cs through
 // QBPOSFC3Lib, QBPOSXMLRPLIB and QBXMLRP2): it answers qbposXML (and qbXML) request documents from a POS store file,
 // an XML file of the company's records (CompanyRet, CustomerRet, ItemInventoryRet, DepartmentRet, VendorRet,
 // SalesReceiptRet; stubs/QuickBooks/SamplePOSStore.xml). XQueryRq pages through the XRet records; CustomerAdd,

@@ -1,4 +1,4 @@
-// Stand-in for QuickBooks Desktop's two SDK entry points, written from the project's calls (003_UnifyAccounting
+// Stand-in for QuickBooks Desktop's two SDK entry points, written from the project's calls (UnifyAccounting
 // QBCommon*.cs): QBFC16's QBSessionManager and QBXMLRP2's RequestProcessor2. A session opens the company file that
 // CompanyFileName names (stubs/QuickBooks/QBCompanyFile.cs); both hand their requests as qbXML to the same processor.
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the remote error-reporting service's client library, which can't be had here.
-// Written from the calls in 002_UnifyUtility/src/Logging/RollbarLogListener.cs: it keeps each
+// Written from the calls in UnifyUtility/src/Logging/RollbarLogListener.cs: it keeps each
 // report it is given by appending it, with the configured environment and person, to a local
 // file (rollbar-reports.log in the temp folder, or the file named by ROLLBAR_REPORT_FILE).
 using System;

@@ -1,5 +1,5 @@
 // A local replacement for the remote queue service, written from the client's calls
-// (001_ExtensionService/src/Unify.cs and the job handling in 005_UnifyController). It signs users
+// (ExtensionService/src/Unify.cs and the job handling in UnifyController). It signs users
 // in from its users file, hands out the job files queued in its jobs folder and stores the posted
 // results in its results folder. See README.md beside this folder's csproj for the layout.
 using System;
