@@ -360,24 +360,22 @@ namespace UnifyAccounting
                     // order. Gaps in the numbering are simply skipped.
                     do
                     {
-                        // Despite its name, this variable holds the groups with the current
-                        // sequence. Every group with that number is considered, in list order.
-                        var ObjsalesOrderLineItemAdds = p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineGroupAdd != null ? p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineGroupAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber).ToList() : null;
-                        // Despite its name, this variable holds the plain lines with the current
-                        // sequence. Every line with that number is considered, in list order.
-                        var ObjsalesOrderGroupItemAdds = p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd != null ? p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber).ToList() : null;
+                        // Every group with the current sequence is considered, in list order.
+                        var salesOrderGroupAdds = p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineGroupAdd != null ? p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineGroupAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber).ToList() : null;
+                        // Every plain line with the current sequence is considered, in list order.
+                        var salesOrderLineAdds = p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd != null ? p_SalesOrderAddRq.SalesOrderAdd.SalesOrderLineAdd.Where(objGroupLine => objGroupLine.LineItemSequence == iLineItemSequenceNumber).ToList() : null;
                         // When a group and a plain line share a sequence number, the group is
                         // added first and then the plain line.
-                        if (ObjsalesOrderLineItemAdds != null)
+                        if (salesOrderGroupAdds != null)
                         {
-                            foreach (var objGroupAdd in ObjsalesOrderLineItemAdds)
+                            foreach (var objGroupAdd in salesOrderGroupAdds)
                             {
                                 SalesOrderGroupLineItemAdd(objSalesOrderAdd, de, objGroupAdd);
                             }
                         }
-                        if (ObjsalesOrderGroupItemAdds != null)
+                        if (salesOrderLineAdds != null)
                         {
-                            foreach (var objLineAdd in ObjsalesOrderGroupItemAdds)
+                            foreach (var objLineAdd in salesOrderLineAdds)
                             {
                                 SalesOrderLineItemAdd(objSalesOrderAdd, de, objLineAdd);
                             }
