@@ -176,7 +176,7 @@ namespace UnifyAccounting
                     bRtnStatus = true;
                     QBDCustomerResponse retObj = (QBDCustomerResponse)objStatus.Data;
                     salerecepit.SalesReceiptAdd.CustomerRef.ListID = retObj.ListID;
-                    listTemp[tempCustomerName] = (QBDCustomerResponse)retObj;
+                    listTemp[tempCustomerName] = retObj;
 
                     OrderCustomer objcust = CreateCustomerList.Where(dto => dto.CustomerFullName == tempCustomerName).FirstOrDefault() ?? CreateCustomerList.Where(dto => dto.CustomerFullName == originalCustomerName).FirstOrDefault();
                     if (objcust != null && !String.IsNullOrWhiteSpace(UtilityFunctions.ToStr(objcust.CustomFieldJason)))
