@@ -183,8 +183,6 @@ namespace UnifyAccounting
                 }
 
                 // When any assembly line names a site, per-site stock is checked for those items.
-                // Assemblies ordered without a site are checked against the item query's total
-                // stock on this path.
                 if (AssemblyItemDic != null && AssemblyItemDic.Count > 0)
                 {
                     responseMsgSet = sessionmanager.DoRequests(requestMsgSet);
@@ -277,24 +275,16 @@ namespace UnifyAccounting
                                 TempItems.Add(pair.Key, AssemblyItem[pair.Key]);
                             }
                         }
-                        // Assemblies without a site use the item query response at index 0.
-                        IORItemRetList itemRets = (IORItemRetList)responseMsgSet.ResponseList.GetAt(0).Detail;
-                        if (itemRets != null)
-                        {
-                            for (int k = 0; k < itemRets.Count; k++)
-                            {
-                                IORItemRet itemRet = itemRets.GetAt(k);
-                                if (itemRet.ortype == ENORItemRet.orirItemInventoryAssemblyRet && itemRet.ItemInventoryAssemblyRet != null && !AssemblyItemDic.ContainsKey(itemRet.ItemInventoryAssemblyRet.ListID.GetValue()) && itemRet.ItemInventoryAssemblyRet.QuantityOnHand != null && itemRet.ItemInventoryAssemblyRet.QuantityOnHand.GetValue() < AssemblyItem[itemRet.ItemInventoryAssemblyRet.ListID.GetValue()])
-                                {
-                                    TempItems.Add(itemRet.ItemInventoryAssemblyRet.ListID.GetValue(), AssemblyItem[itemRet.ItemInventoryAssemblyRet.ListID.GetValue()] - itemRet.ItemInventoryAssemblyRet.QuantityOnHand.GetValue());
-                                }
-                            }
-                        }
                     }
                 }
-                else if (itemListQuery.ORListQuery != null && itemListQuery.ORListQuery.ListIDList != null && itemListQuery.ORListQuery.ListIDList.Count > 0)
+                // Assemblies without a site are checked against the item query's total stock, at
+                // response index 0. The requests were already sent when a line named a site.
+                if (itemListQuery.ORListQuery != null && itemListQuery.ORListQuery.ListIDList != null && itemListQuery.ORListQuery.ListIDList.Count > 0)
                 {
-                    responseMsgSet = sessionmanager.DoRequests(requestMsgSet);
+                    if (AssemblyItemDic.Count == 0)
+                    {
+                        responseMsgSet = sessionmanager.DoRequests(requestMsgSet);
+                    }
                     if (responseMsgSet != null && responseMsgSet.ResponseList != null && responseMsgSet.ResponseList.Count > 0)
                     {
                         IORItemRetList items = (IORItemRetList)responseMsgSet.ResponseList.GetAt(0).Detail;
@@ -303,10 +293,11 @@ namespace UnifyAccounting
                             for (int i = 0; i < items.Count; i++)
                             {
                                 IORItemRet item = items.GetAt(i);
-                                // Non-assembly results in the list are skipped.
+                                // Non-assembly results, and assemblies checked per site above, are
+                                // skipped.
                                 if (item.ortype == ENORItemRet.orirItemInventoryAssemblyRet)
                                 {
-                                    if (item.ItemInventoryAssemblyRet != null)
+                                    if (item.ItemInventoryAssemblyRet != null && !AssemblyItemDic.ContainsKey(item.ItemInventoryAssemblyRet.ListID.GetValue()))
                                     {
                                         // Only a shortfall is built. For example, 10 ordered with
                                         // 7 on hand builds 3, and 7 or more on hand builds
