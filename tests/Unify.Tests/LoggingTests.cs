@@ -92,6 +92,33 @@ namespace UnifyTests
             File.Delete(path);
         }
 
+        [Fact]
+        public void WithoutALoggingTypeTheErrorServiceGetsErrorsButNotInfo()
+        {
+            string reports = Path.Combine(Path.GetTempPath(), "unify-rollbar-" + Guid.NewGuid().ToString("N") + ".log");
+            Environment.SetEnvironmentVariable("ROLLBAR_REPORT_FILE", reports);
+            RollbarLogListener.LoggingType = "";
+            var listener = new RollbarLogListener("token");
+            var logger = LogManager.GetLogger("Tests.Rollbar");
+            logger.AddListener(listener);
+            try
+            {
+                logger.Info("quiet");
+                logger.Error("broken");
+                for (int i = 0; i < 50 && !(File.Exists(reports) && File.ReadAllText(reports).Contains("broken")); i++) Thread.Sleep(100);
+
+                Assert.True(File.Exists(reports), "nothing was reported");
+                string sent = File.ReadAllText(reports);
+                Assert.Contains("\tError\t", sent);
+                Assert.DoesNotContain("quiet", sent);
+            }
+            finally
+            {
+                listener.Dispose();
+                Environment.SetEnvironmentVariable("ROLLBAR_REPORT_FILE", null);
+            }
+        }
+
         private static LogEventArgs Entry(string origin, LogKind kind, string message)
         {
             return new LogEventArgs(origin, null, kind, DateTime.Now, message);

@@ -148,8 +148,8 @@ namespace UnifyUtility.Logging
         }
 
         // A level is sent only if its name appears in LoggingType, ignoring case, for example
-        // "ERROR,CRITICAL".
-        switch (errorLevel)
+        // "ERROR,CRITICAL". With LoggingType empty the default branch decides.
+        switch (String.IsNullOrWhiteSpace(LoggingType) ? (ErrorLevel?)null : errorLevel)
         {
           case ErrorLevel.Critical:
             if (LoggingType.ToUpper().Contains("CRITICAL"))
@@ -184,8 +184,7 @@ namespace UnifyUtility.Logging
               trackTimeErrors = true;
             }
             break;
-          // GetErrorLevel only returns the five levels handled above, so this branch is never
-          // reached; with an empty LoggingType nothing is reported.
+          // Without a LoggingType, critical, error and warning messages are reported.
           default:
             if (String.IsNullOrWhiteSpace(LoggingType))
             {
