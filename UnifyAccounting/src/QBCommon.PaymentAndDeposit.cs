@@ -283,6 +283,7 @@ namespace UnifyAccounting
                     catch (Exception)
                     {
                     }
+                    rp = null;
                 }
                 #endregion "Close QBXML Connection"
             }
@@ -546,6 +547,7 @@ namespace UnifyAccounting
                     {
                         m_Logger.Exception(ex, true);
                     }
+                    rp = null;
                 }
                 #endregion "Close QBXML Connection"
             }

@@ -527,7 +527,7 @@ namespace UnifyAccounting
                 {
                     try
                     {
-                        // EndSession uses the ticket field. rp is not set back to null here.
+                        // EndSession uses the ticket field. rp is set back to null below.
                         rp.EndSession(this.ticket);
                     }
                     catch (Exception ex)
@@ -542,6 +542,7 @@ namespace UnifyAccounting
                     {
                         m_Logger.Exception(ex, true);
                     }
+                    rp = null;
                 }
 
             }

@@ -640,7 +640,8 @@ namespace UnifyAccounting
             finally
             {
                 // Both sessions are closed whether or not posting succeeded. Errors from closing
-                // the request processor are ignored so that cleanup finishes.
+                // the request processor are ignored so that cleanup finishes, and the next call
+                // opens a new one.
                 this.DisconnectFromQuickBooks(qbSessionManager);
                 if (this.rp != null)
                 {
@@ -658,6 +659,7 @@ namespace UnifyAccounting
                     catch (Exception)
                     {
                     }
+                    this.rp = null;
                 }
             }
             return result;
