@@ -344,10 +344,9 @@ namespace UnifyAccounting
                                         strItemNameComeFromUnify.Add(itemlist.ItemNameComeFromUnify);
                                         objStoreItemPrimaryKey.Add(itemlist.StoreItemPrimaryKey);
                                     }
-                                    // The counter advances only when an add request was queued, so
-                                    // it stays in step with the number of requests in the message
-                                    // set.
-                                    itemIndex++;
+                                    // The counter is the number of add requests queued, so it stays
+                                    // in step with the message set when a line matches no branch.
+                                    itemIndex = dic.Count;
                                 }
                                 catch(System.Exception ex)
                                 {
@@ -356,9 +355,9 @@ namespace UnifyAccounting
                                     objQBDOrderTransactionResponse.FullName = itemlist.ItemFullName;
                                     objQBDOrderTransactionResponse.Status = false;
                                     objQBDOrderTransactionResponse.Message = ex.Message;
+                                    objQBDOrderTransactionResponse.ItemNameComeFromUnify = itemlist.ItemNameComeFromUnify;
+                                    objQBDOrderTransactionResponse.StoreItemPrimaryKey = itemlist.StoreItemPrimaryKey;
                                     lstQBDOrderTransactionResponse.Add(objQBDOrderTransactionResponse);
-                                    strItemNameComeFromUnify.Add(itemlist.ItemNameComeFromUnify);
-                                    objStoreItemPrimaryKey.Add(itemlist.StoreItemPrimaryKey);
                                 }
                             }
                             // When no request was queued, the ledger is not called at all.
@@ -456,8 +455,8 @@ namespace UnifyAccounting
                                             {
                                                 objQBDOrderTransactionResponse = new QBDItemResponse();
                                                 // The failed item's name is taken from the order
-                                                // line at the same position as the response.
-                                                objQBDOrderTransactionResponse.FullName = lstitemDetails[i].ItemFullName;
+                                                // line whose request is at this position.
+                                                objQBDOrderTransactionResponse.FullName = lstitemDetails.Where(dto => dto.StoreItemPrimaryKey == objStoreItemPrimaryKey[i]).ToList()[0].ItemFullName;
                                                 objQBDOrderTransactionResponse.Status = false;
                                                 objQBDOrderTransactionResponse.Message = itemResponse.StatusMessage;
                                                 lstQBDOrderTransactionResponse.Add(objQBDOrderTransactionResponse);
@@ -470,7 +469,7 @@ namespace UnifyAccounting
                                         {
                                             m_Logger.Exception(ex, true);
                                             objQBDOrderTransactionResponse = new QBDItemResponse();
-                                            objQBDOrderTransactionResponse.FullName = lstitemDetails[i].ItemFullName;
+                                            objQBDOrderTransactionResponse.FullName = lstitemDetails.Where(dto => dto.StoreItemPrimaryKey == objStoreItemPrimaryKey[i]).ToList()[0].ItemFullName;
                                             objQBDOrderTransactionResponse.Status = false;
                                             objQBDOrderTransactionResponse.Message = ex.Message;
                                             lstQBDOrderTransactionResponse.Add(objQBDOrderTransactionResponse);

@@ -102,6 +102,34 @@ namespace UnifyTests
         }
 
         [Fact]
+        public void CreateItemPostsEachResultForItsOwnLineWhenALineSendsNoRequest()
+        {
+            using (var desktop = new DesktopFixture())
+            {
+                QBDPostRequest request = Orders(new List<CreateItemDetail>
+                {
+                    new CreateItemDetail { ItemFullName = "Kettle", ItemNameComeFromUnify = "kettle-1", Rate = "30", InventorySiteId = "", StoreItemPrimaryKey = "801" },
+                    new CreateItemDetail { ItemFullName = "Ladle", ItemNameComeFromUnify = "ladle-1", Rate = "8", InventorySiteId = "", StoreItemPrimaryKey = "802" },
+                    new CreateItemDetail { ItemFullName = "Widget", ItemNameComeFromUnify = "widget-1", Rate = "20", InventorySiteId = "", StoreItemPrimaryKey = "803" },
+                    new CreateItemDetail { ItemFullName = "Mug", ItemNameComeFromUnify = "mug-1", Rate = "6", InventorySiteId = "", StoreItemPrimaryKey = "804" },
+                });
+                request.ItemSetting = new ItemPostSetting { QBProductType = "Service", IncomeAccount = Sales };
+                // Kettle's product type is one no item is made for; Ladle's setting has none, so its request fails to build.
+                request.TransactionToCreate[0].ItemInventory = new List<OrderInventoryItem>
+                {
+                    new OrderInventoryItem { ItemFullName = "Kettle", CreateItemPreferredSetting = new ItemPostSetting { QBProductType = "Bundle" } },
+                    new OrderInventoryItem { ItemFullName = "Ladle", CreateItemPreferredSetting = new ItemPostSetting() },
+                };
+
+                desktop.Run(Job("CreateItem", request));
+
+                var posted = CommonUtility.convertJsonToObject<List<QBDItemResponse>>(Assert.Single(desktop.Results("CreateItem")).RequestData);
+                Assert.Equal(new[] { "802|False|ladle-1|Ladle", "803|False|widget-1|Widget", "804|True|mug-1|Mug" }, posted.Select(i => i.StoreItemPrimaryKey + "|" + i.Status + "|" + i.ItemNameComeFromUnify + "|" + i.FullName));
+                Assert.Equal("ItemServiceRet", Item(desktop, "Mug").Name.LocalName);
+            }
+        }
+
+        [Fact]
         public void CreateItemTakesAnItemsOwnSettingOverTheProfiles()
         {
             using (var desktop = new DesktopFixture())
