@@ -489,12 +489,17 @@ namespace UnifyAccounting
                                 txnDisplayMod.TxnID.SetValue(dataItem.TransactionID);
                                 txnDisplayMod.TxnDisplayModType.SetValue(displayModType);
                             }
-                            sessionManager.DoRequests(reqMsgSet);
+                            IMsgSetResponse displayModResponses = sessionManager.DoRequests(reqMsgSet);
 
-                            // "0" is added only after the requests are sent. An exception in this
-                            // entry skips it, so the result can have fewer entries than the
-                            // request.
-                            result.Add("0");
+                            // "0" is added only after the requests are sent, and "1" when QuickBooks
+                            // refused one of them. An exception in this entry skips it, so the
+                            // result can have fewer entries than the request.
+                            bool allOpened = true;
+                            for (int i = 0; i < displayModResponses.ResponseList.Count; i++)
+                            {
+                                allOpened &= displayModResponses.ResponseList.GetAt(i).StatusCode == 0;
+                            }
+                            result.Add(allOpened ? "0" : "1");
                         }
                         catch (Exception)
                         {

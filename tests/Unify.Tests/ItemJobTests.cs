@@ -252,6 +252,11 @@ namespace UnifyTests
                 Assert.Equal(job.RequestID, posted.RequestID);
                 Assert.StartsWith("Successfully posted open transaction response from QuickBooks to ", CommonUtility.Ballonmsg);
                 Assert.Equal(invoice, desktop.Company.Element("InvoiceRet").Element("TxnID").Value);
+
+                // A transaction QuickBooks can't find is not posted as opened.
+                desktop.Run(Job("OpenTransaction", Orders(new List<OpenTransaction> { new OpenTransaction { TransactionID = "FFFF-1705327200", TransactionType = "INVOICE" } })));
+                Assert.Single(desktop.Results("OpenTransaction"));
+                Assert.Equal("Error while Open Transaction QuickBooks to QuickBooks", CommonUtility.Ballonmsg);
             }
         }
 
