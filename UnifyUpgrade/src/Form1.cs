@@ -251,7 +251,8 @@ namespace UnifyUpgrade
         /// </summary>
         /// <param name="sourceFolder">The source folder.</param>
         /// <param name="destFolder">The dest folder.</param>
-        public void CopyFolder(string sourceFolder, string destFolder,bool SkipFIles)
+        /// <param name="patchFolder">The folder's path inside the patch, which the copier is given with each locked file.</param>
+        public void CopyFolder(string sourceFolder, string destFolder,bool SkipFIles, string patchFolder = "")
         {
             try {
                 if (!Directory.Exists(destFolder))
@@ -266,7 +267,7 @@ namespace UnifyUpgrade
                                     string dest = Path.Combine(destFolder, name);
                                     bool isLocked = CommonUtility.IsFileLocked(new FileInfo(dest));
                                     if (isLocked) {
-                                        m_listOfLockedFiles.Add(name);
+                                        m_listOfLockedFiles.Add(Path.Combine(patchFolder, name));
                                         m_Logger.Debug("File {0} is locked", dest);
                                     } else {
                                         File.Copy(file, dest, true);
@@ -282,7 +283,7 @@ namespace UnifyUpgrade
                 {
                     string name = Path.GetFileName(folder);
                     string dest = Path.Combine(destFolder, name);
-                    CopyFolder(folder, dest, SkipFIles);
+                    CopyFolder(folder, dest, SkipFIles, Path.Combine(patchFolder, name));
                 }
             }
             catch (Exception ex)

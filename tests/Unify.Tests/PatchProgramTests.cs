@@ -20,12 +20,16 @@ namespace UnifyTests
             File.WriteAllText(Path.Combine(patch, "Images", "logo.txt"), "new image");
             File.WriteAllText(Path.Combine(patch, "apiconfig.xml"), "patched settings");
             File.WriteAllText(Path.Combine(patch, "locked.dll"), "new locked");
+            File.WriteAllText(Path.Combine(patch, "Images", "locked.png"), "new locked image");
             ChildProcess.WriteScript(Path.Combine(patch, "UnifyFileCopier.exe"), "echo \"$@\" > \"" + Path.Combine(temp, "copier-args.txt") + "\"");
             File.WriteAllText(Path.Combine(install, "UnifyExtension.exe"), "");
             File.WriteAllText(Path.Combine(install, "apiconfig.xml"), "user settings");
             string locked = Path.Combine(install, "locked.dll");
             File.WriteAllText(locked, "old locked");
-            Process.Start("chattr", "+i \"" + locked + "\"").WaitForExit();
+            Directory.CreateDirectory(Path.Combine(install, "Images"));
+            string lockedImage = Path.Combine(install, "Images", "locked.png");
+            File.WriteAllText(lockedImage, "old locked image");
+            Process.Start("chattr", "+i \"" + locked + "\" \"" + lockedImage + "\"").WaitForExit();
             // The main program's word that it has ended, which the upgrade waits for.
             File.WriteAllText(Path.Combine(temp, Path.GetFileName(UnifyAutoUpdateLib.AutoUpdater.TempMainnotificationMessagePath.Replace("\\", "/"))), "UDE_AutoUpdate_UnifyExtensionKilled");
             try
@@ -39,11 +43,12 @@ namespace UnifyTests
                 Assert.Equal("old locked", File.ReadAllText(locked));
                 Assert.False(File.Exists(Path.Combine(install, "UnifyFileCopier.exe")));
                 for (int i = 0; i < 50 && !File.Exists(Path.Combine(temp, "copier-args.txt")); i++) Thread.Sleep(100);
-                Assert.Equal(install + ",locked.dll", File.ReadAllText(Path.Combine(temp, "copier-args.txt")).Trim());
+                // A locked file in a subfolder is named by its path inside the patch.
+                Assert.Equal(install + ",locked.dll,Images/locked.png", File.ReadAllText(Path.Combine(temp, "copier-args.txt")).Trim());
             }
             finally
             {
-                Process.Start("chattr", "-i \"" + locked + "\"").WaitForExit();
+                Process.Start("chattr", "-i \"" + locked + "\" \"" + lockedImage + "\"").WaitForExit();
             }
         }
 
