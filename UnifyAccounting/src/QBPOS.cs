@@ -1267,12 +1267,12 @@ namespace UnifyAccounting
                         responseCustomersSet = SessionManagerMain.DoRequests(CustomerrequestSet);
                         IResponse response = null;
                         response = responseCustomersSet.ResponseList.GetAt(0);
-                        // A page is processed only on status 0. On any other status, the iterator
-                        // fields keep their values from the previous page.
+                        // The remaining count is read from every page, as in the customer loop, so
+                        // a refused page ends the loop. A page is processed only on status 0.
+                        iteratorRemainingCount = response.iteratorRemainingCount;
                         if (response.StatusCode == 0)
                         {
                             iteratorID = response.iteratorID;
-                            iteratorRemainingCount = response.iteratorRemainingCount;
 
                             if (iteration == 0)
                             {
