@@ -84,9 +84,8 @@ namespace UnifyAccounting
         public override ArrayList CheckConnection(AccountingSoftwareDTO objAccountingSoftwareDTO)
         {
             ArrayList lstToReturn = new ArrayList();
-            // This instance is replaced by the one ConnectToQuickBooks returns, so the object
-            // created here is only a placeholder for the finally block.
-            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = new QBPOSFC3Lib.QBPOSSessionManager();
+            // This stays null when ConnectToQuickBooks throws, which has then ended its session.
+            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = null;
 
             try
             {
@@ -104,9 +103,9 @@ namespace UnifyAccounting
             }
             finally
             {
-                // This runs even after a failed connect. Any exception from ending a session that
-                // never began replaces the original error.
-                DisconnectFromQuickBooks(SessionManagerMain);
+                // Only a session that began is ended, so a failed connect keeps its message.
+                if (SessionManagerMain != null)
+                    DisconnectFromQuickBooks(SessionManagerMain);
                 if (SessionManagerMain != null)
                     SessionManagerMain = null;
             }
@@ -530,9 +529,8 @@ namespace UnifyAccounting
         /// </summary>
         private ArrayList DownloadCustomersUsingQBFC(AccountingSoftwareDTO objAccountingSoftwareDTO, String appID, bool ISDownlaodInActiveCustomer, Boolean IsDownloadUpdatedData, string UpdatedDate)
         {
-            // This placeholder is overwritten by ConnectToQuickBooks. It exists so the finally
-            // block always has an object to disconnect.
-            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = new QBPOSFC3Lib.QBPOSSessionManager();
+            // This stays null when ConnectToQuickBooks throws, which has then ended its session.
+            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = null;
 
             List<QBDCustomerResponse> lstQBCustomerDTO = new List<QBDCustomerResponse>();
             ArrayList OutputResult = new ArrayList();
@@ -683,7 +681,8 @@ namespace UnifyAccounting
             {
                 // Runs after both success and exceptions. An exception thrown here replaces one
                 // thrown from the try block.
-                DisconnectFromQuickBooks(SessionManagerMain);
+                if (SessionManagerMain != null)
+                    DisconnectFromQuickBooks(SessionManagerMain);
                 if (SessionManagerMain != null)
                     SessionManagerMain = null;
             }
@@ -1227,7 +1226,7 @@ namespace UnifyAccounting
             long int_actual_count = 0;
             long int_total_count = 0;
 
-            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = new QBPOSFC3Lib.QBPOSSessionManager();
+            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = null;
             try
             {
                 SessionManagerMain = ConnectToQuickBooks(objAccountingSoftwareDTO, appID);
@@ -1432,7 +1431,8 @@ namespace UnifyAccounting
             }
             finally
             {
-                DisconnectFromQuickBooks(SessionManagerMain);
+                if (SessionManagerMain != null)
+                    DisconnectFromQuickBooks(SessionManagerMain);
                 if (SessionManagerMain != null)
                     SessionManagerMain = null;
             }
@@ -1765,7 +1765,7 @@ namespace UnifyAccounting
         {
             List<QBDOtherDataResponse> OutputResult = new List<QBDOtherDataResponse>();
             QBDOtherDataResponse objSalesTransactionResponse = new QBDOtherDataResponse();
-            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = new QBPOSFC3Lib.QBPOSSessionManager();
+            QBPOSFC3Lib.QBPOSSessionManager SessionManagerMain = null;
             ArrayList lstResult = null;
             try
             {
@@ -2127,7 +2127,8 @@ namespace UnifyAccounting
             }
             finally
             {
-                DisconnectFromQuickBooks(SessionManagerMain);
+                if (SessionManagerMain != null)
+                    DisconnectFromQuickBooks(SessionManagerMain);
                 // This is set to null before the check below, so that check never passes.
                 SessionManagerMain = null;
                 if (SessionManagerMain != null)
