@@ -2862,8 +2862,9 @@ namespace UnifyAccounting
         #region Response WalkSales Method
         /// <summary>
         /// Parses a SalesReceiptAddRs. Sync succeeds only when exactly one response element exists
-        /// and its status is non-negative. A parse or attribute error is reported as not synced
-        /// with the exception text.
+        /// and its status is non-negative and not an error; an error status is reported as not
+        /// synced with its message. A parse or attribute error is reported as not synced with the
+        /// exception text.
         /// </summary>
         private QBDOrderTransactionResponse WalkSalesReceiptAddRs(String response, String orderid)
         {
@@ -2883,7 +2884,7 @@ namespace UnifyAccounting
                     String statusCode = contentAttribute.GetNamedItem("statusCode").Value;
                     String statusSeverity = contentAttribute.GetNamedItem("statusSeverity").Value;
                     String statusMessage = contentAttribute.GetNamedItem("statusMessage").Value;
-                    if (Convert.ToInt32(statusCode) >= 0)
+                    if (Convert.ToInt32(statusCode) >= 0 && statusSeverity != "Error")
                     {
                         // The leading // searches the whole document, not only this response node.
                         XmlNodeList SalesReceiptRetlist = ReceiptAddRsNode.SelectNodes("//SalesReceiptRet");
@@ -2910,6 +2911,13 @@ namespace UnifyAccounting
                                     orderResponse.QBDTrasactionTotal = UtilityFunctions.ToDouble(SalesReceiptRetNode.SelectSingleNode("./Total").InnerText);
                             }
                         }
+                    }
+                    else
+                    {
+                        orderResponse.OrderID = orderid;
+                        orderResponse.IsSynced = false;
+                        orderResponse.QBDTransactionType = "Sales Receipt";
+                        orderResponse.QBDTransactionMessage = statusMessage;
                     }
                 }
             }

@@ -153,6 +153,8 @@ namespace UnifyTests
                 {
                     order("1001", "", new[] { new SalesReceiptItemAdd { ALU = "TB-100", Qty = "1", Price = "129.99" }, new SalesReceiptItemAdd { ALU = "RJ-900", Desc1 = "Rain Jacket", Qty = "2", Price = "80" } }),
                     order("1002", "1000000000000000021", new[] { new SalesReceiptItemAdd { ALU = "TB-100" }, new SalesReceiptItemAdd { ListID = "1000000000000000052", Qty = "3" } }),
+                    // A receipt the store refuses is posted back as not synced, with the store's reason.
+                    order("1003", "1000000000000000999", new[] { new SalesReceiptItemAdd { ListID = "1000000000000000052", Qty = "1" } }),
                 };
                 pos.Run(new ExtensionResponse
                 {
@@ -169,8 +171,9 @@ namespace UnifyTests
                 Assert.Equal(new[] { "1000000000000000051", jacket.Element("ListID").Value, "1000000000000000051", "1000000000000000052" }, sales.SelectMany(s => s.Elements("SalesReceiptItemRet")).Select(l => l.Element("ListID").Value));
 
                 var posted = pos.Results<List<QBDOrderTransactionResponse>>("CreateSalesReceipt").Single();
-                Assert.Equal(new[] { "1001|True|1|297.14", "1002|True|2|176.7" }, posted.Select(p => p.OrderID + "|" + p.IsSynced + "|" + p.QBDTransactionNumber + "|" + p.QBDTrasactionTotal));
-                Assert.Equal(sales.Select(s => s.Element("TxnID").Value), posted.Select(p => p.QBDTransactioID));
+                Assert.Equal(new[] { "1001|True|1|297.14", "1002|True|2|176.7", "1003|False||0" }, posted.Select(p => p.OrderID + "|" + p.IsSynced + "|" + p.QBDTransactionNumber + "|" + p.QBDTrasactionTotal));
+                Assert.Equal(sales.Select(s => s.Element("TxnID").Value), posted.Take(2).Select(p => p.QBDTransactioID));
+                Assert.Contains("invalid reference to QuickBooks POS Customer \"1000000000000000999\"", posted[2].QBDTransactionMessage);
                 Assert.Equal(customer.Element("ListID").Value, pos.Results<List<QBDCustomerResponse>>("CreateCustomer").Single().Single().ListID);
                 Assert.Contains(pos.Results<List<QBDItemResponse>>("CreateItem").Single(), i => i.ListID == jacket.Element("ListID").Value && i.ALU == "RJ-900");
             }
