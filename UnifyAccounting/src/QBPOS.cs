@@ -105,9 +105,10 @@ namespace UnifyAccounting
             {
                 // Only a session that began is ended, so a failed connect keeps its message.
                 if (SessionManagerMain != null)
+                {
                     DisconnectFromQuickBooks(SessionManagerMain);
-                if (SessionManagerMain != null)
                     SessionManagerMain = null;
+                }
             }
 
             return lstToReturn;
@@ -682,9 +683,10 @@ namespace UnifyAccounting
                 // Runs after both success and exceptions. An exception thrown here replaces one
                 // thrown from the try block.
                 if (SessionManagerMain != null)
+                {
                     DisconnectFromQuickBooks(SessionManagerMain);
-                if (SessionManagerMain != null)
                     SessionManagerMain = null;
+                }
             }
             return OutputResult;
         }
@@ -1432,9 +1434,10 @@ namespace UnifyAccounting
             finally
             {
                 if (SessionManagerMain != null)
+                {
                     DisconnectFromQuickBooks(SessionManagerMain);
-                if (SessionManagerMain != null)
                     SessionManagerMain = null;
+                }
             }
             return OutputResult;
         }
